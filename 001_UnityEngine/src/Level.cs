@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+
+public class Level  //location
+{
+	
+	public string id;
+	
+	//bits
+	public string name_pl = string.Empty;
+	public string briefing_pl = string.Empty;
+	
+	//language stuff
+	public string name;
+	public string briefing;
+	
+	public string background;
+	
+	//defense stuff
+	public int bunkerLife;
+	public Level backgroundLevel;//for enemies getting bunker positions and for setting weather
+	
+	public int gun1Dmg;
+	public int gun2Dmg;
+	public int gun3Dmg;
+	public int artilleryDmg;
+	public int slot1Dmg;
+	public int slot2Dmg;
+	public int slot3Dmg;
+	
+	public float gun1Freq;
+	public float gun2Freq;
+	public float gun3Freq;
+	public float artilleryFreq;
+	public float slot1Freq;
+	public float slot2Freq;
+	public float slot3Freq;
+	
+	public float slot1Radius;
+	public float slot2Radius;
+	public float slot3Radius;
+	
+	public List<UnityEngine.Vector2> gunPositions = new List<UnityEngine.Vector2>();
+	
+	public Dictionary<UnitNameEnum, int> enemies = new Dictionary<UnitNameEnum, int>();
+	
+	
+	public List<Day> days = new List<Day>();
+	
+	
+	protected int currentDay;
+	protected int nextDay;
+	
+	
+	
+	
+	
+	
+	public Level()
+	{
+	}
+	
+	
+	
+	
+	
+	public void AddDay(Day day)
+	{
+		if(days.Count == 0)
+		{
+			currentDay = 0;
+		}
+		else if(days.Count == 1)
+		{
+			nextDay = 1;
+		}
+		
+		days.Add(day);
+		
+		day.number = days.Count;
+	}
+	
+	
+	
+	public bool Update()
+	{
+		return CurrentDay.Update();
+	}
+	
+	
+	
+	
+	
+	public void SetDay( int day )
+	{
+		Reset();
+		
+		while(day > 0 && day > currentDay)
+		{
+			NextDay();
+		}
+	}
+	
+	
+	
+	
+	
+	public bool NextDay()
+	{
+		if(nextDay < currentDay)
+		{
+			//no next day, don't switch
+			return false;
+		}
+		
+		
+		currentDay = nextDay;
+		
+		
+		if(HasNextDay)
+		{
+			nextDay = currentDay + 1;
+		}
+		else
+		{
+			//can't be == currentDay+1!
+			nextDay = -999;
+		}
+		
+		
+		return true;
+	}
+	
+	
+	
+	
+	
+	
+	
+	public bool HasNextDay{ get{ return currentDay < days.Count - 1; } }
+	
+	
+	//load stuff
+	public float DayTime{ get{ return (currentDay < 0 || currentDay >= days.Count) ? 0f : days[currentDay].DayTime; } }
+	
+	public Day CurrentDay{ get{ return days[currentDay]; } }
+	
+	public Wave CurrentWave{ get{ return (currentDay < 0 || currentDay >= days.Count) ? null : days[currentDay].CurrentWave; } }
+	
+	
+	
+	
+	
+	
+	
+	public void Reset()
+	{
+		for(int a = 0; a < days.Count; a++)
+		{
+			days[a].Reset();
+		}
+		
+		currentDay = 0;
+		
+		
+		if(days.Count > 0)
+		{
+			nextDay = 1;
+		}
+		else
+		{
+			nextDay = -999;//must not influence CurrentWave from Bunker
+		}
+	}
+	
+	
+	
+	
+	//language stuff
+	public string Briefing()
+	{
+		return TextManager.language == "en" ? briefing : briefing_pl;
+	}
+	
+	public string Name()
+	{
+		return TextManager.language == "en" ? name : name_pl;
+	}
+}
