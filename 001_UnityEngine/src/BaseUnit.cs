@@ -331,7 +331,7 @@ public class BaseUnit : MonoBehaviour
 			// hits. For anti_vehicle_gun and tank_gun it is reset to 0 instead, so every
 			// qualifying hit plays one.
 			if(prototype.type == UnitTypeEnum.Vehicle && gun != null) {
-				if(gun.Item.slot == ItemSlotEnum.Weapon || gun.ItemId == "tank_gun") {
+				if(gun.Item.slot == SlotTypeEnum.MACHINE_GUN || gun.ItemId == "tank_gun") {
 					hitsToNextRicochet--;
 					if(hitsToNextRicochet <= 0) {
 						// The int overload of Random.Range excludes the max, so this picks
@@ -415,7 +415,7 @@ public class BaseUnit : MonoBehaviour
 		if(gun is FlameGun && sprite != null) {
 			SMUtils.colorTo(sprite, 0.5f, burntColor);
 		}
-		else if(prototype.type == UnitTypeEnum.Human && parent != null) {
+		else if(prototype.type == UnitTypeEnum.Infantry && parent != null) {
 			if((bullet != null && bullet.IsExplosive || forceExplosion)) {
 				if(bullet != null) {
 					explodeVector.Set(transform.position.x - bullet.transform.position.x, transform.position.y - bullet.transform.position.y);
@@ -801,18 +801,20 @@ public class BaseUnit : MonoBehaviour
 		
 		switch(type)
 		{
-		case UnitNameEnum.HumanInfantry:
-		case UnitNameEnum.HumanHeavyInfantry:
-		case UnitNameEnum.HumanSniper:
-		case UnitNameEnum.HumanDeserter:
-		case UnitNameEnum.HumanMercenary:
-		case UnitNameEnum.HumanSpecOps:
-		case UnitNameEnum.WingMan:
-		case UnitNameEnum.EnemyInfantry:
-		case UnitNameEnum.HumanJunkie:
+		case UnitNameEnum.SOLDIER_1:
+		case UnitNameEnum.SOLDIER_2:
+		case UnitNameEnum.SOLDIER_3:
+		case UnitNameEnum.SOLDIER_4:
+		case UnitNameEnum.SOLDIER_5:
+		case UnitNameEnum.GRENADIER:
+		case UnitNameEnum.BAZOOKA:
+		case UnitNameEnum.MORTAR:
+		case UnitNameEnum.KAMIKAZE:
 			return true;
 		}
 		
 		return false;
 	}
+
+	protected internal BaseUnit(System.UIntPtr dummy) : base(dummy) {}
 }

@@ -109,7 +109,7 @@ public class FlameGun : Gun
 				// units holds every id ever added through Collide until StopShoot clears it, so
 				// this lookup needs Collide to have run for the id first.
 				BaseUnit u = units[unit];
-				if (u.Type == UnitType.Infantry) {
+				if (u.Type == UnitTypeEnum.Infantry) {
 					u.Hit(damageInfantry, this, null);
 				} else {
 					u.Hit(damageVehicle, this, null);

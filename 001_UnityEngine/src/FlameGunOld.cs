@@ -102,7 +102,7 @@ public class FlameGunOld : Gun
 			if (t > hurtTime)
 			{
 				t = 0;
-				if (unit.Type == BaseUnit.UnitType.Infantry)
+				if (unit.Type == UnitTypeEnum.Infantry)
 				{
 					unit.Hit(damageInfantry, this, null);
 				}

@@ -1,6 +1,7 @@
 using System;
 
 using UnityEngine;
+using StateMachineCore;
 
 /// <summary>
 /// Game-over state: zooms the camera onto the bunker, plays four timed explosions, then fades to a

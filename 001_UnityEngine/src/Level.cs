@@ -96,9 +96,9 @@ public class Level  //location
 	{
 		Reset();
 		
-		while(day > 0 && day > currentDay)
+		// Stops at the last day, where NextDay no longer switches.
+		while(day > 0 && day > currentDay && NextDay())
 		{
-			NextDay();
 		}
 	}
 	
@@ -164,7 +164,7 @@ public class Level  //location
 		currentDay = 0;
 		
 		
-		if(days.Count > 0)
+		if(days.Count > 1)
 		{
 			nextDay = 1;
 		}
@@ -187,4 +187,6 @@ public class Level  //location
 	{
 		return TextManager.language == "en" ? name : name_pl;
 	}
+	
+	protected internal Level(System.UIntPtr dummy) {}
 }

@@ -17,10 +17,15 @@ public class OrthographicSizeTweenProperty : AbstractTweenProperty
 		_originalEndValue = endValue;
 	}
 
+	protected internal OrthographicSizeTweenProperty( System.UIntPtr dummy )
+	{}
+
 
 	public override bool validateTarget( object target )
 	{
-		cam = (target as Transform).GetComponent<Camera>() as Camera;
+		// Any other target, a Camera itself included, is rejected rather than read as a Transform.
+		var tr = target as Transform;
+		cam = tr != null ? tr.GetComponent<Camera>() : null;
 		
 		return cam != null;
 	}

@@ -1,6 +1,7 @@
 using System;
 
 using UnityEngine;
+using StateMachineCore;
 
 /// <summary>
 /// Pause menu: slides its elements in from the right, locks input until they arrive, and slides
@@ -27,6 +28,8 @@ public class PauseState : FSMState<StateManager> {
 
     public static bool inputLocked = false;
     public Transform[] elements;
+
+    protected internal PauseState(System.UIntPtr dummy) {}
 
     public int Type() {
         return StateManager.PAUSE;

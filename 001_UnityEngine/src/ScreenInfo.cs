@@ -88,6 +88,8 @@ public class ScreenInfo : MonoBehaviour, IUnitySerializable
 }
 	#endregion
 
+	protected internal ScreenInfo(System.UIntPtr dummy) : base(dummy) {}
+
 #if UNITY_METRO && !UNITY_EDITOR
 	public static unsafe long AwakeBridge (long instance, long* args) { ((ScreenInfo)WinRTBridge.GCHandledObjects.GCHandleToObject (instance)).Awake(); return -1; }
 

@@ -19,6 +19,9 @@ public class SpriteAlphaTweenProperty : AbstractTweenProperty
 		_originalEndValue = endValue;
 	}
 
+	protected internal SpriteAlphaTweenProperty( System.UIntPtr dummy )
+	{}
+
 
 	public override bool validateTarget( object target )
 	{

@@ -11,6 +11,9 @@ public class SpriteColorTweenProperty : AbstractColorTweenProperty
 	public SpriteColorTweenProperty( Color endValue, bool isRelative = false ) : base( endValue, isRelative )
 	{}
 
+	protected internal SpriteColorTweenProperty( System.UIntPtr dummy )
+	{}
+
 
 	/// <summary>
 	/// Lookup order is the sprite itself, then a GameObject's component, then a Transform's

@@ -12,6 +12,9 @@ public class SpritePositionTweenProperty : AbstractVector2TweenProperty
 	public SpritePositionTweenProperty( Vector2 endValue, bool isRelative = false ) : base( endValue, isRelative )
 	{}
 
+	protected internal SpritePositionTweenProperty( System.UIntPtr dummy ) : base( dummy )
+	{}
+
 
 	public override bool validateTarget( object target )
 	{

@@ -11,6 +11,9 @@ public class SpriteSizeTweenProperty : AbstractVector2TweenProperty
 	public SpriteSizeTweenProperty( Vector2 endValue, bool isRelative = false ) : base( endValue, isRelative )
 	{}
 
+	protected internal SpriteSizeTweenProperty( System.UIntPtr dummy ) : base( dummy )
+	{}
+
 
 	public override bool validateTarget( object target )
 	{

@@ -1,6 +1,7 @@
 using System;
 
 using UnityEngine;
+using StateMachineCore;
 
 /// <summary>
 /// Tutorial overlay: switches to the tutorial camera, shows flickering noise and a vignette, and
@@ -49,6 +50,8 @@ public class TutorialState : FSMState<StateManager> {
                 break;
 	    }
     }
+
+    protected internal TutorialState(System.UIntPtr dummy) {}
 
     public int Type() {
 		return StateManager.TUTORIAL;

@@ -554,4 +554,6 @@ public class UIInAppItem : UIFadingButton
 			Debug.Log(error);
 		}
 	}
+	
+	protected internal UIInAppItem(UIntPtr dummy) : base(dummy) {}
 }

@@ -19,6 +19,9 @@ public class UISpriteAlphaTweenProperty : AbstractTweenProperty
 		_originalEndValue = endValue;
 	}
 
+	protected internal UISpriteAlphaTweenProperty( System.UIntPtr dummy )
+	{}
+
 
 	public override bool validateTarget( object target )
 	{

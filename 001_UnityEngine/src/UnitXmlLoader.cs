@@ -166,4 +166,6 @@ public class UnitXmlLoader {
 		
 		UnitFactory.types.Add(unitType.name, unitType);
     }
+
+    protected internal UnitXmlLoader(System.UIntPtr dummy) : this() {}
 }

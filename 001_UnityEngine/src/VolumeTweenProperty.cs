@@ -19,6 +19,9 @@ public class VolumeTweenProperty : AbstractTweenProperty
 		_originalEndValue = endValue;
 	}
 
+	protected internal VolumeTweenProperty( System.UIntPtr dummy )
+	{}
+
 
 	public override bool validateTarget( object target )
 	{

@@ -60,11 +60,11 @@ namespace UnityEngine.Internal
 				return GCHandle.ToIntPtr(GCHandle.Alloc(new Types.UnityTypeSlot630()));
 			// Ids 631 to 636 create the named type-info helpers rather than numbered slot types.
 			case 631:
-				return GCHandle.ToIntPtr(GCHandle.Alloc(new Types.GetDelegateTypeInfo()));
+				return GCHandle.ToIntPtr(GCHandle.Alloc(new Types.GetDelegateType()));
 			case 632:
-				return GCHandle.ToIntPtr(GCHandle.Alloc(new Types.SetDelegateTypeInfo()));
+				return GCHandle.ToIntPtr(GCHandle.Alloc(new Types.SetDelegateType()));
 			case 633:
-				return GCHandle.ToIntPtr(GCHandle.Alloc(new Types.SimpleJsonTypeInfo()));
+				return GCHandle.ToIntPtr(GCHandle.Alloc(new Types.SimpleJsonType()));
 			case 634:
 				return GCHandle.ToIntPtr(GCHandle.Alloc(new Types.StringExtensionsTypeInfo()));
 			case 635:

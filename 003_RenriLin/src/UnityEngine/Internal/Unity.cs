@@ -45,7 +45,7 @@ namespace UnityEngine.Internal.Types
 	/// Descriptors for interfaces, static classes and delegates only report their type; only types
 	/// the bridge may construct override CreateInstance.
 	/// </summary>
-	public sealed class JsonSerializerStrategyType : UnityTypeDescriptor
+	public sealed class JsonSerializerStrategyType : TypeBindingBase
 	{
 		public JsonSerializerStrategyType()
 		{
@@ -57,7 +57,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class JsonArrayType : UnityTypeDescriptor
+	public sealed class JsonArrayType : TypeBindingBase
 	{
 		public JsonArrayType()
 		{
@@ -77,7 +77,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class JsonObjectType : UnityTypeDescriptor
+	public sealed class JsonObjectType : TypeBindingBase
 	{
 		public JsonObjectType()
 		{
@@ -94,7 +94,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class LogType : UnityTypeDescriptor
+	public sealed class LogType : TypeBindingBase
 	{
 		public LogType()
 		{
@@ -106,7 +106,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class PocoJsonSerializerStrategyType : UnityTypeDescriptor
+	public sealed class PocoJsonSerializerStrategyType : TypeBindingBase
 	{
 		public PocoJsonSerializerStrategyType()
 		{
@@ -123,7 +123,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class ReflectionUtilsType : UnityTypeDescriptor
+	public sealed class ReflectionUtilsType : TypeBindingBase
 	{
 		public ReflectionUtilsType()
 		{
@@ -142,7 +142,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class ConstructorDelegateType : UnityTypeDescriptor
+	public sealed class ConstructorDelegateType : TypeBindingBase
 	{
 		public ConstructorDelegateType()
 		{
@@ -156,7 +156,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class GetDelegateType : UnityTypeDescriptor
+	public sealed class GetDelegateType : TypeBindingBase
 	{
 		public GetDelegateType()
 		{
@@ -168,7 +168,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class SetDelegateType : UnityTypeDescriptor
+	public sealed class SetDelegateType : TypeBindingBase
 	{
 		public SetDelegateType()
 		{
@@ -180,7 +180,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class SimpleJsonType : UnityTypeDescriptor
+	public sealed class SimpleJsonType : TypeBindingBase
 	{
 		public SimpleJsonType()
 		{
@@ -192,7 +192,7 @@ namespace UnityEngine.Internal.Types
 		}
 	}
 
-	public sealed class UIHelperType : UnityTypeDescriptor
+	public sealed class UIHelperType : TypeBindingBase
 	{
 		public UIHelperType()
 		{

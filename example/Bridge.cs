@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using BridgeInterface;
+using UnityEngine.Serialization;
+using Handles = WinRTBridge.GCHandledObjects;
+
+// The phone player's part for the bridge: starts from WinRTBridge.GetInstance() and runs B1–B10
+// on the inputs, printing what each computed. Inputs (key=value, defaults in brackets):
+//   objects=N [2050] handles to allocate   ptr=N [0x1234] native pointer   rect=x,y,w,h [2,3,10,4]
+//   assemblies=a.dll,… [UnityEngine.dll,Prime31.dll,RenriLin.dll,Assembly-CSharp.dll,notes.txt]
+//   ids=N,… [613,639,647] type ids   abs=N [-7]   array=N,… [3,1,4,1,5]   dims=AxBxC [2x3x4]
+//   error=text [Native assert]   values=N,… [-123,7,42]   message=text [Saved]   typed=text [Captain]
+// The bridge passes addresses as 32-bit ints: the host's memory comes from below 2 GiB, and its
+// callbacks rebuild the bridge's stack addresses from the upper half of their own.
+static unsafe class BridgeHost
+{
+	static Dictionary<string, string> inputs;
+	static readonly List<byte> stream = new List<byte>();
+	static int position;
+
+	static string Input(string key, string fallback)
+	{
+		string value;
+		return inputs.TryGetValue(key, out value) ? value : fallback;
+	}
+
+	static int[] Ints(string key, string fallback)
+	{
+		return Input(key, fallback).Split(new[] { ',', 'x' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+	}
+
+	[DllImport("libc")]
+	static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
+
+	static int LowAlloc(int size)
+	{
+		for (long hint = 0x50000000; hint < 0x80000000; hint += 0x1000000)
+		{
+			var p = mmap(new IntPtr(hint), (UIntPtr)size, 3, 0x22, -1, IntPtr.Zero);
+			if (p.ToInt64() != -1 && p.ToInt64() + size <= int.MaxValue)
+				return (int)p;
+		}
+		throw new OutOfMemoryException("no memory below 2 GiB");
+	}
+
+	static byte* StackAddress(int truncated)
+	{
+		return (byte*)(((long)&truncated & ~0xFFFFFFFFL) | (uint)truncated);
+	}
+
+	[UnmanagedCallersOnly] static void WriterAlign() { while (stream.Count % 4 != 0) stream.Add(0); }
+	[UnmanagedCallersOnly] static void ReaderAlign() { position = (position + 3) & ~3; }
+	[UnmanagedCallersOnly] static void Write(int ptr, int size) { byte* p = StackAddress(ptr); for (int i = 0; i < size; i++) stream.Add(p[i]); }
+	[UnmanagedCallersOnly] static void Read(int ptr, int size) { byte* p = StackAddress(ptr); for (int i = 0; i < size; i++) p[i] = stream[position++]; }
+	[UnmanagedCallersOnly] static void Ignore(int value) { }
+	[UnmanagedCallersOnly] static long NoObject() { return -1; }
+
+	static void Drain()
+	{
+		var done = new ManualResetEventSlim();
+		Deployment.Current.Dispatcher.BeginInvoke(done.Set);
+		done.Wait(5000);
+	}
+
+	public static int Run(string[] args)
+	{
+		inputs = args.Select(a => a.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
+		IBridge bridge = WinRTBridge.WinRTBridge.GetInstance();
+		var reports = new List<string>();
+		bridge.ExceptionHandling.SetupExceptionHandler((handle, message) => reports.Add(message.Split('\n')[0]));
+		var grid = new DrawingSurfaceBackgroundGrid();
+		bridge.Control = grid;
+		Console.WriteLine("B1 services: " + string.Join(", ", typeof(IBridge).GetProperties().Where(p => p.GetValue(bridge) != null).Select(p => p.Name)));
+
+		int count = Ints("objects", "2050")[0];
+		long last = -1;
+		for (int i = 0; i < count; i++)
+			last = Handles.ObjectToGCHandle(i);
+		var objects = bridge.GCHandledObjects;
+		Console.WriteLine("B2 " + count + " handles: last " + last + " (block " + (last >> 11) + ", slot " + (last & 2047) + "), blocks " + objects.BlockCount + ", allocated " + objects.AllocatedObjectCount);
+		objects.FreeHandles();
+		objects.FreeHandles();
+		int id = bridge.GCHandles.Create("kept");
+		Console.WriteLine("B2 after two sweeps: allocated " + objects.AllocatedObjectCount + "; GCHandles id " + id + " -> " + bridge.GCHandles.GetObject(id));
+
+		int ptr = Convert.ToInt32(Input("ptr", "0x1234"), 16);
+		var style = new UnityEngine.GUIStyle();
+		bridge.Marshalling.MarshalNativePtrIntoFirstField(style, ptr);
+		int[] r = Ints("rect", "2,3,10,4");
+		var rect = new RectWrapper { m_XMin = r[0], m_YMin = r[1], m_Width = r[2], m_Height = r[3] };
+		var glyph = (UnityEngine.CharacterInfo)Handles.GCHandleToObject(bridge.Marshalling.MarshallNativeScriptingCharacterInfoTo(65, rect, rect, 1, 12, 0, false));
+		Console.WriteLine("B3 GUIStyle m_Ptr 0x" + bridge.Marshalling.MarshalFirstFieldIntoNativePtr(style).ToString("x") + "; rect -> xMax " + glyph.uv.xMax + ", yMax " + glyph.uv.yMax
+			+ "; marshal callback pointer " + bridge.Marshalling.GetMarshalFirstFieldIntoNativePtrDelegatePtr() + " (" + (reports.LastOrDefault() ?? "ok") + ")");
+
+		string assemblies = Input("assemblies", "UnityEngine.dll,Prime31.dll,RenriLin.dll,Assembly-CSharp.dll,notes.txt");
+		int metadata = bridge.Utils.LoadAssemblies(assemblies.Replace(',', '\n'));
+		var loaded = (List<Assembly>)typeof(WinRTBridge.AssemblyProvider).GetProperty("LoadedAssemblies", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		int registries = metadata == 0 ? 0 : *(int*)metadata;
+		Console.WriteLine("B6 loaded in order: " + string.Join(", ", loaded.Select(a => a.GetName().Name)) + "; metadata lists " + registries + " type registries" + (bridge.Utils.LoadAssembliesError ?? ""));
+		int names = LowAlloc(768);
+		bridge.TypeInformation.GetUnityType(Handles.ObjectToGCHandle(typeof(Dictionary<string, List<int>>)), names, names + 256, names + 512);
+		Console.WriteLine("B6 type name: " + Marshal.PtrToStringUTF8((IntPtr)names) + " | " + Marshal.PtrToStringUTF8((IntPtr)(names + 256)) + " | " + Marshal.PtrToStringUTF8((IntPtr)(names + 512)));
+
+		int tableAddress = LowAlloc(17 * 8);
+		bridge.MethodTools.InitializeFunctionTable(tableAddress);
+		var table = (IntPtr*)tableAddress;
+		foreach (int typeId in Ints("ids", "613,639,647"))
+		{
+			IntPtr binding = IntPtr.Zero;
+			for (int i = 0; i < registries && binding == IntPtr.Zero; i++)
+				binding = ((delegate* unmanaged<int, IntPtr, IntPtr>)table[0])(typeId, (IntPtr)((long*)(metadata + 8))[i]);
+			if (binding == IntPtr.Zero)
+			{
+				Console.WriteLine("B4 type id " + typeId + ": no registry knows it");
+				continue;
+			}
+			var type = (Type)Handles.GCHandleToObject(((delegate* unmanaged<IntPtr, long>)table[1])(binding));
+			var instance = Handles.GCHandleToObject(((delegate* unmanaged<IntPtr, long>)table[2])(binding));
+			Console.WriteLine("B4 type id " + typeId + ": " + (type == null ? "no type" : type.FullName) + ", instance " + (instance == null ? "none" : instance.GetType().Name));
+		}
+		int abs = Ints("abs", "-7")[0];
+		long absolute = ((delegate* unmanaged<long, long, IntPtr, long>)table[6])(-1, abs, typeof(UnityEngine.Mathf).GetMethod("Abs", new[] { typeof(int) }).MethodHandle.Value);
+		Console.WriteLine("B4 Mathf.Abs(" + abs + ") through the table: " + Handles.GCHandleToObject(absolute));
+
+		int[] values = Ints("array", "3,1,4,1,5");
+		long array = bridge.ObjectInstantiation.CreateArray(Handles.ObjectToGCHandle(typeof(int)), values.Length);
+		int* data = (int*)bridge.ArrayTools.GetArrayPointerToElement(array);
+		for (int i = 0; i < values.Length; i++)
+			data[i] = values[i];
+		int[] dims = Ints("dims", "2x3x4");
+		long cube = bridge.ObjectInstantiation.CreateArray3D(Handles.ObjectToGCHandle(typeof(float)), dims[0], dims[1], dims[2]);
+		Console.WriteLine("B5 int array written natively, read back: " + string.Join(",", (int[])bridge.ArrayTools.GetArrayObject(array)) + "; " + string.Join("x", dims) + " array length " + bridge.ArrayTools.GetArrayLength(cube));
+
+		bridge.Utils.ScriptingGUIContentToTempNative(new UnityEngine.GUIContent { tooltip = "tip" }, (text, tip, image) => Console.WriteLine("B6 GUI content sent as " + text + "/" + tip + "; GC generations 0.." + bridge.Utils.GCMaxGeneration()));
+
+		try
+		{
+			bridge.ExceptionHandling.RaiseException(0, Input("error", "Native assert"));
+		}
+		catch (UnityEngine.UnityException e)
+		{
+			Console.WriteLine("B7 raised and described: " + bridge.ExceptionHandling.GetExceptionDescription(Handles.ObjectToGCHandle(e)).condition);
+		}
+		bridge.Marshalling.MarshalFirstFieldIntoNativePtr(new object());
+		Console.WriteLine("B7 reported to the player: " + reports.Last());
+
+		long ignore = (long)(delegate* unmanaged<int, void>)&Ignore;
+		bridge.SetupSerializationWriter((long)(delegate* unmanaged<void>)&WriterAlign, (long)(delegate* unmanaged<int, int, void>)&Write, ignore, ignore, ignore, ignore, ignore);
+		bridge.SetupSerializationReader((long)(delegate* unmanaged<void>)&ReaderAlign, (long)(delegate* unmanaged<int, int, void>)&Read, (long)(delegate* unmanaged<long>)&NoObject, ignore, ignore, ignore, ignore);
+		int[] saved = Ints("values", "-123,7,42");
+		SerializedStateWriter.Instance.WriteInt32(saved.Length);
+		foreach (int v in saved)
+			SerializedStateWriter.Instance.WriteInt32(v);
+		SerializedStateWriter.Instance.WriteBoolean(true);
+		SerializedStateWriter.Instance.Align();
+		var back = new int[SerializedStateReader.Instance.ReadInt32()];
+		for (int i = 0; i < back.Length; i++)
+			back[i] = SerializedStateReader.Instance.ReadInt32();
+		Console.WriteLine("B8 wrote " + stream.Count + " bytes, read back " + string.Join(",", back) + " and " + SerializedStateReader.Instance.ReadBoolean());
+
+		var phone = bridge.WP8Utility;
+		MessageBox.Shown += (text, caption) => Console.WriteLine("B9 message box [" + caption + "] " + text);
+		phone.DisplayMessageBox(Input("message", "Saved"), "Game");
+		phone.EnableUserIdleDetection = false;
+		Drain();
+		Console.WriteLine("B9 " + phone.GetOperatingSystem() + " (" + phone.GetOperatingSystemNumeric() + "), device " + phone.GetDeviceName() + " by " + phone.GetDeviceManufacturer()
+			+ ", id " + phone.GetDeviceUniqueId() + ", memory " + phone.GetApplicationCurrentMemoryUsage() + " of " + phone.GetDeviceTotalMemory() + ", DPI " + phone.GetDPI() + ", idle detection " + phone.EnableUserIdleDetection);
+
+		var keyboard = phone.CreateKeyboard();
+		keyboard.Show("", WP8KeyboardType.Default, true, false, false);
+		Drain();
+		var box = (TextBox)grid.Children[0];
+		string typed = Input("typed", "Captain");
+		grid.Dispatcher.BeginInvoke(() => { box.Text = typed; box.RaiseKeyUp(Key.Enter); });
+		Drain();
+		Console.WriteLine("B10 keyboard typed \"" + keyboard.Text + "\", done " + keyboard.IsDone + ", canceled " + keyboard.WasCanceled + ", boxes left " + grid.Children.Count);
+		return 0;
+	}
+}

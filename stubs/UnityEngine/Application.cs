@@ -1,0 +1,48 @@
+// Stand-in for the Unity engine (UnityEngine): Application (platform, data paths and Quit, settable by the host), RuntimePlatform, the dynamicMethod attribute.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, MetroPlayerX86 = 18, MetroPlayerX64 = 19, MetroPlayerARM = 20, WP8Player = 21
+    }
+
+    public sealed partial class Application
+    {
+        static string data = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        static string persistent;
+
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WP8Player;
+        public static bool isPlaying { get { return true; } }
+
+        public static string dataPath { get { return data; } set { data = value; } }
+        public static string persistentDataPath
+        {
+            get { return persistent ?? Path.Combine(data, "PersistentData"); }
+            set { persistent = value; }
+        }
+
+        // Raised by Quit after the player preferences are saved; the host ends the program.
+        public static event Action quitting;
+
+        public static void Quit()
+        {
+            PlayerPrefs.Save();
+            quitting?.Invoke();
+        }
+    }
+
+    [Flags]
+    public enum DynamicMethodType { Instance = 1, Static = 2, Constructor = 4, Reflection = 8 }
+
+    // Marks the methods the native side reaches by reflection.
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Constructor)]
+    public sealed partial class dynamicMethod : Attribute
+    {
+        public DynamicMethodType type;
+        public dynamicMethod(DynamicMethodType type) { this.type = type; }
+    }
+}

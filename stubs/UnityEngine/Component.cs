@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine (UnityEngine): Component and Behaviour, the parts a GameObject is made of.
+using System;
+
+namespace UnityEngine
+{
+    public partial class Component : Object
+    {
+        internal GameObject go;
+
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go.transform; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public Renderer renderer { get { return go.renderer; } }
+        public Collider collider { get { return go.collider; } }
+        public Camera camera { get { return go.camera; } }
+        public AudioSource audio { get { return go.audio; } }
+        public ParticleSystem particleSystem { get { return go.particleSystem; } }
+
+        // Hooks of the engine loop: state changes, copies made by Instantiate, removal by Destroy.
+        internal virtual void RefreshState() { }
+        internal virtual void OnCloned() { }
+        internal virtual void OnRemoved() { }
+
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+
+        public bool CompareTag(string tag) { return go.tag == tag; }
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, value, options); }
+    }
+
+    public partial class Behaviour : Component
+    {
+        bool enabledFlag = true;
+
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set { if (enabledFlag == value) return; enabledFlag = value; RefreshState(); }
+        }
+
+        public bool isActiveAndEnabled { get { return enabledFlag && go.activeInHierarchy; } }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine (UnityEngine): coroutines and what they yield (null for the next frame, WaitForSeconds, another Coroutine).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class YieldInstruction
+    {
+    }
+
+    public sealed partial class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed partial class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public sealed partial class Coroutine : YieldInstruction
+    {
+        internal static readonly List<Coroutine> running = new List<Coroutine>();
+
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal string methodName, invokeName;
+        internal bool done;
+        int yieldFrame;
+        float resumeAt;
+        Coroutine awaited;
+
+        // Runs the routine up to its first yield at once, as Unity does, and keeps it if it goes on.
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            co.Advance();
+            if (!co.done) running.Add(co);
+            return co;
+        }
+
+        void Advance()
+        {
+            if (done) return;
+            if (!routine.MoveNext()) { done = true; return; }
+            object current = routine.Current;
+            yieldFrame = Time.frameCount;
+            resumeAt = current is WaitForSeconds w ? Time.time + w.seconds : 0f;
+            awaited = current as Coroutine;
+        }
+
+        bool Due
+        {
+            get { return Time.frameCount > yieldFrame && Time.time >= resumeAt && (awaited == null || awaited.done); }
+        }
+
+        // Resumes every coroutine that is due in this frame, once each.
+        internal static void ResumeDue()
+        {
+            foreach (Coroutine co in running.ToArray())
+                if (!co.done && co.Due) co.Advance();
+            running.RemoveAll(c => c.done);
+        }
+
+        internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
+        {
+            foreach (Coroutine co in running)
+                if (co.owner == (object)owner && match(co)) co.done = true;
+            running.RemoveAll(c => c.done);
+        }
+
+        internal static bool Any(MonoBehaviour owner, Predicate<Coroutine> match)
+        {
+            return running.Exists(c => c.owner == (object)owner && !c.done && match(c));
+        }
+    }
+}

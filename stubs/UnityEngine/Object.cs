@@ -1,0 +1,139 @@
+// Stand-in for the Unity engine (UnityEngine): Object, the base of every engine object (names, instance ids, "destroyed equals null", Instantiate, Destroy).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("WinRTBridge")]
+
+namespace UnityEngine
+{
+    public partial class Object
+    {
+        static int nextInstanceId;
+        internal int instanceId = ++nextInstanceId;
+        internal bool destroyed;
+        string objectName = "";
+
+        public Object() { }
+
+        public string name
+        {
+            get { return this is Component c && c.go != null ? c.go.name : objectName; }
+            set { if (this is Component c && c.go != null) c.go.name = value; else objectName = value; }
+        }
+
+        public int GetInstanceID() { return instanceId; }
+
+        public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
+        public override int GetHashCode() { return instanceId; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+        // As in Unity, a destroyed object compares equal to null.
+        public static bool operator ==(Object x, Object y)
+        {
+            if (ReferenceEquals(x, y)) return true;
+            if (ReferenceEquals(x, null)) return y.destroyed;
+            if (ReferenceEquals(y, null)) return x.destroyed;
+            return false;
+        }
+        public static bool operator !=(Object x, Object y) { return !(x == y); }
+        public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) EngineLoop.ScheduleDestroy(obj, t); }
+        public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) EngineLoop.DestroyNow(obj); }
+
+        // There is one scene and no level is ever loaded here, so every object already lives on.
+        public static void DontDestroyOnLoad(Object target) { }
+
+        public static Object Instantiate(Object original) { return Clone(original, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Clone(original, t => { t.position = position; t.rotation = rotation; });
+        }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            Object[] all = FindObjectsOfType(type);
+            return all.Length > 0 ? all[0] : null;
+        }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = new List<Object>();
+            foreach (GameObject go in GameObject.all)
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) found.Add(go);
+                foreach (Component c in go.components)
+                    if (type.IsInstanceOfType(c)) found.Add(c);
+            }
+            return found.ToArray();
+        }
+
+        // Copies the original's whole hierarchy (a GameObject, or the GameObject a component sits on),
+        // pointing references inside the copied hierarchy at the copies, then wakes the copies.
+        static Object Clone(Object original, Action<Transform> place)
+        {
+            if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
+            if (srcRoot == null)
+            {
+                Object copy = (Object)original.MemberwiseClone();
+                copy.Renew();
+                copy.objectName = original.name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            GameObject root = CloneTree(srcRoot, null, map);
+            root.name = srcRoot.name + "(Clone)";
+            foreach (Object copy in map.Values)
+            {
+                if (!(copy is Component)) continue;
+                for (Type t = copy.GetType(); t != typeof(Component); t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(copy) is Object v && map.TryGetValue(v, out Object nv))
+                            f.SetValue(copy, nv);
+                    }
+                }
+            }
+            place?.Invoke(root.transform);
+            root.Refresh();
+            return map[original];
+        }
+
+        static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
+        {
+            var go = (GameObject)src.MemberwiseClone();
+            go.Renew();
+            go.components = new List<Component>();
+            map[src] = go;
+            foreach (Component c in src.components)
+            {
+                var cc = (Component)c.MemberwiseClone();
+                cc.Renew();
+                cc.go = go;
+                cc.OnCloned();
+                go.components.Add(cc);
+                map[c] = cc;
+            }
+            go.transform.parentTransform = parent;
+            if (parent != null) parent.children.Add(go.transform);
+            GameObject.all.Add(go);
+            foreach (Transform child in src.transform.children)
+                CloneTree(child.gameObject, go.transform, map);
+            return go;
+        }
+
+        void Renew()
+        {
+            instanceId = ++nextInstanceId;
+            destroyed = false;
+        }
+    }
+}

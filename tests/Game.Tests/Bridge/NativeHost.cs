@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The phone player's part in the bridge tests. The bridge passes native addresses as 32-bit
+    /// ints, so the host's memory comes from below 2 GiB, and a callback handed one of the
+    /// bridge's stack addresses rebuilds it from the upper half of its own stack address.
+    /// </summary>
+    static unsafe class NativeHost
+    {
+        [DllImport("libc")]
+        static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
+
+        [DllImport("libc")]
+        static extern int munmap(IntPtr addr, UIntPtr length);
+
+        /// <summary>
+        /// Zeroed memory whose address fits in an int.
+        /// </summary>
+        public static int Alloc(int size)
+        {
+            for (long hint = 0x50000000; hint < 0x80000000; hint += 0x1000000)
+            {
+                var p = mmap(new IntPtr(hint), (UIntPtr)size, 3, 0x22, -1, IntPtr.Zero);
+                if (p.ToInt64() != -1 && p.ToInt64() + size <= int.MaxValue)
+                    return (int)p;
+                munmap(p, (UIntPtr)size);
+            }
+            throw new OutOfMemoryException("no memory below 2 GiB");
+        }
+
+        public static byte* StackAddress(int truncated)
+        {
+            long own = (long)&truncated;
+            return (byte*)((own & ~0xFFFFFFFFL) | (uint)truncated);
+        }
+
+        /// <summary>
+        /// Waits until the UI dispatcher has run everything queued so far.
+        /// </summary>
+        public static void Drain()
+        {
+            using (var done = new ManualResetEventSlim())
+            {
+                Deployment.Current.Dispatcher.BeginInvoke(done.Set);
+                if (!done.Wait(5000))
+                    throw new TimeoutException("UI dispatcher did not drain");
+            }
+        }
+
+        public static string ReadString(int address)
+        {
+            return Marshal.PtrToStringUTF8(new IntPtr(address));
+        }
+    }
+}
