@@ -1,4 +1,4 @@
-// Stand-in for the phone UI runtime (System.Windows): the application, its deployment dispatcher, message boxes and routed events.
+// Stand-in for the phone UI runtime (System.Windows, System.Windows.Media, System.Runtime.InteropServices.WindowsRuntime): the application, its deployment dispatcher, message boxes, routed events, transforms and the ReadOnlyArray attribute.
 using System;
 using System.Windows.Threading;
 

@@ -32,6 +32,11 @@ namespace System.Windows.Threading
             }
         }
 
+        public bool CheckAccess()
+        {
+            return Thread.CurrentThread == thread;
+        }
+
         public void BeginInvoke(Action action)
         {
             queue.Add(action);

@@ -7,8 +7,8 @@ using System.Runtime.InteropServices;
 namespace UnityEngine.Internal
 {
     /// <summary>
-    /// Load lists the type registries of the loaded script assemblies (every static
-    /// UnityEngine.Internal class with a public static IntPtr GetUnityType(int)) in a native table:
+    /// Load lists the type registries of the assemblies loaded that reference the engine (every
+    /// static UnityEngine.Internal class with a public static IntPtr GetUnityType(int)) in a native table:
     /// an int count, 4 bytes of padding, then each registry's RuntimeMethodHandle value as 8
     /// bytes, the form $MethodUtility.GetUnityType takes. The native side reads addresses as
     /// 32-bit ints, so the table lies below 2 GiB.

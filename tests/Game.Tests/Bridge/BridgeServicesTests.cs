@@ -223,7 +223,7 @@ namespace Game.Tests
                 .GetProperty("LoadedAssemblies", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
             var names = loaded.Select(a => a.GetName().Name).ToList();
             Assert.Equal(new[] { "UnityEngine", "Assembly-CSharp" }, names.Take(2));
-            Assert.Equal(new[] { "Prime31", "RenriLin", "System.Private.CoreLib" }, names.Skip(2).OrderBy(n => n));
+            Assert.Equal(new[] { "Prime31", "RenriLin", "System.Private.CoreLib", "WinRTBridge" }, names.Skip(2).OrderBy(n => n));
 
             Assert.Equal(0, utils.LoadAssemblies(null));
             Assert.StartsWith("Failed to load assemblies:", utils.LoadAssembliesError);

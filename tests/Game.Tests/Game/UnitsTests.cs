@@ -341,6 +341,9 @@ namespace Game.Tests
 				return n;
 			};
 			Assert.InRange(shots(3), 9, 11);
+			ParticleSystem[] flashes = gun.flash.GetComponentsInChildren<ParticleSystem>();
+			Assert.Equal(5, flashes.Length);
+			Assert.Contains(flashes, p => p.isPlaying);
 			gun.Pause();
 			Bullet flying = gun.bullets.First(b => b.gameObject.activeSelf);
 			Vector3 at = flying.transform.position;
@@ -406,6 +409,7 @@ namespace Game.Tests
 				EngineLoop.Step(1f / 60);
 			}
 			Assert.InRange(Time.time, 2, 4);
+			Assert.Equal(BaseUnit.burntColor.r, soldier.sprite.color.r, 2);
 			Assert.False(gun.flames.isPlaying);
 			UnitsScene.Frames(1.5f);
 			Assert.InRange(reloading.progress, 0.4f, 0.6f);
