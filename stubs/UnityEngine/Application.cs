@@ -16,7 +16,6 @@ namespace UnityEngine
         static string persistent;
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WP8Player;
-        public static bool isPlaying { get { return true; } }
 
         public static string dataPath { get { return data; } set { data = value; } }
         public static string persistentDataPath

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): AudioSource, AudioClip and AudioListener (playback state over game time; no sound is made).
+// Stand-in for the Unity engine (UnityEngine): AudioSource and AudioClip (playback state over game time; no sound is made).
 namespace UnityEngine
 {
     public sealed partial class AudioClip : Object
@@ -23,7 +23,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
 
         // Seconds into the clip.
@@ -44,6 +43,7 @@ namespace UnityEngine
         }
 
         public void Play() { PlayDelayed(0f); }
+
         // Counts as playing from now; the clip starts after delay seconds.
         public void PlayDelayed(float delay) { playing = true; paused = false; startTime = Time.time + delay; }
         public void Stop() { playing = paused = false; }
@@ -53,13 +53,6 @@ namespace UnityEngine
             paused = true;
             pausedAt = Time.time;
         }
-        public void UnPause()
-        {
-            if (!paused) return;
-            startTime += Time.time - pausedAt;
-            paused = false;
-        }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 
         internal override void RefreshState()
         {
@@ -69,11 +62,5 @@ namespace UnityEngine
         }
 
         internal override void OnCloned() { awakePlayed = playing = paused = false; }
-    }
-
-    public sealed partial class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -8,11 +8,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public bool orthographic;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
         // The first enabled camera tagged "MainCamera" on an active object.
@@ -21,14 +16,9 @@ namespace UnityEngine
             get
             {
                 foreach (Object o in FindObjectsOfType(typeof(Camera)))
-                    if (((Camera)o).isActiveAndEnabled && ((Camera)o).CompareTag("MainCamera")) return (Camera)o;
+                    if (((Camera)o).isActiveAndEnabled && ((Camera)o).tag == "MainCamera") return (Camera)o;
                 return null;
             }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return System.Array.FindAll(System.Array.ConvertAll(FindObjectsOfType(typeof(Camera)), o => (Camera)o), c => c.enabled); }
         }
 
         public float aspect
@@ -36,7 +26,6 @@ namespace UnityEngine
             get { return fixedAspect ?? (pixelHeight == 0f ? 1f : pixelWidth / pixelHeight); }
             set { fixedAspect = value; }
         }
-        public void ResetAspect() { fixedAspect = null; }
 
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
         public float pixelWidth { get { return pixelRect.width; } }
@@ -79,6 +68,5 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 480;
         public static int height { get; set; } = 800;
-        public static float dpi { get; set; } = 264f;
     }
 }

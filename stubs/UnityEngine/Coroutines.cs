@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): coroutines and what they yield (null for the next frame, WaitForSeconds, another Coroutine).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -15,26 +14,21 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed partial class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public sealed partial class Coroutine : YieldInstruction
     {
         internal static readonly List<Coroutine> running = new List<Coroutine>();
 
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName, invokeName;
         internal bool done;
         int yieldFrame;
         float resumeAt;
         Coroutine awaited;
 
         // Runs the routine up to its first yield at once, as Unity does, and keeps it if it goes on.
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner, routine = routine };
             co.Advance();
             if (!co.done) running.Add(co);
             return co;
@@ -63,16 +57,11 @@ namespace UnityEngine
             running.RemoveAll(c => c.done);
         }
 
-        internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
+        internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in running)
-                if (co.owner == (object)owner && match(co)) co.done = true;
+                if (co.owner == (object)owner) co.done = true;
             running.RemoveAll(c => c.done);
-        }
-
-        internal static bool Any(MonoBehaviour owner, Predicate<Coroutine> match)
-        {
-            return running.Exists(c => c.owner == (object)owner && !c.done && match(c));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): GameObject, its components, activation, lookup by name and tag, messages.
+// Stand-in for the Unity engine (UnityEngine): GameObject, its components, activation, lookup by name, messages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -27,16 +27,12 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         public bool activeSelf { get { return activeSelfFlag; } }
         public bool activeInHierarchy
         {
             get { Transform p = transform.parentTransform; return activeSelfFlag && (p == null || p.gameObject.activeInHierarchy); }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -91,14 +87,6 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
             return found.ToArray();
         }
-        public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            Component[] found = GetComponentsInChildren(type, false);
-            return found.Length > 0 ? found[0] : null;
-        }
-        public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
@@ -118,8 +106,6 @@ namespace UnityEngine
             foreach (Transform c in t.children) Collect(c, type, includeInactive, found);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!activeInHierarchy) return;
@@ -127,19 +113,13 @@ namespace UnityEngine
             foreach (Component c in components.ToArray())
             {
                 if (!(c is MonoBehaviour)) continue;
-                MethodInfo m = MonoBehaviour.FindMethod(c.GetType(), methodName, value);
+                MethodInfo m = MonoBehaviour.FindMethod(c.GetType(), methodName);
                 if (m == null) continue;
                 received = true;
                 EngineLoop.Invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { value });
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform t in transform.children.ToArray()) t.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         // Finds an active object by name, or by a path such as "Root/Child" ("/Root/Child" for a root).
@@ -157,17 +137,6 @@ namespace UnityEngine
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(tag);
-            return found.Length > 0 ? found[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return all.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
     }
 

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): Input, keys, mouse and touches as the host sets them.
+// Stand-in for the Unity engine (UnityEngine): Input, keys and mouse as the host sets them, and the Touch the UI hands on.
 // Host side: Input.SetKey(KeyCode, bool) and Input.SetMouseButton(int, bool) press or release;
-// Input.mousePosition is settable; Input.SetTouches(Touch[]) gives this frame's touches.
+// Input.mousePosition is settable.
 // GetKeyDown/GetKeyUp and GetMouseButtonDown/Up are true from the press/release until the end
 // of the next EngineLoop.Step. EngineLoop.Reset clears it all.
 using System.Collections.Generic;
@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed partial class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static Touch[] currentTouches = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
 
@@ -21,20 +20,11 @@ namespace UnityEngine
         }
 
         public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
-        public static void SetTouches(Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
-
-        public static int touchCount { get { return currentTouches.Length; } }
-        public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
-        public static Touch GetTouch(int index) { return currentTouches[index]; }
 
         // The end of a step: presses and releases are no longer new.
         internal static void EndFrame() { down.Clear(); up.Clear(); }
@@ -43,7 +33,6 @@ namespace UnityEngine
         {
             held.Clear();
             EndFrame();
-            currentTouches = new Touch[0];
             mousePosition = Vector3.zero;
         }
     }
@@ -54,8 +43,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }

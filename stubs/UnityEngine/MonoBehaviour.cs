@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): MonoBehaviour, the script base (message methods found by reflection, coroutines, Invoke, the serialization hooks).
+// Stand-in for the Unity engine (UnityEngine): MonoBehaviour, the script base (message methods found by reflection, coroutines, the serialization hooks).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,11 +25,10 @@ namespace UnityEngine
         public virtual void Unity_Deserialize() { }
         public virtual void Unity_RemapPPtrs() { }
 
-        public static void print(object message) { Debug.Log(message); }
 
-        // A script's own method of that name (private ones too, from the class up to MonoBehaviour)
-        // taking no argument, or one argument when a value is given.
-        internal static MethodInfo FindMethod(Type type, string name, object value = null)
+        // A script's own method of that name (private ones too, from the class up to MonoBehaviour),
+        // one taking no argument if there is one, else one taking one argument.
+        internal static MethodInfo FindMethod(Type type, string name)
         {
             lock (methods)
             {
@@ -75,37 +74,7 @@ namespace UnityEngine
             StopAllCoroutines();
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            MethodInfo m = FindMethod(GetType(), methodName, value);
-            var routine = (IEnumerator)EngineLoop.Invoke(m, this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Coroutine.Start(this, routine, methodName);
-        }
-
-        public void StopCoroutine(string methodName) { Coroutine.Stop(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Coroutine.Stop(this, c => c == routine); }
-        public void StopAllCoroutines() { Coroutine.Stop(this, c => c.invokeName == null); }
-
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Coroutine.Start(this, Invoking(methodName, time, repeatRate), null).invokeName = methodName;
-        }
-        public void CancelInvoke() { Coroutine.Stop(this, c => c.invokeName != null); }
-        public void CancelInvoke(string methodName) { Coroutine.Stop(this, c => c.invokeName == methodName); }
-        public bool IsInvoking(string methodName) { return Coroutine.Any(this, c => c.invokeName == methodName); }
-
-        IEnumerator Invoking(string methodName, float time, float repeatRate)
-        {
-            yield return new WaitForSeconds(time);
-            do
-            {
-                Call(methodName);
-                if (repeatRate < 0f) yield break;
-                yield return new WaitForSeconds(repeatRate);
-            } while (true);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine); }
+        public void StopAllCoroutines() { Coroutine.StopAll(this); }
     }
 }

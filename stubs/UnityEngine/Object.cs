@@ -42,24 +42,11 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) EngineLoop.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) EngineLoop.DestroyNow(obj); }
 
         // There is one scene and no level is ever loaded here, so every object already lives on.
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object Instantiate(Object original) { return Clone(original, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, t => { t.position = position; t.rotation = rotation; });
-        }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object Instantiate(Object original) { return Clone(original); }
 
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -76,17 +63,10 @@ namespace UnityEngine
 
         // Copies the original's whole hierarchy (a GameObject, or the GameObject a component sits on),
         // pointing references inside the copied hierarchy at the copies, then wakes the copies.
-        static Object Clone(Object original, Action<Transform> place)
+        static Object Clone(Object original)
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcRoot == null)
-            {
-                Object copy = (Object)original.MemberwiseClone();
-                copy.Renew();
-                copy.objectName = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject srcRoot = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject root = CloneTree(srcRoot, null, map);
             root.name = srcRoot.name + "(Clone)";
@@ -102,7 +82,6 @@ namespace UnityEngine
                     }
                 }
             }
-            place?.Invoke(root.transform);
             root.Refresh();
             return map[original];
         }

@@ -10,21 +10,12 @@ namespace UnityEngine
         public bool loop = true;
         public bool playOnAwake = true;
         public float startLifetime = 5f;
-        public float startSpeed = 5f;
-        public float startSize = 1f;
-        public Color startColor = Color.white;
-        public float emissionRate = 10f;
-        public bool enableEmission = true;
 
         float Elapsed { get { return (paused ? pausedAt : Time.time) - startTime; } }
-
-        // Seconds into the current cycle.
-        public float time { get { return !playing ? 0f : loop ? Mathf.Repeat(Elapsed, duration) : Mathf.Min(Elapsed, duration); } }
 
         // A system that does not loop plays until its last particles die.
         public bool isPlaying { get { return playing && !paused && (loop || Elapsed < duration + startLifetime); } }
         public bool isPaused { get { return playing && paused; } }
-        public bool isStopped { get { return !isPlaying && !paused; } }
 
         public void Play(bool withChildren = true)
         {
@@ -45,8 +36,6 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Family(withChildren))
                 if (ps.isPlaying) { ps.paused = true; ps.pausedAt = Time.time; }
         }
-
-        public void Clear(bool withChildren = true) { }
 
         ParticleSystem[] Family(bool withChildren)
         {

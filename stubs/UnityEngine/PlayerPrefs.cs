@@ -91,8 +91,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
-        public static bool HasKey(string key) { Load(); return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Load(); values.Remove(key); }
         public static void DeleteAll() { Load(); values.Clear(); }
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
             set { currentSeed = value; generator = new System.Random(value); }
         }
 
-        public static void InitState(int seed) { Random.seed = seed; }
-
         // 0..1, both ends included.
         public static float value { get { return (float)(generator.Next(0, 16777217) / 16777216.0); } }
 
@@ -22,14 +20,5 @@ namespace UnityEngine
 
         // min..max-1; min when max <= min.
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * 2f * Mathf.PI, r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
-        }
     }
 }

@@ -10,17 +10,15 @@ namespace UnityEngine
         byte[] data;
 
         public string text { get { return new StreamReader(new MemoryStream(data), Encoding.UTF8).ReadToEnd(); } }
-        public byte[] bytes { get { return (byte[])data.Clone(); } }
 
         internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
     }
 
     public sealed partial class Resources
     {
-        static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
+        static readonly string[] textExtensions = { ".xml", ".txt", ".json" };
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         // Only text assets exist here: <dataPath>/Resources/<path> with a text asset's extension.
         public static Object Load(string path, Type systemTypeInstance)
