@@ -21,19 +21,12 @@ using Handles = WinRTBridge.GCHandledObjects;
 // callbacks rebuild the bridge's stack addresses from the upper half of their own.
 static unsafe class BridgeHost
 {
-	static Dictionary<string, string> inputs;
 	static readonly List<byte> stream = new List<byte>();
 	static int position;
 
-	static string Input(string key, string fallback)
-	{
-		string value;
-		return inputs.TryGetValue(key, out value) ? value : fallback;
-	}
-
 	static int[] Ints(string key, string fallback)
 	{
-		return Input(key, fallback).Split(new[] { ',', 'x' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+		return HostInputs.Get(key, fallback).Split(new[] { ',', 'x' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
 	}
 
 	[DllImport("libc")]
@@ -71,7 +64,6 @@ static unsafe class BridgeHost
 
 	public static int Run(string[] args)
 	{
-		inputs = args.Select(a => a.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
 		IBridge bridge = WinRTBridge.WinRTBridge.GetInstance();
 		var reports = new List<string>();
 		bridge.ExceptionHandling.SetupExceptionHandler((handle, message) => reports.Add(message.Split('\n')[0]));
@@ -90,7 +82,7 @@ static unsafe class BridgeHost
 		int id = bridge.GCHandles.Create("kept");
 		Console.WriteLine("B2 after two sweeps: allocated " + objects.AllocatedObjectCount + "; GCHandles id " + id + " -> " + bridge.GCHandles.GetObject(id));
 
-		int ptr = Convert.ToInt32(Input("ptr", "0x1234"), 16);
+		int ptr = Convert.ToInt32(HostInputs.Get("ptr", "0x1234"), 16);
 		var style = new UnityEngine.GUIStyle();
 		bridge.Marshalling.MarshalNativePtrIntoFirstField(style, ptr);
 		int[] r = Ints("rect", "2,3,10,4");
@@ -99,7 +91,7 @@ static unsafe class BridgeHost
 		Console.WriteLine("B3 GUIStyle m_Ptr 0x" + bridge.Marshalling.MarshalFirstFieldIntoNativePtr(style).ToString("x") + "; rect -> xMax " + glyph.uv.xMax + ", yMax " + glyph.uv.yMax
 			+ "; marshal callback pointer " + bridge.Marshalling.GetMarshalFirstFieldIntoNativePtrDelegatePtr() + " (" + (reports.LastOrDefault() ?? "ok") + ")");
 
-		string assemblies = Input("assemblies", "UnityEngine.dll,Prime31.dll,RenriLin.dll,Assembly-CSharp.dll,notes.txt");
+		string assemblies = HostInputs.Get("assemblies", "UnityEngine.dll,Prime31.dll,RenriLin.dll,Assembly-CSharp.dll,notes.txt");
 		int metadata = bridge.Utils.LoadAssemblies(assemblies.Replace(',', '\n'));
 		var loaded = (List<Assembly>)typeof(WinRTBridge.AssemblyProvider).GetProperty("LoadedAssemblies", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		int registries = metadata == 0 ? 0 : *(int*)metadata;
@@ -142,7 +134,7 @@ static unsafe class BridgeHost
 
 		try
 		{
-			bridge.ExceptionHandling.RaiseException(0, Input("error", "Native assert"));
+			bridge.ExceptionHandling.RaiseException(0, HostInputs.Get("error", "Native assert"));
 		}
 		catch (UnityEngine.UnityException e)
 		{
@@ -167,7 +159,7 @@ static unsafe class BridgeHost
 
 		var phone = bridge.WP8Utility;
 		MessageBox.Shown += (text, caption) => Console.WriteLine("B9 message box [" + caption + "] " + text);
-		phone.DisplayMessageBox(Input("message", "Saved"), "Game");
+		phone.DisplayMessageBox(HostInputs.Get("message", "Saved"), "Game");
 		phone.EnableUserIdleDetection = false;
 		Drain();
 		Console.WriteLine("B9 " + phone.GetOperatingSystem() + " (" + phone.GetOperatingSystemNumeric() + "), device " + phone.GetDeviceName() + " by " + phone.GetDeviceManufacturer()
@@ -177,7 +169,7 @@ static unsafe class BridgeHost
 		keyboard.Show("", WP8KeyboardType.Default, true, false, false);
 		Drain();
 		var box = (TextBox)grid.Children[0];
-		string typed = Input("typed", "Captain");
+		string typed = HostInputs.Get("typed", "Captain");
 		grid.Dispatcher.BeginInvoke(() => { box.Text = typed; box.RaiseKeyUp(Key.Enter); });
 		Drain();
 		Console.WriteLine("B10 keyboard typed \"" + keyboard.Text + "\", done " + keyboard.IsDone + ", canceled " + keyboard.WasCanceled + ", boxes left " + grid.Children.Count);

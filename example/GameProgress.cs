@@ -10,33 +10,31 @@ static class GameProgressHost
 {
 	public static void Run(string[] args)
 	{
-		var input = args.Where(a => a.Contains('=')).ToDictionary(a => a.Split('=')[0], a => a.Substring(a.IndexOf('=') + 1));
-		string Get(string key, string def) { return input.TryGetValue(key, out string v) ? v : def; }
 
 		EngineLoop.Reset();
-		PlayerPrefs.FilePath = Get("prefs", Path.Combine(Path.GetTempPath(), "game-progress-prefs.txt"));
+		PlayerPrefs.FilePath = HostInputs.Get("prefs", Path.Combine(Path.GetTempPath(), "game-progress-prefs.txt"));
 		PlayerPrefs.Reload();
-		if (Get("fresh", "0") == "1") PlayerPrefs.DeleteAll();
+		if (HostInputs.Get("fresh", "0") == "1") PlayerPrefs.DeleteAll();
 		Console.WriteLine("progress: " + (PlayerPrefs.GetInt("wasAlreadyRun") == 1 ? "read back from " : "first run, starting loadout; saved to ") + PlayerPrefs.FilePath);
-		TextManager.language = Get("lang", "en");
+		TextManager.language = HostInputs.Get("lang", "en");
 		LevelInfo.currentLevel = null;
 		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
 		camera.tag = "MainCamera";
 		camera.orthographicSize = 480;
-		camera.aspect = float.Parse(Get("aspect", "0.6666667"), System.Globalization.CultureInfo.InvariantCulture);
+		camera.aspect = float.Parse(HostInputs.Get("aspect", "0.6666667"), System.Globalization.CultureInfo.InvariantCulture);
 		new GameObject("ScreenInfo").AddComponent<ScreenInfo>();
 		TextMesh scoreText = new GameObject("Score").AddComponent<TextMesh>();
 		scoreText.gameObject.AddComponent<ScoreDisplay>();
 		new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
 		Print();
 
-		PlayerInfo.Score += int.Parse(Get("score", "0"));
-		if (input.ContainsKey("level"))
+		PlayerInfo.Score += int.Parse(HostInputs.Get("score", "0"));
+		if (HostInputs.Has("level"))
 		{
-			PlayerInfo.UnlockLevel(int.Parse(Get("level", "0")));
-			PlayerInfo.CurrentLevel = int.Parse(Get("level", "0"));
+			PlayerInfo.UnlockLevel(int.Parse(HostInputs.Get("level", "0")));
+			PlayerInfo.CurrentLevel = int.Parse(HostInputs.Get("level", "0"));
 		}
-		foreach (string id in Get("buy", "").Split(',').Where(s => s.Length > 0))
+		foreach (string id in HostInputs.Get("buy", "").Split(',').Where(s => s.Length > 0))
 		{
 			// Into the first slot of the item's kind that is free or holds it.
 			ShopItem item = ItemInfo.GetById(id);
@@ -53,7 +51,7 @@ static class GameProgressHost
 			}
 			Console.WriteLine("buy " + id + " level " + level + " in " + slot + ": " + (can ? "bought" : "not affordable") + ", score " + PlayerInfo.Score);
 		}
-		if (input.ContainsKey("sound")) PlayerInfo.SoundEnabled = Get("sound", "") != "off";
+		if (HostInputs.Has("sound")) PlayerInfo.SoundEnabled = HostInputs.Get("sound", "") != "off";
 
 		GameManager.GetInstance().Enter(null);
 		Level lev = LevelInfo.currentLevel;
@@ -61,7 +59,7 @@ static class GameProgressHost
 		Console.WriteLine("level " + PlayerInfo.CurrentLevel + " \"" + lev.Name() + "\" day " + day.number + "/" + lev.days.Count + (PlayerInfo.IsSurvival ? " survival" : "")
 			+ "\n  briefing: " + lev.Briefing() + "\n  intel: " + day.Intel() + "\n  tip: " + day.Tip());
 		Wave wave = null;
-		for (int t = 0; t <= int.Parse(Get("seconds", "45")) && !lev.CurrentWave.IsEndWave; t++)
+		for (int t = 0; t <= int.Parse(HostInputs.Get("seconds", "45")) && !lev.CurrentWave.IsEndWave; t++)
 		{
 			if (lev.CurrentWave != wave)
 			{
@@ -74,7 +72,7 @@ static class GameProgressHost
 		Console.WriteLine("  progress " + day.Progress.ToString("0.00") + (lev.CurrentWave.IsEndWave ? ", day won" : ", day lost"));
 		if (lev.CurrentWave.IsEndWave)
 		{
-			PlayerInfo.UpdateStars(int.Parse(Get("stars", "3")));
+			PlayerInfo.UpdateStars(int.Parse(HostInputs.Get("stars", "3")));
 			if (lev.HasNextDay) GameManager.EndOfDay(); else GameManager.EndOfLevel();
 		}
 		else

@@ -18,10 +18,8 @@ static class GameStatesHost
 
 	public static void Run(string[] args)
 	{
-		var input = args.Where(a => a.Contains('=')).ToDictionary(a => a.Split('=')[0], a => a.Substring(a.IndexOf('=') + 1));
-		string Get(string key, string def) { return input.TryGetValue(key, out string v) ? v : def; }
-		UnityEngine.Random.seed = int.Parse(Get("seed", "1"));
-		Scene(int.Parse(Get("level", "0")), Get("lang", "en"));
+		UnityEngine.Random.seed = int.Parse(HostInputs.Get("seed", "1"));
+		Scene(int.Parse(HostInputs.Get("level", "0")), HostInputs.Get("lang", "en"));
 
 		StateManager.ChangeState((FSMState<StateManager>)new PauseStateBinding().CreateInstance());
 		Key(KeyCode.Escape);
@@ -37,7 +35,7 @@ static class GameStatesHost
 		Frames(1f);
 		Console.WriteLine("pause: resume -> state " + State + ", closed " + PauseState.pauseClosed + ", resume x " + p.resume.transform.position.x);
 
-		for (int i = int.Parse(Get("kills", "12")); i > 0; i--)
+		for (int i = int.Parse(HostInputs.Get("kills", "12")); i > 0; i--)
 			GameManager.Killed(null);
 		float start = Time.time;
 		StateManager.ChangeState(new GameOverState());
@@ -48,7 +46,7 @@ static class GameStatesHost
 		Console.WriteLine("game over: explosions " + (UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Length - 1) + ", fade " + GameObject.Find("Fade").GetComponent<PackedSprite>().color + " after " + (Time.time - start).ToString("0.00") + " s, \"" + p.modalText.text.Replace("\n", " ") + "\", survival best " + PlayerInfo.SurvivalBest("survival"));
 		StateManager.ChangeState(GameManager.GetInstance());
 
-		foreach (string id in Get("tutorials", "targeting,medal,multitargeting,grenade,artillery").Split(','))
+		foreach (string id in HostInputs.Get("tutorials", "targeting,medal,multitargeting,grenade,artillery").Split(','))
 		{
 			StateManager.ChangeState(new TutorialState(id));
 			Console.Write("tutorial " + id + ": \"" + tut.tutorialText.GetComponent<TextMesh>().text + "\", tutorial camera " + tutorial.enabled);

@@ -11,8 +11,6 @@ static class GameStoreHost
 {
 	public static void Run(string[] args)
 	{
-		var input = args.Where(a => a.Contains('=')).ToDictionary(a => a.Split('=')[0], a => a.Substring(a.IndexOf('=') + 1));
-		string Get(string key, string def) { return input.TryGetValue(key, out string v) ? v : def; }
 
 		EngineLoop.Reset();
 		PlayerPrefs.FilePath = System.IO.Path.GetTempFileName();
@@ -22,10 +20,10 @@ static class GameStoreHost
 		D39StoreAssets.ownedItems.Clear();
 		D39StoreAssets.itemLoadingMsg = null;
 		InAppsInputManager.Locked = false;
-		foreach (string[] f in Get("store", "missions:Missions:$1.99,survival:Survival:$1.99,missions_survival:Both modes:$2.99,multiplier_3x:Multiplier:$0.99,medals_50k:Medals:$2.99:consumable")
+		foreach (string[] f in HostInputs.Get("store", "missions:Missions:$1.99,survival:Survival:$1.99,missions_survival:Both modes:$2.99,multiplier_3x:Multiplier:$0.99,medals_50k:Medals:$2.99:consumable")
 			.Split(',').Select(p => p.Split(':')))
 			Store.RegisterProduct(f[0], f[1], f[1] + " for the bunker", f[2], f.Length > 3 ? ProductType.Consumable : ProductType.Durable);
-		Store.SetListingFails(Get("listing", "") == "fail");
+		Store.SetListingFails(HostInputs.Get("listing", "") == "fail");
 
 		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
 		camera.tag = "MainCamera";
@@ -53,7 +51,7 @@ static class GameStoreHost
 		foreach (UIInAppItem item in items)
 			Console.WriteLine("  " + item.shopItem + ": " + item.name.text + " / " + item.description.text + " / " + item.price.text + (item.pickMe != null && item.pickMe.color.a > 0f ? " <- pick me" : ""));
 
-		foreach (string id in Get("tap", "missions_survival").Split(','))
+		foreach (string id in HostInputs.Get("tap", "missions_survival").Split(','))
 		{
 			UIInAppItem item = items.FirstOrDefault(i => i.shopItem == id);
 			bool locked = InAppList.Locked;

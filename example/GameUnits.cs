@@ -21,12 +21,10 @@ static class GameUnitsHost
 
 	public static void Run(string[] args)
 	{
-		var input = args.Where(a => a.Contains('=')).ToDictionary(a => a.Split('=')[0], a => a.Substring(a.IndexOf('=') + 1));
-		string Get(string key, string def) { return input.TryGetValue(key, out string v) ? v : def; }
-		UnitNameEnum[] names = Get("units", "SOLDIER_1,SOLDIER_3,TANK_1,KAMIKAZE").Split(',').Select(n => Enum.Parse<UnitNameEnum>(n)).ToArray();
-		string[] items = Get("guns", "anti_infantry_gun,anti_vehicle_gun").Split(',');
-		float seconds = float.Parse(Get("seconds", "30"), System.Globalization.CultureInfo.InvariantCulture);
-		UnityEngine.Random.seed = int.Parse(Get("seed", "1"));
+		UnitNameEnum[] names = HostInputs.Get("units", "SOLDIER_1,SOLDIER_3,TANK_1,KAMIKAZE").Split(',').Select(n => Enum.Parse<UnitNameEnum>(n)).ToArray();
+		string[] items = HostInputs.Get("guns", "anti_infantry_gun,anti_vehicle_gun").Split(',');
+		float seconds = float.Parse(HostInputs.Get("seconds", "30"), System.Globalization.CultureInfo.InvariantCulture);
+		UnityEngine.Random.seed = int.Parse(HostInputs.Get("seed", "1"));
 
 		EngineLoop.Reset();
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "units-" + Path.GetRandomFileName());

@@ -24,6 +24,7 @@ static class Program
 				inputs.Add(a);
 		}
 		var rest = inputs.ToArray();
+		HostInputs.Set(rest);
 		switch (args[0])
 		{
 		case "bridge":
@@ -40,5 +41,27 @@ static class Program
 			Console.Error.WriteLine("unknown part: " + args[0]);
 			return 2;
 		}
+	}
+}
+
+// The key=value inputs of a run, for the parts' hosts.
+static class HostInputs
+{
+	static Dictionary<string, string> values = new Dictionary<string, string>();
+
+	public static void Set(string[] args)
+	{
+		values = args.Where(a => a.Contains('=')).ToDictionary(a => a.Substring(0, a.IndexOf('=')), a => a.Substring(a.IndexOf('=') + 1));
+	}
+
+	public static bool Has(string key)
+	{
+		return values.ContainsKey(key);
+	}
+
+	public static string Get(string key, string fallback)
+	{
+		string value;
+		return values.TryGetValue(key, out value) ? value : fallback;
 	}
 }
