@@ -23,9 +23,7 @@ public class OrthographicSizeTweenProperty : AbstractTweenProperty
 
 	public override bool validateTarget( object target )
 	{
-		// Any other target, a Camera itself included, is rejected rather than read as a Transform.
-		var tr = target as Transform;
-		cam = tr != null ? tr.GetComponent<Camera>() : null;
+		cam = (target as Transform).GetComponent<Camera>() as Camera;
 		
 		return cam != null;
 	}

@@ -113,10 +113,8 @@ public class PauseState : FSMState<StateManager> {
             } else if (t == nextDayText) {
                 newPos.x = ScreenInfo.Width/4;
             }
-            // Every tween except the last unlocks input when it finishes. The slowest one, which
-            // is the last, gets no handler, so input may unlock before the sound button has
-            // stopped moving.
-            if (i == elements.Length-1) {
+            // Only the last and slowest tween unlocks input, once every element has arrived.
+            if (i != elements.Length-1) {
                 Go.to(t, 0.3f + i*step, new TweenConfig().position(newPos, false).setEaseType(EaseType.CircOut));
             } else {
                 Go.to(t, 0.3f + i*step, new TweenConfig().position(newPos, false).setEaseType(EaseType.CircOut).onComplete(delegate(AbstractTween tween) {

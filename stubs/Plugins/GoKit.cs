@@ -1,4 +1,4 @@
-// Stand-in for GoKit: tweens stepped by the engine's frame hook, with easing, delays, loops, from/relative tweens and chains.
+// Stand-in for GoKit: tweens stepped by the engine's frame hook, with easing, loops, from/relative tweens and chains.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -151,11 +151,9 @@ public class Tween : AbstractTween
 	public object target { get; private set; }
 	public bool isFrom;
 	public EaseType easeType;
-	readonly float _delay;
 
 	readonly List<AbstractTweenProperty> _properties = new List<AbstractTweenProperty>();
 	float _elapsed;
-	float _delayLeft;
 	bool _started;
 	bool _isReversed;
 
@@ -166,7 +164,6 @@ public class Tween : AbstractTween
 	{
 		this.target = target;
 		this.duration = duration;
-		_delay = config.delay;
 		iterations = config.iterations;
 		loopType = config.loopType;
 		easeType = config.easeType;
@@ -192,7 +189,6 @@ public class Tween : AbstractTween
 	{
 		base.reset();
 		_elapsed = 0;
-		_delayLeft = _delay;
 		_started = false;
 		_isReversed = false;
 	}
@@ -202,15 +198,7 @@ public class Tween : AbstractTween
 		if( _isDestroyed || _isComplete )
 			return true;
 
-		if( _delayLeft > 0 )
-		{
-			_delayLeft -= deltaTime;
-			if( _delayLeft > 0 )
-				return false;
-			deltaTime = -_delayLeft;
-		}
-
-		// Start values are read when the tween begins to run, after its delay.
+		// Start values are read when the tween begins to run.
 		if( !_started )
 		{
 			_started = true;
@@ -304,7 +292,6 @@ public class TweenChain : AbstractTween
 public class TweenConfig
 {
 	public readonly List<AbstractTweenProperty> tweenProperties = new List<AbstractTweenProperty>();
-	public float delay;
 	public int iterations = 1;
 	public LoopType loopType;
 	public EaseType easeType = EaseType.Linear;
@@ -339,12 +326,6 @@ public class TweenConfig
 	public TweenConfig materialColor( Color endValue, MaterialColorType colorType = MaterialColorType.Color, bool isRelative = false )
 	{
 		return addTweenProperty( new MaterialColorTweenProperty( endValue, isRelative ) );
-	}
-
-	public TweenConfig setDelay( float seconds )
-	{
-		delay = seconds;
-		return this;
 	}
 
 	public TweenConfig setIterations( int iterations )

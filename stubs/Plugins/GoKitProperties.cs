@@ -25,7 +25,7 @@ public abstract class AbstractTweenProperty
 	}
 
 	/// <summary>
-	/// Reads the start values; runs when the owning tween starts, after its delay.
+	/// Reads the start values; runs when the owning tween starts.
 	/// </summary>
 	public abstract void prepareForUse();
 

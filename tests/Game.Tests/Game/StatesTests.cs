@@ -91,11 +91,12 @@ namespace Game.Tests
 			Assert.True(PauseState.inputLocked);
 			Assert.Equal("Outpost, Phase 1", StatesScene.Pause.levelDay.text);
 
-			// Escape while the menu slides in is ignored.
+			// Escape is ignored until the last element has arrived, at 0.7 s.
+			StatesScene.Run(0.5f);
 			StatesScene.Key(KeyCode.Escape);
 			Assert.Equal(StateManager.PAUSE, StateManager.CurrentState.Type());
 
-			StatesScene.Run(1f);
+			StatesScene.Run(0.5f);
 			Assert.False(PauseState.inputLocked);
 			Assert.Equal(0, StatesScene.Pause.resume.transform.position.x, 2);
 			Assert.Equal(-ScreenInfo.Width / 3, StatesScene.Pause.levelDay.transform.position.x, 2);

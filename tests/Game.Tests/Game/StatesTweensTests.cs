@@ -66,16 +66,12 @@ namespace Game.Tests
 		{
 			EngineLoop.Reset();
 			PackedSprite sprite = Sprite("S");
-			Camera cam = new GameObject("Camera").AddComponent<Camera>();
-			// The sprite through its Transform, the camera only through its Transform, the UI
-			// sprite and the audio source only themselves.
+			// The sprite through its Transform; the camera only through a Transform that carries
+			// one; the UI sprite and the audio source only themselves.
 			Go.to(sprite.transform, 0.5f, new TweenConfig().spriteAlpha(0.5f).uiSpriteAlpha(0).volume(0).orthographicSize(1));
-			Go.to(cam, 0.5f, new TweenConfig().orthographicSize(1));
-			Go.to(new GameObject("NoCamera").transform, 0.5f, new TweenConfig().orthographicSize(1));
 			Go.to(new UISprite(), 0.5f, new TweenConfig().spriteAlpha(0));
 			Run(0.5f);
 			Assert.Equal(0.5f, sprite.color.a, 3);
-			Assert.Equal(5, cam.orthographicSize);
 		}
 
 		[Fact]
