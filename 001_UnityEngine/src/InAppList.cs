@@ -109,9 +109,9 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 		Go.addTween(tween);
 	}
 	
-	private void Destroy()
+	private void OnDestroy()
 	{
-		Go.killAllTweensWithTarget(waitText);
+		Go.killAllTweensWithTarget(waitText.transform);
 	}
 	
 	
@@ -204,7 +204,7 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 			
 			if(waitText != null)
 			{
-				Go.killAllTweensWithTarget(waitText);
+				Go.killAllTweensWithTarget(waitText.transform);
 				waitText.gameObject.SetActive(false);
 			}
 			
@@ -212,7 +212,7 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 			yield break;
 		}
 		
-		Go.killAllTweensWithTarget(waitText);
+		Go.killAllTweensWithTarget(waitText.transform);
 		waitText.gameObject.SetActive(false);
 			
 			// Runs before the filter below, so anything it sets in PlayerInfo is seen by those

@@ -72,6 +72,17 @@ namespace Game.Tests
 			var scrollable = (UIAbstractContainer)typeof(InAppList).GetField("scrollable", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
 			return scrollable.Children.OfType<UIInAppItem>().ToList();
 		}
+
+		// Whether the "please wait" text's colour still changes over the next two frames.
+		public static bool WaitPulses(InAppList list)
+		{
+			Material m = list.waitText.renderer.material;
+			Color a = m.color;
+			EngineLoop.Step(0.1f);
+			Color b = m.color;
+			EngineLoop.Step(0.1f);
+			return a != b || b != m.color;
+		}
 	}
 
 	public class StoreTests
@@ -138,6 +149,7 @@ namespace Game.Tests
 			Assert.Equal("-", items[3].price.text);
 			Assert.Same(items[0], items[0].icon.parentUIObject);
 			Assert.False(list.waitText.gameObject.activeSelf);
+			Assert.False(StoreScene.WaitPulses(list));
 			Assert.False(InAppList.Locked);
 			// The combined pack's pick-me marker pulses; the medal pack's stays hidden.
 			Assert.True(items[2].pickMe.color.a > 0f);
@@ -186,12 +198,25 @@ namespace Game.Tests
 			Store.SetListingFails(true);
 			InAppList list = StoreScene.Open(5f);
 			Assert.True(list.waitText.gameObject.activeSelf);
+			Assert.True(StoreScene.WaitPulses(list));
 			Assert.Empty(StoreScene.Items(list));
 			EngineLoop.Run(110, 0.1f);
 			Assert.False(list.waitText.gameObject.activeSelf);
+			Assert.False(StoreScene.WaitPulses(list));
 			Assert.StartsWith("No Internet", list.modalText.text);
 			Assert.True(InAppsInputManager.Locked);
 			Assert.Null(D39StoreAssets.itemLoadingMsg);
+		}
+
+		[Fact]
+		public void LeavingTheScreenWhileWaitingStopsTheWaitPulse()
+		{
+			StoreScene.Fresh();
+			Store.SetListingFails(true);
+			InAppList list = StoreScene.Open(1f);
+			Object.Destroy(list.gameObject);
+			EngineLoop.Step(0.1f);
+			Assert.False(StoreScene.WaitPulses(list));
 		}
 	}
 }
