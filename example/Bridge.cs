@@ -55,13 +55,6 @@ static unsafe class BridgeHost
 	[UnmanagedCallersOnly] static void Ignore(int value) { }
 	[UnmanagedCallersOnly] static long NoObject() { return -1; }
 
-	static void Drain()
-	{
-		var done = new ManualResetEventSlim();
-		Deployment.Current.Dispatcher.BeginInvoke(done.Set);
-		done.Wait(5000);
-	}
-
 	public static int Run(string[] args)
 	{
 		IBridge bridge = WinRTBridge.WinRTBridge.GetInstance();
@@ -161,18 +154,18 @@ static unsafe class BridgeHost
 		MessageBox.Shown += (text, caption) => Console.WriteLine("B9 message box [" + caption + "] " + text);
 		phone.DisplayMessageBox(HostInputs.Get("message", "Saved"), "Game");
 		phone.EnableUserIdleDetection = false;
-		Drain();
+		PluginsHost.Drain(Deployment.Current.Dispatcher);
 		Console.WriteLine("B9 " + phone.GetOperatingSystem() + " (" + phone.GetOperatingSystemNumeric() + "), device " + phone.GetDeviceName() + " by " + phone.GetDeviceManufacturer()
 			+ ", id " + phone.GetDeviceUniqueId() + ", memory " + phone.GetApplicationCurrentMemoryUsage() + " of " + phone.GetDeviceTotalMemory() + ", DPI " + phone.GetDPI() + ", idle detection " + phone.EnableUserIdleDetection);
 
 		var keyboard = phone.CreateKeyboard();
 		keyboard.Show("", WP8KeyboardType.Default, true, false, false);
-		Drain();
+		PluginsHost.Drain(Deployment.Current.Dispatcher);
 		var box = (TextBox)grid.Children[0];
 		string typed = HostInputs.Get("typed", "Captain");
 		grid.Dispatcher.BeginInvoke(() => { box.Text = typed; box.RaiseKeyUp(Key.Enter); });
-		Drain();
-		Console.WriteLine("B10 keyboard typed \"" + keyboard.Text + "\", done " + keyboard.IsDone + ", canceled " + keyboard.WasCanceled + ", boxes left " + grid.Children.Count);
+		PluginsHost.Drain(Deployment.Current.Dispatcher);
+		Console.WriteLine("B10 keyboard typed \"" + keyboard.Text + "\", active " + keyboard.IsActive + ", done " + keyboard.IsDone + ", canceled " + keyboard.WasCanceled + ", boxes left " + grid.Children.Count);
 		return 0;
 	}
 }

@@ -50,7 +50,7 @@ static class PluginsHost
 	}
 
 	// Waits until the dispatcher has run everything queued before this call.
-	static void Drain(Dispatcher dispatcher)
+	internal static void Drain(Dispatcher dispatcher)
 	{
 		var done = new ManualResetEventSlim();
 		dispatcher.BeginInvoke(done.Set);

@@ -68,26 +68,18 @@ namespace System.Windows
 
     public enum MessageBoxButton
     {
-        OK,
-        OKCancel
-    }
-
-    public enum MessageBoxResult
-    {
-        None,
-        OK,
-        Cancel
+        OK
     }
 
     /// <summary>
     /// There is no screen: a shown box is handed to the host's Shown subscribers (or printed when
-    /// there are none) and answers OK.
+    /// there are none).
     /// </summary>
     public static class MessageBox
     {
         public static event Action<string, string> Shown;
 
-        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
+        public static void Show(string messageBoxText, string caption, MessageBoxButton button)
         {
             var handler = Shown;
             if (handler != null)
@@ -98,7 +90,6 @@ namespace System.Windows
             {
                 Console.WriteLine("[" + caption + "] " + messageBoxText);
             }
-            return MessageBoxResult.OK;
         }
     }
 

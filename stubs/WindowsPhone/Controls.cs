@@ -19,11 +19,31 @@ namespace System.Windows.Controls
         {
             var previous = focused;
             focused = this;
-            if (previous != null && previous != this && previous.LostFocus != null)
+            if (previous != null && previous != this)
             {
-                previous.LostFocus(previous, new RoutedEventArgs());
+                previous.OnLostFocus();
             }
             return true;
+        }
+
+        /// <summary>
+        /// A control taken out of the tree while it has the focus loses it.
+        /// </summary>
+        internal static void Removed(UIElement element)
+        {
+            if (element == focused)
+            {
+                focused = null;
+                ((Control)element).OnLostFocus();
+            }
+        }
+
+        void OnLostFocus()
+        {
+            if (LostFocus != null)
+            {
+                LostFocus(this, new RoutedEventArgs());
+            }
         }
 
         /// <summary>
@@ -40,6 +60,15 @@ namespace System.Windows.Controls
 
     public sealed class UIElementCollection : List<UIElement>
     {
+        public new bool Remove(UIElement element)
+        {
+            bool removed = base.Remove(element);
+            if (removed)
+            {
+                Control.Removed(element);
+            }
+            return removed;
+        }
     }
 
     public class Panel : FrameworkElement
@@ -158,12 +187,7 @@ namespace System.Windows.Input
 {
     public enum Key
     {
-        None = 0,
-        Back = 1,
-        Tab = 2,
-        Enter = 3,
-        Escape = 8,
-        Space = 9
+        Enter = 3
     }
 
     public sealed class KeyEventArgs : RoutedEventArgs

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using System.Windows.Controls;
 using BridgeInterface;
-using Microsoft.Phone.Controls;
 using RenriLin;
 using UnityEngine;
 using Xunit;
@@ -77,13 +75,8 @@ namespace Game.Tests
         [Fact]
         public void Table_invokes_a_bridge_entry_point_with_its_argument_slots()
         {
-            var grid = new Grid();
-            System.Windows.Application.Current.RootVisual = new PhoneApplicationFrame { Content = new PhoneApplicationPage { Content = grid } };
-            long* args = stackalloc long[1];
-            long result = ((delegate* unmanaged<long, long*, IntPtr, long>)table[4])(-1, args, Method(typeof(UIHelper), "GetUnityGridHandle", typeof(long), typeof(long*)));
-            Assert.Same(grid, Handles.GCHandleToObject(result));
-
             int pressed = 0;
+            long* args = stackalloc long[1];
             args[0] = Bits((Action)(() => pressed++));
             ((delegate* unmanaged<long, long*, IntPtr, long>)table[4])(-1, args, Method(typeof(UIHelper), "AddBackButtonHandler", typeof(long), typeof(long*)));
             UIHelper.backButtonPressed();

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
+using System.Windows.Threading;
 
 namespace Game.Tests
 {
@@ -40,15 +41,15 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Waits until the UI dispatcher has run everything queued so far.
+        /// Waits until the dispatcher (the UI one unless given) has run everything queued so far.
         /// </summary>
-        public static void Drain()
+        public static void Drain(Dispatcher dispatcher = null)
         {
             using (var done = new ManualResetEventSlim())
             {
-                Deployment.Current.Dispatcher.BeginInvoke(done.Set);
+                (dispatcher ?? Deployment.Current.Dispatcher).BeginInvoke(done.Set);
                 if (!done.Wait(5000))
-                    throw new TimeoutException("UI dispatcher did not drain");
+                    throw new TimeoutException("dispatcher did not drain");
             }
         }
 

@@ -82,6 +82,7 @@ namespace Game.Tests
 
             grid.Dispatcher.BeginInvoke(() => box.RaiseKeyUp(Key.Enter));
             NativeHost.Drain();
+            Assert.False(keyboard.IsActive);
             Assert.True(keyboard.IsDone);
             Assert.False(keyboard.WasCanceled);
             Assert.Empty(grid.Children);

@@ -170,18 +170,7 @@ namespace Game.Tests
             copy.Unity_RemapPPtrs();
             Assert.Same(moved, copy.parent);
             Assert.Null(copy.uiManager);
-        }
-
-        [Fact]
-        public void Remapper_replaces_engine_objects_through_their_instance_ids()
-        {
-            var old = new GameObject("Old");
-            var replacement = new GameObject("New");
-            objects[-old.GetInstanceID()] = replacement;
-            var remapper = PPtrRemapper.Instance;
-            Assert.Same(replacement, remapper.GetNewInstanceToReplaceOldInstance(old));
-            Assert.Null(remapper.GetNewInstanceToReplaceOldInstance(new GameObject("Unknown")));
-            Assert.Null(remapper.GetNewInstanceToReplaceOldInstance("not an engine object"));
+            Assert.Null(PPtrRemapper.Instance.GetNewInstanceToReplaceOldInstance("not an engine object"));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -20,14 +19,6 @@ namespace Game.Tests
 		{
 			gcHandle = GCHandle.FromIntPtr(handle);
 			return (TypeBindingBase)gcHandle.Target;
-		}
-
-		// Waits until the dispatcher has run everything queued before this call.
-		static void Drain(Dispatcher dispatcher)
-		{
-			var done = new ManualResetEventSlim();
-			dispatcher.BeginInvoke(done.Set);
-			Assert.True(done.Wait(5000));
 		}
 
 		// P1: ids 613 to 630 and 634 to 636 are bindings with no type; 631 to 633 report RenriLin's.
@@ -86,7 +77,7 @@ namespace Game.Tests
 			bool onUi = false;
 			long uiAction = GCHandledObjects.ObjectToGCHandle((Action)(() => onUi = ui.CheckAccess()));
 			UIHelper.RunOnUiThreadHandle(-1, &uiAction);
-			Drain(ui);
+			NativeHost.Drain(ui);
 			Assert.True(onUi);
 
 			int unityRuns = 0;
@@ -126,7 +117,7 @@ namespace Game.Tests
 				bool onFallback = false;
 				UIHelper.runOnUiThread(() => throw new InvalidOperationException("boom"));
 				UIHelper.runOnUnityThread(() => onFallback = fallback.CheckAccess());
-				Drain(fallback);
+				NativeHost.Drain(fallback);
 				Assert.True(onFallback);
 				Assert.Contains("unityThreadInvoker is null", output.ToString());
 				Assert.DoesNotContain("boom", errors.ToString());
