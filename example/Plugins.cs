@@ -13,12 +13,12 @@ using WinRTBridge;
 
 // The plugins' host: asks the type registries of 002 and 003 for each id, as the native side
 // does, then drives UIHelper through the bridge's entry points.
-//   plugins [id ...]   (default: 612 to 648, the known ids and one unknown at each end)
+//   plugins [ids=N,...]   (default: 612 to 648, the known ids and one unknown at each end)
 static class PluginsHost
 {
 	public static int Run(string[] args)
 	{
-		IEnumerable<int> ids = args.Length > 0 ? args.Select(int.Parse) : Enumerable.Range(612, 37);
+		IEnumerable<int> ids = HostInputs.Has("ids") ? HostInputs.Get("ids", "").Split(',').Select(int.Parse) : Enumerable.Range(612, 37);
 		foreach (int id in ids)
 			PrintBinding(id);
 		RunUIHelper();
