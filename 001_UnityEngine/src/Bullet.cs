@@ -99,10 +99,8 @@ public class Bullet : MonoBehaviour
 	protected virtual void Explode() {
 		flying = false;
 		if(IsExplosive) {
-			foreach(BaseUnit unit in FindObjectsOfType(typeof(BaseUnit))) {
-				if(unit.parent == null && !unit.dead && Vector2.Distance(unit.transform.position, transform.position) <= hitArea.radius) {
-					HitUnit(unit);
-				}
+			foreach(BaseUnit unit in UnitExploder.UnitsAround(transform.position, hitArea.radius)) {
+				HitUnit(unit);
 			}
 		}
 		else if(targetUnit != null && !targetUnit.dead) {

@@ -7,7 +7,6 @@ using UnityEngine;
 public class Reloading : MonoBehaviour
 {
 	public Transform bar;
-	public float progress;
 	
 	public void ShowReloading() {
 		gameObject.SetActive(true);
@@ -19,12 +18,9 @@ public class Reloading : MonoBehaviour
 	}
 	
 	public void SetProgress(float progress) {
-		this.progress = progress;
-		if(bar != null) {
-			Vector3 scale = bar.localScale;
-			scale.x = progress;
-			bar.localScale = scale;
-		}
+		Vector3 scale = bar.localScale;
+		scale.x = progress;
+		bar.localScale = scale;
 	}
 	
 	protected internal Reloading(System.UIntPtr dummy) : base(dummy) {}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Makes a unit explode when it dies: every other unit within the unit type's explosion radius
@@ -7,26 +8,34 @@ using UnityEngine;
 /// </summary>
 public class UnitExploder : MonoBehaviour
 {
-	protected BaseUnit unit;
 	protected int damageInfantry;
 	protected int damageVehicle;
 	protected float radius;
 	
 	public void SetParams() {
-		unit = GetComponent<BaseUnit>();
+		BaseUnit unit = GetComponent<BaseUnit>();
 		damageInfantry = unit.prototype.explDmgInfantry;
 		damageVehicle = unit.prototype.explDmgVehicle;
 		radius = unit.prototype.explRadius;
 	}
 	
+	/// <summary>
+	/// BaseUnit.Die calls it once the unit is flagged dead, so the unit itself is left out.
+	/// </summary>
 	public void Enable() {
 		Vector3 pos = transform.position;
-		foreach(BaseUnit other in FindObjectsOfType(typeof(BaseUnit))) {
-			if((object)other == (object)unit || other.parent != null || other.dead) {
-				continue;
-			}
-			if(Vector2.Distance(other.transform.position, pos) <= radius) {
-				other.Hit(other.Type == UnitTypeEnum.Infantry ? damageInfantry : damageVehicle, null, null, true, pos.x, pos.y, radius);
+		foreach(BaseUnit other in UnitsAround(pos, radius)) {
+			other.Hit(other.Type == UnitTypeEnum.Infantry ? damageInfantry : damageVehicle, null, null, true, pos.x, pos.y, radius);
+		}
+	}
+	
+	/// <summary>
+	/// The live top-level units within radius of pos, each checked as the loop reaches it.
+	/// </summary>
+	public static IEnumerable<BaseUnit> UnitsAround(Vector3 pos, float radius) {
+		foreach(BaseUnit unit in FindObjectsOfType(typeof(BaseUnit))) {
+			if(unit.parent == null && !unit.dead && Vector2.Distance(unit.transform.position, pos) <= radius) {
+				yield return unit;
 			}
 		}
 	}

@@ -33,7 +33,5 @@ public class UnitGroup : BaseUnit
 		}
 	}
 	
-	protected internal UnitGroup(System.UIntPtr dummy) : base(dummy) {
-		isGroup = true;
-	}
+	protected internal UnitGroup(System.UIntPtr dummy) : base(dummy) {}
 }

@@ -167,5 +167,5 @@ public class UnitXmlLoader {
 		UnitFactory.types.Add(unitType.name, unitType);
     }
 
-    protected internal UnitXmlLoader(System.UIntPtr dummy) : this() {}
+    protected internal UnitXmlLoader(System.UIntPtr dummy) {}
 }

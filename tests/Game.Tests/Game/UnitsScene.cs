@@ -118,6 +118,8 @@ namespace Game.Tests
 				colliders[i] = c.AddComponent<Collider>();
 			}
 			reloading = new GameObject("Reloading").AddComponent<Reloading>();
+			reloading.bar = new GameObject("Bar").transform;
+			reloading.bar.parent = reloading.transform;
 			reloading.gameObject.SetActive(false);
 			if (gun is FlameGun f)
 			{

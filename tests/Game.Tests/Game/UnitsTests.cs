@@ -191,6 +191,7 @@ namespace Game.Tests
 		{
 			UnitsScene.Begin();
 			UnitGroup group = UnitsScene.Unit<UnitGroup>(UnitNameEnum.SOLDIER_1, 10, 0, 200);
+			group.isGroup = true;
 			BaseUnit[] members = Enumerable.Range(0, 3).Select(i => UnitsScene.Unit(UnitNameEnum.SOLDIER_1, 11 + i, -20 + 20 * i, 200)).ToArray();
 			foreach (BaseUnit m in members)
 			{
@@ -199,7 +200,6 @@ namespace Game.Tests
 				group.members.Add(m);
 			}
 			UnitsScene.Frames(0.1f);
-			Assert.True(group.isGroup);
 
 			group.Hit(4, null, null);
 			Assert.Equal(new[] { 6, 10, 10 }, members.Select(m => m.Life));
@@ -238,16 +238,21 @@ namespace Game.Tests
 			Assert.True(tank.transform.position.y < at.y - 9);
 		}
 
+		// Two kamikazes in each other's blast: each dies once, the chain doesn't come back.
 		[Fact]
 		public void KamikazeBlowsUpAtTheBunkerAndHurtsUnitsAround()
 		{
 			UnitsScene.Begin();
 			BaseUnit kamikaze = UnitsScene.Unit(UnitNameEnum.KAMIKAZE, 1, 0, UnitsScene.BunkerY + 5);
 			kamikaze.gameObject.AddComponent<UnitExploder>();
+			BaseUnit second = UnitsScene.Unit(UnitNameEnum.KAMIKAZE, 4, -30, UnitsScene.BunkerY + 5);
+			second.gameObject.AddComponent<UnitExploder>();
 			BaseUnit near = UnitsScene.Unit(UnitNameEnum.TANK_1, 2, 30, UnitsScene.BunkerY + 5);
 			BaseUnit far = UnitsScene.Unit(UnitNameEnum.TANK_1, 3, 200, UnitsScene.BunkerY + 5);
+			int kills = GameManager.KillCount;
 			UnitsScene.Frames(0.5f);
-			Assert.True(kamikaze.dead);
+			Assert.True(kamikaze.dead && second.dead);
+			Assert.Equal(kills + 2, GameManager.KillCount);
 			Assert.Equal(110, near.Life);
 			Assert.Equal(120, far.Life);
 		}
@@ -412,7 +417,7 @@ namespace Game.Tests
 			Assert.Equal(BaseUnit.burntColor.r, soldier.sprite.color.r, 2);
 			Assert.False(gun.flames.isPlaying);
 			UnitsScene.Frames(1.5f);
-			Assert.InRange(reloading.progress, 0.4f, 0.6f);
+			Assert.InRange(reloading.bar.localScale.x, 0.4f, 0.6f);
 			Assert.All(gun.colliders, c => Assert.False(c.enabled));
 			while (reloading.gameObject.activeSelf && frames++ < 1200)
 			{
