@@ -8,11 +8,13 @@ using UnityEngine.Internal.Types;
 // Game states and tweens in the battle scene: pause menu (Escape, sound tap, restart), game over
 // after the given kills, each tutorial (taps at 1 s and 4 s), then sprite, camera and volume tweens.
 //   game [level=2] [lang=pl] [kills=12] [tutorials=targeting,grenade] [seed=1]
-static class GameStatesHost
+public static class GameStatesHost
 {
-	static Camera main, tutorial;
-	static PauseObjects p;
-	static TutorialObjects tut;
+	public static Camera Main, Tutorial;
+	public static PackedSprite Fade;
+	public static PauseObjects Pause;
+	public static TutorialObjects Overlay;
+	public static Bunker Bunker;
 
 	static int State { get { return StateManager.CurrentState.Type(); } }
 
@@ -23,94 +25,106 @@ static class GameStatesHost
 
 		StateManager.ChangeState((FSMState<StateManager>)new PauseStateBinding().CreateInstance());
 		Key(KeyCode.Escape);
-		Console.WriteLine("pause: \"" + p.levelDay.text + "\", Escape while sliding in -> state " + State);
+		Console.WriteLine("pause: \"" + Pause.levelDay.text + "\", Escape while sliding in -> state " + State);
 		Frames(1f);
-		Console.Write("pause: arrived, resume x " + p.resume.transform.position.x + ", locked " + PauseState.inputLocked);
-		Tap(p.soundButton.transform.position);
+		Console.Write("pause: arrived, resume x " + Pause.resume.transform.position.x + ", locked " + PauseState.inputLocked);
+		Tap(Pause.soundButton.transform.position);
 		Console.WriteLine("; sound tapped -> sound " + PlayerInfo.SoundEnabled + ", locked " + PauseState.inputLocked);
 		PauseState.ButtonClicked("RestartText");
 		Key(KeyCode.Escape);
-		Console.WriteLine("pause: restart -> \"" + p.modalText.text + "\" [" + p.modalYes.text + "/" + p.modalNo.text + "], Escape -> state " + State);
+		Console.WriteLine("pause: restart -> \"" + Pause.modalText.text + "\" [" + Pause.modalYes.text + "/" + Pause.modalNo.text + "], Escape -> state " + State);
 		PauseState.ButtonClicked("ResumeText");
 		Frames(1f);
-		Console.WriteLine("pause: resume -> state " + State + ", closed " + PauseState.pauseClosed + ", resume x " + p.resume.transform.position.x);
+		Console.WriteLine("pause: resume -> state " + State + ", closed " + PauseState.pauseClosed + ", resume x " + Pause.resume.transform.position.x);
 
 		for (int i = int.Parse(HostInputs.Get("kills", "12")); i > 0; i--)
 			GameManager.Killed(null);
 		float start = Time.time;
 		StateManager.ChangeState(new GameOverState());
 		Frames(1f);
-		Console.WriteLine("game over: camera size " + main.orthographicSize + " at " + main.transform.position);
+		Console.WriteLine("game over: camera size " + Main.orthographicSize + " at " + Main.transform.position);
 		while (PauseObjects.ModalName != "GameOver" && Time.time - start < 10)
 			Frames(0.05f);
-		Console.WriteLine("game over: explosions " + (UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Length - 1) + ", fade " + GameObject.Find("Fade").GetComponent<PackedSprite>().color + " after " + (Time.time - start).ToString("0.00") + " s, \"" + p.modalText.text.Replace("\n", " ") + "\", survival best " + PlayerInfo.SurvivalBest("survival"));
+		Console.WriteLine("game over: explosions " + (UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Length - 1) + ", fade " + GameObject.Find("Fade").GetComponent<PackedSprite>().color + " after " + (Time.time - start).ToString("0.00") + " s, \"" + Pause.modalText.text.Replace("\n", " ") + "\", survival best " + PlayerInfo.SurvivalBest("survival"));
 		StateManager.ChangeState(GameManager.GetInstance());
 
 		foreach (string id in HostInputs.Get("tutorials", "targeting,medal,multitargeting,grenade,artillery").Split(','))
 		{
 			StateManager.ChangeState(new TutorialState(id));
-			Console.Write("tutorial " + id + ": \"" + tut.tutorialText.GetComponent<TextMesh>().text + "\", tutorial camera " + tutorial.enabled);
+			Console.Write("tutorial " + id + ": \"" + Overlay.tutorialText.GetComponent<TextMesh>().text + "\", tutorial camera " + Tutorial.enabled);
 			Frames(1f);
 			Tap(Vector3.zero);
 			Console.Write(", tap at 1 s -> state " + State);
 			Frames(3f);
-			Console.Write(", \"" + tut.continueText.text + "\" alpha " + tut.continueText.alpha().ToString("0.00"));
+			Console.Write(", \"" + Overlay.continueText.text + "\" alpha " + Overlay.continueText.alpha().ToString("0.00"));
 			Tap(Vector3.zero);
 			Frames(0.6f);
-			Console.WriteLine(", tap -> state " + State + ", main camera " + main.enabled + ", done " + PlayerInfo.IsTutorialDone(id));
+			Console.WriteLine(", tap -> state " + State + ", main camera " + Main.enabled + ", done " + PlayerInfo.IsTutorialDone(id));
 		}
 
 		PackedSprite sprite = new GameObject("Sprite").AddComponent<PackedSprite>();
 		AudioSource music = sprite.gameObject.AddComponent<AudioSource>();
 		Go.to(sprite, 1f, new TweenConfig().spriteAlpha(0.2f).spriteSize(new Vector2(30, 40)).spritePosition(new Vector2(100, 50), true));
-		Go.to(main.transform, 1f, new TweenConfig().orthographicSize(-100, true));
+		Go.to(Main.transform, 1f, new TweenConfig().orthographicSize(-100, true));
 		Go.from(music, 1f, new TweenConfig().volume(0));
 		for (int i = 1; i <= 2; i++)
 		{
 			Frames(0.5f);
-			Console.WriteLine("tweens at " + i * 0.5f + " s: alpha " + sprite.alpha() + ", size " + sprite.width + "x" + sprite.height + ", at " + sprite.transform.position + ", camera " + main.orthographicSize + ", volume " + music.volume);
+			Console.WriteLine("tweens at " + i * 0.5f + " s: alpha " + sprite.alpha() + ", size " + sprite.width + "x" + sprite.height + ", at " + sprite.transform.position + ", camera " + Main.orthographicSize + ", volume " + music.volume);
 		}
 	}
 
-	static void Scene(int level, string lang)
+	// The battle scene's state objects as the scene holds them: the game and tutorial cameras, the
+	// bunker with its special-weapon sliders, the player's progress, the fade, the pause menu's texts
+	// and modal, the tutorial overlay, the button checker and the state manager playing the level.
+	public static void Scene(int level, string lang)
 	{
 		EngineLoop.Reset();
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "states-" + Path.GetRandomFileName());
 		TextManager.language = lang;
 		LevelInfo.currentLevel = null;
+		PauseObjects.ModalName = null;
 		Cameras cams = new GameObject("Cameras").AddComponent<Cameras>();
-		cams.main = main = Cam("Main Camera");
-		main.tag = "MainCamera";
-		main.gameObject.AddComponent<ScreenInfo>();
-		cams.tutorial = tutorial = Cam("Tutorial Camera");
-		tutorial.enabled = false;
-		Bunker bunker = new GameObject("Bunker").AddComponent<Bunker>();
-		bunker.transform.position = new Vector3(0, -400, 0);
-		bunker.explosionPrefab = new GameObject("Explosion").AddComponent<ParticleSystem>();
+		cams.main = Main = Cam("Main Camera");
+		Main.tag = "MainCamera";
+		Main.gameObject.AddComponent<ScreenInfo>();
+		cams.tutorial = Tutorial = Cam("Tutorial Camera");
+		Tutorial.enabled = false;
+		Bunker = new GameObject("Bunker").AddComponent<Bunker>();
+		Bunker.transform.position = new Vector3(0, -400, 0);
+		Bunker.explosionPrefab = new GameObject("Explosion").AddComponent<ParticleSystem>();
+		Bunker.specialWeapons = new[] { Slider("Grenade", -200), Slider("Artillery", 200) };
 		new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
 		PlayerInfo.CurrentLevel = level;
-		new GameObject("Fade").AddComponent<PackedSprite>().gameObject.AddComponent<Fading>();
-		p = new GameObject("PauseObjects").AddComponent<PauseObjects>();
-		p.resume = Text("ResumeText", 1100, 100);
-		p.restart = Text("RestartText", 1100, 0);
-		p.exit = Text("ExitText", 1100, -100);
-		p.levelDay = Text("LevelDay", 1100, 200);
-		p.newRecord = Text("NewRecord", 0, 150);
-		p.soundButton = Text("SoundButton", 1100, -200).gameObject.AddComponent<PackedSprite>();
-		p.soundButton.transform.localScale = new Vector3(60, 60, 1);
-		p.soundButton.gameObject.AddComponent<Collider>();
-		p.soundButton.animations = new[] { new UVAnimation { name = "on" }, new UVAnimation { name = "off" } };
-		p.modal = new GameObject("Modal");
-		p.modalText = Text("ModalText", 0, 0);
-		p.modalYes = Text("ModalYes", 0, -100);
-		p.modalNo = Text("ModalNo", 0, -100);
-		tut = new GameObject("TutorialObjects").AddComponent<TutorialObjects>();
-		tut.continueText = Text("ContinueText", 0, -300);
-		tut.unitPopupText = Text("UnitPopupText", 0, 0);
-		tut.tutorialText = Text("TutorialText", 0, 960).transform;
-		tut.noisePlane = Text("Noise", 0, 0).transform;
-		tut.vignette = new GameObject("Vignette").AddComponent<PackedSprite>();
-		tut.smash = new GameObject("Smash").AddComponent<PackedSprite>();
+		Fade = new GameObject("Fade").AddComponent<PackedSprite>();
+		Fade.SetColor(new Color(0, 0, 0, 0));
+		Fade.gameObject.AddComponent<Fading>();
+		Pause = new GameObject("PauseObjects").AddComponent<PauseObjects>();
+		Pause.resume = Text("ResumeText", 1100, 100);
+		Pause.restart = Text("RestartText", 1100, 0);
+		Pause.exit = Text("ExitText", 1100, -100);
+		Pause.levelDay = Text("LevelDay", 1100, 200);
+		Pause.newRecord = Text("NewRecord", 300, 150);
+		GameObject sound = new GameObject("SoundButton");
+		sound.transform.position = new Vector3(1100, -200, 0);
+		sound.transform.localScale = new Vector3(60, 60, 1);
+		sound.AddComponent<Collider>();
+		Pause.soundButton = sound.AddComponent<PackedSprite>();
+		Pause.soundButton.animations = new[] { GameUnitsHost.Anim("on", 1, 0), GameUnitsHost.Anim("off", 1, 0) };
+		Pause.modal = new GameObject("Modal");
+		Pause.modalText = Text("ModalText", 0, 0);
+		Pause.modalYes = Text("ModalYes", -100, -100);
+		Pause.modalNo = Text("ModalNo", 100, -100);
+		Pause.modal.SetActive(false);
+		Overlay = new GameObject("TutorialObjects").AddComponent<TutorialObjects>();
+		Overlay.continueText = Text("ContinueText", 0, -300);
+		Overlay.unitPopupText = Text("UnitPopupText", 0, 0);
+		Overlay.tutorialText = Text("TutorialText", 0, 800).transform;
+		Overlay.tutorialText.renderer.enabled = false;
+		Overlay.noisePlane = Text("NoisePlane", 0, 0).transform;
+		Overlay.noisePlane.renderer.enabled = false;
+		Overlay.vignette = new GameObject("Vignette").AddComponent<PackedSprite>();
+		Overlay.smash = new GameObject("Smash").AddComponent<PackedSprite>();
 		new GameObject("DamageDisplay").AddComponent<DamageDisplay>().text = Text("DamageText", 0, 380);
 		GameManager.ButtonChecker = new GameObject("ButtonChecker").AddComponent<ButtonChecker>();
 		new GameObject("States").AddComponent<StateManager>();
@@ -127,6 +141,13 @@ static class GameStatesHost
 		return cam;
 	}
 
+	static ButtonToSwipe Slider(string name, float x)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.localPosition = new Vector3(x, -350, 0);
+		return go.AddComponent<ButtonToSwipe>();
+	}
+
 	static TextMesh Text(string name, float x, float y)
 	{
 		GameObject go = new GameObject(name);
@@ -135,9 +156,9 @@ static class GameStatesHost
 		return go.AddComponent<TextMesh>();
 	}
 
-	static void Frames(float seconds) { EngineLoop.Run(Mathf.RoundToInt(seconds / 0.05f), 0.05f); }
+	public static void Frames(float seconds) { EngineLoop.Run(Mathf.RoundToInt(seconds / 0.05f), 0.05f); }
 
-	static void Key(KeyCode key)
+	public static void Key(KeyCode key)
 	{
 		Input.SetKey(key, true);
 		Frames(0.05f);
@@ -145,9 +166,9 @@ static class GameStatesHost
 		Frames(0.05f);
 	}
 
-	static void Tap(Vector3 world)
+	public static void Tap(Vector3 world)
 	{
-		Input.mousePosition = main.WorldToScreenPoint(world);
+		Input.mousePosition = Main.WorldToScreenPoint(world);
 		Key(KeyCode.Mouse0);
 	}
 }

@@ -9,8 +9,10 @@ using UnityEngine;
 // items (left, centre, right) and a flame gun, spawns the units named across the top, then steps
 // the frames while the host aims each gun at the nearest unit and feeds the flames the units in reach.
 //   game [units=SOLDIER_1,TANK_1] [guns=anti_infantry_gun,anti_vehicle_gun] [seconds=30] [seed=1]
-static class GameUnitsHost
+public static class GameUnitsHost
 {
+	public const float BunkerY = -400;
+
 	class Playing : FSMState<StateManager>
 	{
 		public int Type() { return StateManager.GAME; }
@@ -26,57 +28,25 @@ static class GameUnitsHost
 		float seconds = float.Parse(HostInputs.Get("seconds", "30"), System.Globalization.CultureInfo.InvariantCulture);
 		UnityEngine.Random.seed = int.Parse(HostInputs.Get("seed", "1"));
 
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "units-" + Path.GetRandomFileName());
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		Camera camera = cam.AddComponent<Camera>();
-		camera.orthographicSize = 480;
-		camera.aspect = 2f / 3;
-		cam.AddComponent<ScreenInfo>();
-		new GameObject("UnitsSM").AddComponent<SpriteManager>();
-		new GameObject("BunkerSM").AddComponent<SpriteManager>();
-		Bunker bunker = new GameObject("Bunker").AddComponent<Bunker>();
-		bunker.transform.position = new Vector3(0, -400, 0);
-		new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
-		new GameObject("States").AddComponent<StateManager>();
-		StateManager.ChangeState(new Playing());
-		new GameObject("Weapons").AddComponent<WeaponPrefabs>().prefabs = new[] { Bullet("bullet_vehicle") };
-		UnitFactory.types.Clear();
-		new UnitXmlLoader().Load();
-
+		Scene();
+		new GameObject("Weapons").AddComponent<WeaponPrefabs>().prefabs = new[] { Bullet("bullet_vehicle").gameObject };
 		var guns = new List<Gun>();
 		SlotEnum[] slots = { SlotEnum.MACHINE_GUN_L, SlotEnum.MACHINE_GUN_C, SlotEnum.MACHINE_GUN_R };
 		for (int i = 0; i < items.Length && i < 3; i++)
 		{
 			PlayerInfo.EquipItem(items[i], slots[i]);
-			Gun gun = Gun<Gun>(bunker, slots[i], (i - 1) * 120);
-			gun.bulletPrefab = Bullet("bullet").GetComponent<Bullet>();
+			Gun gun = Gun<Gun>(slots[i], (i - 1) * 120);
+			gun.bulletPrefab = Bullet("bullet");
 			guns.Add(gun);
 		}
-		PlayerInfo.EquipItem("flame_gun", SlotEnum.SPECIAL_WEAPON_C);
-		FlameGun flame = Gun<FlameGun>(bunker, SlotEnum.SPECIAL_WEAPON_C, 0);
-		flame.flames = new GameObject("Flames").AddComponent<ParticleSystem>();
-		GameObject flameCollider = new GameObject("FlameCollider");
-		flameCollider.transform.parent = flame.transform;
-		flame.colliders = new[] { flameCollider.AddComponent<Collider>() };
-		bunker.guns = guns.Append((Gun)flame).ToArray();
+		FlameGun flame = FlameGun<FlameGun>(SlotEnum.SPECIAL_WEAPON_C, 0, out _);
+		GameObject flameCollider = flame.colliders[0].gameObject;
 
 		var units = new List<BaseUnit>();
 		for (int i = 0; i < names.Length; i++)
 		{
-			GameObject go = new GameObject(names[i] + "#" + i);
-			PackedSprite sprite = go.AddComponent<PackedSprite>();
-			sprite.width = sprite.height = 40;
-			sprite.animations = new[] { new UVAnimation { name = "Move", loopCycles = -1, frames = new Rect[4] }, new UVAnimation { name = "Shoot", frames = new Rect[2] }, new UVAnimation { name = "Death", frames = new Rect[6] } };
-			go.AddComponent<Collider>();
-			BaseUnit unit = go.AddComponent<BaseUnit>();
-			unit.typeName = names[i];
-			unit.id = i;
-			unit.animDeath = new[] { "Death" };
-			go.AddComponent<UnitExploder>();
-			unit.Reset();
-			unit.SetPosition(-240 + 480f * (i + 0.5f) / names.Length, 200);
+			BaseUnit unit = Unit(names[i], i, -240 + 480f * (i + 0.5f) / names.Length, 200);
+			unit.gameObject.AddComponent<UnitExploder>();
 			units.Add(unit);
 		}
 
@@ -122,31 +92,139 @@ static class GameUnitsHost
 		Console.WriteLine("kills: " + (GameManager.KillCount - kills0) + " after " + Time.time.ToString("0.00") + "s");
 	}
 
-	static GameObject Bullet(string name)
+	// The battle scene as the game's scene holds it: camera and screen metrics, the units' and
+	// bunker's sprite managers, the bunker, the player's progress, the battle playing and the unit types.
+	public static void Scene()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "units-" + Path.GetRandomFileName());
+		UnitFactory.types.Clear();
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		Camera camera = cam.AddComponent<Camera>();
+		camera.orthographicSize = 480;
+		camera.aspect = 2f / 3;
+		cam.AddComponent<ScreenInfo>();
+		new GameObject("UnitsSM").AddComponent<SpriteManager>();
+		new GameObject("BunkerSM").AddComponent<SpriteManager>();
+		new GameObject("Bunker").AddComponent<Bunker>().transform.position = new Vector3(0, BunkerY, 0);
+		new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
+		new GameObject("States").AddComponent<StateManager>();
+		StateManager.ChangeState(new Playing());
+		new UnitXmlLoader().Load();
+	}
+
+	static ParticleSystem Effect(string name)
+	{
+		return new GameObject(name).AddComponent<ParticleSystem>();
+	}
+
+	public static BaseUnit Unit(UnitNameEnum type, int id, float x, float y)
+	{
+		return Unit<BaseUnit>(type, id, x, y);
+	}
+
+	// A unit made as the spawner makes it: Reset, then placed.
+	public static T Unit<T>(UnitNameEnum type, int id, float x, float y) where T : BaseUnit
+	{
+		GameObject go = new GameObject(type + "#" + id);
+		PackedSprite sprite = go.AddComponent<PackedSprite>();
+		sprite.width = sprite.height = 40;
+		sprite.animations = new[] { Anim("Move", 4, -1), Anim("Shoot", 2, 0), Anim("Death", 6, 0) };
+		go.AddComponent<Collider>();
+		T unit = go.AddComponent<T>();
+		unit.typeName = type;
+		unit.id = id;
+		unit.animDeath = new[] { "Death" };
+		unit.smokeEffectPrefab = Effect("Smoke");
+		unit.fireEffectPrefab = Effect("Fire");
+		unit.dustEffectPrefab = Effect("Dust");
+		unit.Reset();
+		unit.SetPosition(x, y);
+		return unit;
+	}
+
+	public static UVAnimation Anim(string name, int frames, int loops)
+	{
+		return new UVAnimation { name = name, framerate = 10, loopCycles = loops, frames = new Rect[frames] };
+	}
+
+	public static Bullet Bullet(string name)
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<PackedSprite>();
 		go.AddComponent<SphereCollider>();
-		go.AddComponent<Bullet>();
-		return go;
+		return go.AddComponent<Bullet>();
 	}
 
-	static T Gun<T>(Bunker bunker, SlotEnum slot, float x) where T : Gun
+	// A gun of the bunker in the given slot, x from the bunker's centre, turning about its mount.
+	public static T Gun<T>(SlotEnum slot, float x) where T : Gun
 	{
+		Bunker bunker = Bunker.GetInstance();
 		Transform mount = new GameObject(slot + "Base").transform;
-		mount.position = new Vector3(x, -400, 0);
+		mount.position = new Vector3(x, BunkerY, 0);
 		mount.parent = bunker.transform;
 		GameObject go = new GameObject(slot.ToString());
 		go.transform.position = mount.position;
 		go.transform.parent = mount;
 		go.AddComponent<PackedSprite>();
+		GameObject barrel = new GameObject("Barrel");
+		barrel.transform.parent = go.transform;
+		barrel.transform.localPosition = new Vector3(0, 20, 0);
 		GameObject flash = new GameObject("Flash");
-		flash.transform.parent = go.transform;
-		flash.transform.localPosition = new Vector3(0, 30, 0);
+		flash.transform.parent = barrel.transform;
+		flash.transform.localPosition = new Vector3(0, 20, 0);
 		T gun = go.AddComponent<T>();
 		gun.slot = slot;
 		gun.bunkerBase = mount;
+		gun.barrel = barrel.AddComponent<PackedSprite>();
 		gun.flash = flash.transform;
+		gun.recoilDirection = Vector3.up;
+		gun.shotPrefab = Effect("Shot");
+		bunker.guns = bunker.guns.Append(gun).ToArray();
 		return gun;
+	}
+
+	// A flame gun, bought and equipped, with three flame colliders in a holder and a reload bar.
+	public static T FlameGun<T>(SlotEnum slot, float x, out Reloading reloading) where T : Gun
+	{
+		PlayerInfo.PurchaseItem(ItemInfo.GetById("flame_gun"), 0, slot, false);
+		PlayerInfo.EquipItem("flame_gun", slot);
+		T gun = Gun<T>(slot, x);
+		Transform holder = new GameObject("Colliders").transform;
+		holder.parent = gun.transform;
+		Collider[] colliders = new Collider[3];
+		for (int i = 0; i < colliders.Length; i++)
+		{
+			GameObject c = new GameObject("Flame" + i);
+			c.transform.parent = holder;
+			c.transform.localScale = new Vector3(60, 20, 1);
+			colliders[i] = c.AddComponent<Collider>();
+		}
+		reloading = new GameObject("Reloading").AddComponent<Reloading>();
+		reloading.bar = new GameObject("Bar").transform;
+		reloading.bar.parent = reloading.transform;
+		reloading.gameObject.SetActive(false);
+		if (gun is FlameGun f)
+		{
+			f.flames = Effect("Flames");
+			f.colliders = colliders;
+			f.collidersHolder = holder;
+		}
+		else
+		{
+			FlameGunOld o = (FlameGunOld)(Gun)gun;
+			o.flames = Effect("Flames");
+			o.colliders = colliders;
+			o.collidersHolder = holder;
+		}
+		gun.reloading = reloading;
+		return gun;
+	}
+
+	// Frames of 1/60 s for the given seconds.
+	public static void Frames(float seconds)
+	{
+		EngineLoop.Run(Mathf.CeilToInt(seconds * 60), 1f / 60);
 	}
 }

@@ -14,7 +14,7 @@ using WinRTBridge;
 // The plugins' host: asks the type registries of 002 and 003 for each id, as the native side
 // does, then drives UIHelper through the bridge's entry points.
 //   plugins [ids=N,...]   (default: 612 to 648, the known ids and one unknown at each end)
-static class PluginsHost
+public static class PluginsHost
 {
 	public static int Run(string[] args)
 	{
@@ -75,13 +75,7 @@ static class PluginsHost
 		UIHelper.runOnUiThread(() => Console.WriteLine("runOnUiThread: the UI thread goes on after an action threw"));
 		Drain(ui);
 
-		int presses = 0;
-		long back = GCHandledObjects.ObjectToGCHandle((Action)(() => presses++));
-		UIHelper.AddBackButtonHandler(-1, &back);
-		UIHelper.InvokeBackButtonPressed(-1, null);
-		UIHelper.RemoveBackButtonHandler(-1, &back);
-		UIHelper.InvokeBackButtonPressed(-1, null);
-		Console.WriteLine("back button: pressed twice, once subscribed, handler ran " + presses + " time(s)");
+		Console.WriteLine("back button: pressed twice, once subscribed, handler ran " + BackButtonPresses() + " time(s)");
 
 		var grid = new Grid();
 		Application.Current.RootVisual = new PhoneApplicationFrame { Content = new PhoneApplicationPage { Content = grid } };
@@ -93,5 +87,18 @@ static class PluginsHost
 		handle = GCHandledObjects.ObjectToGCHandle((Action)(() => Console.WriteLine("runOnUnityThread: no invoker, no dispatcher, ran on the deployment's dispatcher: " + Deployment.Current.Dispatcher.CheckAccess())));
 		UIHelper.RunOnUnityThreadHandle(-1, &handle);
 		Drain(Deployment.Current.Dispatcher);
+	}
+
+	// The back button pressed twice through the bridge's entry points, subscribed for the first
+	// press only: how often the handler ran.
+	public static unsafe int BackButtonPresses()
+	{
+		int presses = 0;
+		long back = GCHandledObjects.ObjectToGCHandle((Action)(() => presses++));
+		UIHelper.AddBackButtonHandler(-1, &back);
+		UIHelper.InvokeBackButtonPressed(-1, null);
+		UIHelper.RemoveBackButtonHandler(-1, &back);
+		UIHelper.InvokeBackButtonPressed(-1, null);
+		return presses;
 	}
 }

@@ -81,7 +81,7 @@ namespace Game.Tests
 			PackedSprite sprite = Sprite("S");
 			sprite.transform.position = new Vector3(10, 20, 0);
 			sprite.SetSize(30, 40);
-			sprite.animations = new[] { StatesScene.Anim("Walk", 4), StatesScene.Anim("Die", 6) };
+			sprite.animations = new[] { GameUnitsHost.Anim("Walk", 4, 0), GameUnitsHost.Anim("Die", 6, 0) };
 			Assert.Same(sprite.animations[1], SMUtils.GetAnim(sprite, "Die"));
 			Assert.Null(SMUtils.GetAnim(null, "Die"));
 			Assert.False(SMUtils.HasAnim(sprite, "Run"));

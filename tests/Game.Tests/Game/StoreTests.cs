@@ -1,27 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Prime31.WinPhoneStore;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	// The in-app screen as the game builds it, over the billing stand-in with nothing paid.
+	// The catalogue the store tests register, and how the in-app screen's wait text is watched.
 	static class StoreScene
 	{
-		public static void Fresh()
-		{
-			ProgressScene.Fresh();
-			Store.Reset();
-			D39StoreAssets.ownedItems.Clear();
-			D39StoreAssets.itemsLoaded = false;
-			D39StoreAssets.wp8StoreData = null;
-			D39StoreAssets.itemLoadingMsg = null;
-			InAppsInputManager.Locked = false;
-			ProgressScene.Player();
-		}
-
 		public static void Catalogue()
 		{
 			Store.RegisterProduct("missions", "Missions", "All missions", "$1.99", ProductType.Durable);
@@ -29,48 +16,6 @@ namespace Game.Tests
 			Store.RegisterProduct("missions_survival", "Missions and survival", "Both modes", "$2.99", ProductType.Durable);
 			Store.RegisterProduct("medals_50k", "Medal pack", "15000 medals", null, ProductType.Consumable);
 			Store.RegisterProduct("isotonic", "Isotonic", "A drink", "$0.99", ProductType.Consumable);
-		}
-
-		static T Script<T>(string name) where T : MonoBehaviour
-		{
-			GameObject go = new GameObject(name);
-			go.SetActive(false);
-			return go.AddComponent<T>();
-		}
-
-		// Opens the screen and steps frames until its items are listed or the wait gives up.
-		public static InAppList Open(float seconds)
-		{
-			Camera cam = new GameObject("Main Camera").AddComponent<Camera>();
-			cam.tag = "MainCamera";
-			cam.orthographicSize = 480f;
-			cam.aspect = 640f / 960f;
-			new GameObject("ScreenInfo").AddComponent<ScreenInfo>();
-			GameObject fade = new GameObject("Fading");
-			fade.AddComponent<PackedSprite>();
-			fade.AddComponent<Fading>();
-			UIToolkit ui = Script<UIToolkit>("UI");
-			ui.texturePackerConfigName = "InAppsAtlas";
-			ui.gameObject.SetActive(true);
-			InAppsManager manager = Script<InAppsManager>("InApps");
-			manager.uiManager = ui;
-			manager.gameObject.SetActive(true);
-			InAppList list = Script<InAppList>("InAppList");
-			list.uiManager = ui;
-			list.modalManager = ui;
-			list.parent = list.transform;
-			GameObject wait = new GameObject("Wait");
-			wait.AddComponent<MeshRenderer>();
-			list.waitText = wait.AddComponent<TextMesh>();
-			list.gameObject.SetActive(true);
-			EngineLoop.Run((int)(seconds / 0.1f), 0.1f);
-			return list;
-		}
-
-		public static List<UIInAppItem> Items(InAppList list)
-		{
-			var scrollable = (UIAbstractContainer)typeof(InAppList).GetField("scrollable", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
-			return scrollable.Children.OfType<UIInAppItem>().ToList();
 		}
 
 		// Whether the "please wait" text's colour still changes over the next two frames.
@@ -90,7 +35,7 @@ namespace Game.Tests
 		[Fact]
 		public void G7_ListingLoadsAndActiveLicencesRestoreNonConsumables()
 		{
-			StoreScene.Fresh();
+			GameStoreHost.Fresh("en");
 			StoreScene.Catalogue();
 			Store.SetLicenseActive("survival", true);
 			Store.SetLicenseActive("isotonic", true);
@@ -124,7 +69,7 @@ namespace Game.Tests
 		[Fact]
 		public void FailedListingLoadLeavesNoListingAndUnknownProductsHaveNone()
 		{
-			StoreScene.Fresh();
+			GameStoreHost.Fresh("en");
 			StoreScene.Catalogue();
 			D39StoreAssets.Load();
 			Assert.Throws<KeyNotFoundException>(() => D39StoreAssets.GetName("multiplier_3x"));
@@ -137,10 +82,10 @@ namespace Game.Tests
 		[Fact]
 		public void G8_ScreenListsItemsPulsesThePickAndAnUnpaidTapBuysNothing()
 		{
-			StoreScene.Fresh();
+			GameStoreHost.Fresh("en");
 			StoreScene.Catalogue();
-			InAppList list = StoreScene.Open(1f);
-			List<UIInAppItem> items = StoreScene.Items(list);
+			InAppList list = GameStoreHost.Open(1f);
+			List<UIInAppItem> items = GameStoreHost.Items(list);
 			// Listed non-consumables first, then packs; the multiplier has no listing.
 			Assert.Equal(new[] { "missions", "survival", "missions_survival", "medals_50k" }, items.Select(i => i.shopItem));
 			Assert.Equal("MISSIONS", items[0].name.text);
@@ -166,12 +111,12 @@ namespace Game.Tests
 		[Fact]
 		public void PaidPurchaseIsGrantedAndTheListReloadsWithoutOwnedPacks()
 		{
-			StoreScene.Fresh();
+			GameStoreHost.Fresh("en");
 			StoreScene.Catalogue();
 			Store.RegisterProduct("multiplier_3x", "Multiplier", "3x medals", "$0.99", ProductType.Durable);
-			InAppList list = StoreScene.Open(1f);
+			InAppList list = GameStoreHost.Open(1f);
 			Store.SetPurchaseAnswer(true);
-			StoreScene.Items(list).First(i => i.shopItem == "missions_survival").simulateTap();
+			GameStoreHost.Items(list).First(i => i.shopItem == "missions_survival").simulateTap();
 			Assert.True(PlayerInfo.MissionsPurchased);
 			Assert.True(PlayerInfo.SurvivalPurchased);
 			Assert.True(InAppsInputManager.Locked);
@@ -181,11 +126,11 @@ namespace Game.Tests
 			list.SendMessage("OnModalYesTouchUp", (UIButton)null);
 			EngineLoop.Run(10, 0.1f);
 			Assert.False(InAppsInputManager.Locked);
-			List<UIInAppItem> items = StoreScene.Items(list);
+			List<UIInAppItem> items = GameStoreHost.Items(list);
 			Assert.Equal(new[] { "multiplier_3x", "medals_50k" }, items.Select(i => i.shopItem));
 			Assert.True(items[0].pickMe.color.a > 0f);
 
-			StoreScene.Items(list)[1].simulateTap();
+			GameStoreHost.Items(list)[1].simulateTap();
 			Assert.Equal(15000, PlayerInfo.Score);
 			Assert.Equal(15000, PlayerInfo.PurchasedMedals);
 		}
@@ -193,13 +138,13 @@ namespace Game.Tests
 		[Fact]
 		public void WithNoListingTheWaitTimesOutIntoAOneButtonModal()
 		{
-			StoreScene.Fresh();
+			GameStoreHost.Fresh("en");
 			StoreScene.Catalogue();
 			Store.SetListingFails(true);
-			InAppList list = StoreScene.Open(5f);
+			InAppList list = GameStoreHost.Open(5f);
 			Assert.True(list.waitText.gameObject.activeSelf);
 			Assert.True(StoreScene.WaitPulses(list));
-			Assert.Empty(StoreScene.Items(list));
+			Assert.Empty(GameStoreHost.Items(list));
 			EngineLoop.Run(110, 0.1f);
 			Assert.False(list.waitText.gameObject.activeSelf);
 			Assert.False(StoreScene.WaitPulses(list));
@@ -211,9 +156,9 @@ namespace Game.Tests
 		[Fact]
 		public void LeavingTheScreenWhileWaitingStopsTheWaitPulse()
 		{
-			StoreScene.Fresh();
+			GameStoreHost.Fresh("en");
 			Store.SetListingFails(true);
-			InAppList list = StoreScene.Open(1f);
+			InAppList list = GameStoreHost.Open(1f);
 			Object.Destroy(list.gameObject);
 			EngineLoop.Step(0.1f);
 			Assert.False(StoreScene.WaitPulses(list));

@@ -22,7 +22,7 @@ namespace Game.Tests
 		[Fact]
 		public void UnitTypesLoadIntoTheFactory()
 		{
-			UnitsScene.Begin();
+			GameUnitsHost.Scene();
 			UnitFactory.types.Clear();
 			new UnitXmlLoader().Load();
 			Assert.Equal(24, UnitFactory.types.Count);
@@ -47,7 +47,7 @@ namespace Game.Tests
 		[Fact]
 		public void MoveTimeTakesEitherNameAndBadFilesFail()
 		{
-			UnitsScene.Begin();
+			GameUnitsHost.Scene();
 			UnitXmlLoader loader = new UnitXmlLoader();
 			loader.doc.LoadXml("<unit_types><unit_type><Name> JEEP_9 </Name><shooting_frequency>1.5</shooting_frequency>"
 				+ "<move_time>2.5</move_time><medal type='Gold'>7</medal><medal type='tin'>9</medal></unit_type>"
@@ -91,9 +91,9 @@ namespace Game.Tests
 		[Fact]
 		public void UnitWalksIsHitDiesAndFadesOut()
 		{
-			UnitsScene.Begin();
-			BaseUnit tank = UnitsScene.Unit(UnitNameEnum.TANK_1, 1, 0, 300);
-			UnitsScene.Frames(1);
+			GameUnitsHost.Scene();
+			BaseUnit tank = GameUnitsHost.Unit(UnitNameEnum.TANK_1, 1, 0, 300);
+			GameUnitsHost.Frames(1);
 			Assert.IsType<MovingAndShootingActivity>(tank.activity);
 			Assert.InRange(tank.transform.position.y, 289.5f, 290.5f);
 			Assert.True(Fx(tank, "Dust").isPlaying);
@@ -109,21 +109,21 @@ namespace Game.Tests
 			Assert.Equal(kills + 1, GameManager.KillCount);
 			Assert.Equal("vehicle_explode", Sound());
 
-			UnitsScene.Frames(0.1f);
+			GameUnitsHost.Frames(0.1f);
 			Assert.Equal("Death", tank.sprite.GetCurAnim().name);
-			UnitsScene.Frames(3);
+			GameUnitsHost.Frames(3);
 			Assert.True(tank.gameObject.activeSelf);
 			Assert.InRange(tank.sprite.color.a, 0.01f, 0.9f);
-			UnitsScene.Frames(3);
+			GameUnitsHost.Frames(3);
 			Assert.False(tank.gameObject.activeSelf);
 		}
 
 		[Fact]
 		public void SmokeAndFireStartAtTheirShareOfBaseLife()
 		{
-			UnitsScene.Begin();
-			BaseUnit tank = UnitsScene.Unit(UnitNameEnum.TANK_1, 1, 0, 300);
-			UnitsScene.Frames(0.1f);
+			GameUnitsHost.Scene();
+			BaseUnit tank = GameUnitsHost.Unit(UnitNameEnum.TANK_1, 1, 0, 300);
+			GameUnitsHost.Frames(0.1f);
 			tank.Hit(40, null, null);
 			Assert.False(Fx(tank, "Smoke").isPlaying);
 			tank.Hit(1, null, null);
@@ -138,19 +138,19 @@ namespace Game.Tests
 		[Fact]
 		public void DeathComesOnceAndAHitCancelsTheDelayedOne()
 		{
-			UnitsScene.Begin();
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_1, 1, 0, 300);
-			UnitsScene.Frames(0.1f);
+			GameUnitsHost.Scene();
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_1, 1, 0, 300);
+			GameUnitsHost.Frames(0.1f);
 			soldier.HitWithDelay(10, 0.3f);
 			soldier.Hit(1, null, null);
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Assert.Equal(9, soldier.Life);
 
 			int kills = GameManager.KillCount;
 			soldier.HitWithDelay(9, 0.3f);
-			UnitsScene.Frames(0.2f);
+			GameUnitsHost.Frames(0.2f);
 			Assert.False(soldier.dead);
-			UnitsScene.Frames(0.2f);
+			GameUnitsHost.Frames(0.2f);
 			Assert.True(soldier.dead);
 			Assert.Equal(-5, soldier.Hit(5, null, null));
 			soldier.Die(null, null);
@@ -160,10 +160,10 @@ namespace Game.Tests
 		[Fact]
 		public void RicochetsCountMachineGunSlotAndTankGunHitsOnVehicles()
 		{
-			UnitsScene.Begin();
-			Gun gun = UnitsScene.Gun<Gun>(SlotEnum.MACHINE_GUN_L, 0);
-			BaseUnit tank = UnitsScene.Unit(UnitNameEnum.TANK_6, 1, 0, 300);
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_5, 2, 50, 300);
+			GameUnitsHost.Scene();
+			Gun gun = GameUnitsHost.Gun<Gun>(SlotEnum.MACHINE_GUN_L, 0);
+			BaseUnit tank = GameUnitsHost.Unit(UnitNameEnum.TANK_6, 1, 0, 300);
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_5, 2, 50, 300);
 			Func<BaseUnit, bool> rings = unit =>
 			{
 				SoundManager.LastAudioSource = null;
@@ -189,24 +189,24 @@ namespace Game.Tests
 		[Fact]
 		public void GroupedInfantryIsKnockedBackAndLeavesItsGroup()
 		{
-			UnitsScene.Begin();
-			UnitGroup group = UnitsScene.Unit<UnitGroup>(UnitNameEnum.SOLDIER_1, 10, 0, 200);
+			GameUnitsHost.Scene();
+			UnitGroup group = GameUnitsHost.Unit<UnitGroup>(UnitNameEnum.SOLDIER_1, 10, 0, 200);
 			group.isGroup = true;
-			BaseUnit[] members = Enumerable.Range(0, 3).Select(i => UnitsScene.Unit(UnitNameEnum.SOLDIER_1, 11 + i, -20 + 20 * i, 200)).ToArray();
+			BaseUnit[] members = Enumerable.Range(0, 3).Select(i => GameUnitsHost.Unit(UnitNameEnum.SOLDIER_1, 11 + i, -20 + 20 * i, 200)).ToArray();
 			foreach (BaseUnit m in members)
 			{
 				m.parent = group;
 				m.transform.parent = group.transform;
 				group.members.Add(m);
 			}
-			UnitsScene.Frames(0.1f);
+			GameUnitsHost.Frames(0.1f);
 
 			group.Hit(4, null, null);
 			Assert.Equal(new[] { 6, 10, 10 }, members.Select(m => m.Life));
 			group.Pause();
 			members[0].Hit(6, null, null);
 			Assert.Equal(members.Skip(1), group.members);
-			UnitsScene.Frames(0.2f);
+			GameUnitsHost.Frames(0.2f);
 			Assert.Equal("Death", members[0].sprite.GetCurAnim().name);
 
 			int kills = GameManager.KillCount;
@@ -216,24 +216,24 @@ namespace Game.Tests
 			Assert.Equal(kills + 2, GameManager.KillCount);
 			Assert.Empty(group.members);
 			Assert.True(group.dead);
-			UnitsScene.Frames(1.5f);
+			GameUnitsHost.Frames(1.5f);
 			Assert.True(Vector2.Distance(members[1].transform.position, new Vector2(0, 150)) > Vector2.Distance(before, new Vector2(0, 150)) + 10);
 		}
 
 		[Fact]
 		public void PauseFreezesTheUnitAndItsEffects()
 		{
-			UnitsScene.Begin();
-			BaseUnit tank = UnitsScene.Unit(UnitNameEnum.TANK_1, 1, 0, 300);
-			UnitsScene.Frames(0.1f);
+			GameUnitsHost.Scene();
+			BaseUnit tank = GameUnitsHost.Unit(UnitNameEnum.TANK_1, 1, 0, 300);
+			GameUnitsHost.Frames(0.1f);
 			tank.Hit(50, null, null);
 			tank.Pause();
 			Vector3 at = tank.transform.position;
-			UnitsScene.Frames(1);
+			GameUnitsHost.Frames(1);
 			Assert.Equal(at, tank.transform.position);
 			Assert.True(Fx(tank, "Smoke").isPaused);
 			tank.Unpause();
-			UnitsScene.Frames(1);
+			GameUnitsHost.Frames(1);
 			Assert.True(Fx(tank, "Smoke").isPlaying);
 			Assert.True(tank.transform.position.y < at.y - 9);
 		}
@@ -242,15 +242,15 @@ namespace Game.Tests
 		[Fact]
 		public void KamikazeBlowsUpAtTheBunkerAndHurtsUnitsAround()
 		{
-			UnitsScene.Begin();
-			BaseUnit kamikaze = UnitsScene.Unit(UnitNameEnum.KAMIKAZE, 1, 0, UnitsScene.BunkerY + 5);
+			GameUnitsHost.Scene();
+			BaseUnit kamikaze = GameUnitsHost.Unit(UnitNameEnum.KAMIKAZE, 1, 0, GameUnitsHost.BunkerY + 5);
 			kamikaze.gameObject.AddComponent<UnitExploder>();
-			BaseUnit second = UnitsScene.Unit(UnitNameEnum.KAMIKAZE, 4, -30, UnitsScene.BunkerY + 5);
+			BaseUnit second = GameUnitsHost.Unit(UnitNameEnum.KAMIKAZE, 4, -30, GameUnitsHost.BunkerY + 5);
 			second.gameObject.AddComponent<UnitExploder>();
-			BaseUnit near = UnitsScene.Unit(UnitNameEnum.TANK_1, 2, 30, UnitsScene.BunkerY + 5);
-			BaseUnit far = UnitsScene.Unit(UnitNameEnum.TANK_1, 3, 200, UnitsScene.BunkerY + 5);
+			BaseUnit near = GameUnitsHost.Unit(UnitNameEnum.TANK_1, 2, 30, GameUnitsHost.BunkerY + 5);
+			BaseUnit far = GameUnitsHost.Unit(UnitNameEnum.TANK_1, 3, 200, GameUnitsHost.BunkerY + 5);
 			int kills = GameManager.KillCount;
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Assert.True(kamikaze.dead && second.dead);
 			Assert.Equal(kills + 2, GameManager.KillCount);
 			Assert.Equal(110, near.Life);
@@ -260,8 +260,8 @@ namespace Game.Tests
 		[Fact]
 		public void MedalChancesFallBackToTheTypeAndGroupsAreInfantry()
 		{
-			UnitsScene.Begin();
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_3, 1, 0, 300);
+			GameUnitsHost.Scene();
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_3, 1, 0, 300);
 			soldier.GoldMedalChance = 50;
 			Assert.Equal(50, soldier.GoldMedalChance);
 			soldier.GoldMedalChance = -1;
@@ -276,11 +276,11 @@ namespace Game.Tests
 		[Fact]
 		public void ResetBringsTheUnitBackAboveTheScreen()
 		{
-			UnitsScene.Begin();
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_2, 1, 0, 0);
-			UnitsScene.Frames(0.1f);
+			GameUnitsHost.Scene();
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_2, 1, 0, 0);
+			GameUnitsHost.Frames(0.1f);
 			soldier.Die(null, null);
-			UnitsScene.Frames(3);
+			GameUnitsHost.Frames(3);
 			soldier.Reset();
 			Assert.False(soldier.dead);
 			Assert.Equal(14, soldier.Life);
@@ -297,11 +297,11 @@ namespace Game.Tests
 		[Fact]
 		public void GunAimsFollowsFiresAndKills()
 		{
-			UnitsScene.Begin();
-			Gun gun = UnitsScene.Gun<Gun>(SlotEnum.MACHINE_GUN_L, 0);
-			gun.bulletPrefab = UnitsScene.BulletPrefab("bullet");
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_2, 1, 200, 0);
-			UnitsScene.Frames(0.05f);
+			GameUnitsHost.Scene();
+			Gun gun = GameUnitsHost.Gun<Gun>(SlotEnum.MACHINE_GUN_L, 0);
+			gun.bulletPrefab = GameUnitsHost.Bullet("bullet");
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_2, 1, 200, 0);
+			GameUnitsHost.Frames(0.05f);
 			Assert.Equal(0.3f, gun.shotFreq);
 			Assert.Equal(3, gun.damageInfantry);
 
@@ -310,13 +310,13 @@ namespace Game.Tests
 			EngineLoop.Step(Crosshair.targetingTime / 2);
 			float half = Vector3.Angle(Vector3.up, gun.transform.up);
 			Assert.InRange(half, 8, 20);
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Vector3 toTarget = soldier.transform.position - gun.bunkerBase.position;
 			toTarget.z = 0;
 			Assert.InRange(Vector3.Angle(toTarget, gun.transform.up), 0, 0.5f);
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Assert.InRange(soldier.Life, 1, 13);
-			UnitsScene.Frames(2);
+			GameUnitsHost.Frames(2);
 			Assert.True(soldier.dead);
 			Assert.Equal(kills + 1, GameManager.KillCount);
 		}
@@ -324,12 +324,12 @@ namespace Game.Tests
 		[Fact]
 		public void ShotsFollowShotFreqWithRecoilAndStopOnPauseOrClear()
 		{
-			UnitsScene.Begin();
-			Gun gun = UnitsScene.Gun<Gun>(SlotEnum.MACHINE_GUN_L, 0);
-			gun.bulletPrefab = UnitsScene.BulletPrefab("bullet");
-			UnitsScene.Frames(0.05f);
+			GameUnitsHost.Scene();
+			Gun gun = GameUnitsHost.Gun<Gun>(SlotEnum.MACHINE_GUN_L, 0);
+			gun.bulletPrefab = GameUnitsHost.Bullet("bullet");
+			GameUnitsHost.Frames(0.05f);
 			gun.SetTarget(new Vector3(0, 400, 0));
-			UnitsScene.Frames(Crosshair.targetingTime + 0.05f);
+			GameUnitsHost.Frames(Crosshair.targetingTime + 0.05f);
 			Func<float, int> shots = seconds =>
 			{
 				int n = 0;
@@ -364,16 +364,16 @@ namespace Game.Tests
 		[Fact]
 		public void AntiVehicleItemFiresRocketsThatHitEveryUnitAround()
 		{
-			UnitsScene.Begin();
-			Bullet rocket = UnitsScene.BulletPrefab("bullet_vehicle");
+			GameUnitsHost.Scene();
+			Bullet rocket = GameUnitsHost.Bullet("bullet_vehicle");
 			new GameObject("Weapons").AddComponent<WeaponPrefabs>().prefabs = new[] { rocket.gameObject };
 			PlayerInfo.EquipItem("anti_vehicle_gun", SlotEnum.MACHINE_GUN_C);
-			Gun gun = UnitsScene.Gun<Gun>(SlotEnum.MACHINE_GUN_C, 0);
-			gun.bulletPrefab = UnitsScene.BulletPrefab("bullet");
-			BaseUnit tank = UnitsScene.Unit(UnitNameEnum.TANK_1, 1, 0, 0);
-			BaseUnit close = UnitsScene.Unit(UnitNameEnum.TANK_1, 2, 6, 0);
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_5, 3, -6, 0);
-			UnitsScene.Frames(0.05f);
+			Gun gun = GameUnitsHost.Gun<Gun>(SlotEnum.MACHINE_GUN_C, 0);
+			gun.bulletPrefab = GameUnitsHost.Bullet("bullet");
+			BaseUnit tank = GameUnitsHost.Unit(UnitNameEnum.TANK_1, 1, 0, 0);
+			BaseUnit close = GameUnitsHost.Unit(UnitNameEnum.TANK_1, 2, 6, 0);
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_5, 3, -6, 0);
+			GameUnitsHost.Frames(0.05f);
 			Assert.Same(rocket, gun.bulletPrefab);
 			gun.SetTarget(tank.transform);
 			for (int i = 0; i < 120 && tank.Life == 120; i++)
@@ -388,10 +388,10 @@ namespace Game.Tests
 		[Fact]
 		public void FlameGunSweepsBurnsAndReloads()
 		{
-			UnitsScene.Begin();
-			FlameGun gun = UnitsScene.FlameGun<FlameGun>(SlotEnum.SPECIAL_WEAPON_L, -100, out Reloading reloading);
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_5, 1, -100, -200);
-			UnitsScene.Frames(0.05f);
+			GameUnitsHost.Scene();
+			FlameGun gun = GameUnitsHost.FlameGun<FlameGun>(SlotEnum.SPECIAL_WEAPON_L, -100, out Reloading reloading);
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_5, 1, -100, -200);
+			GameUnitsHost.Frames(0.05f);
 			Assert.True(gun.CanAutoShoot);
 			gun.AutoShoot();
 			Assert.True(gun.flames.isPlaying);
@@ -401,9 +401,9 @@ namespace Game.Tests
 			int kills = GameManager.KillCount;
 			soldier.activity.OnCollisionEnter(gun.colliders[0].gameObject);
 			soldier.activity.OnCollisionEnter(gun.colliders[1].gameObject);
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Assert.Equal(20, soldier.Life);
-			UnitsScene.Frames(1.2f);
+			GameUnitsHost.Frames(1.2f);
 			Assert.True(soldier.dead);
 			Assert.Equal(kills + 1, GameManager.KillCount);
 			Assert.Empty(gun.burningQueue);
@@ -416,7 +416,7 @@ namespace Game.Tests
 			Assert.InRange(Time.time, 2, 4);
 			Assert.Equal(BaseUnit.burntColor.r, soldier.sprite.color.r, 2);
 			Assert.False(gun.flames.isPlaying);
-			UnitsScene.Frames(1.5f);
+			GameUnitsHost.Frames(1.5f);
 			Assert.InRange(reloading.bar.localScale.x, 0.4f, 0.6f);
 			Assert.All(gun.colliders, c => Assert.False(c.enabled));
 			while (reloading.gameObject.activeSelf && frames++ < 1200)
@@ -431,46 +431,46 @@ namespace Game.Tests
 		[Fact]
 		public void BurningHitsOncePerHurtTimeOnlyWhileInTheFlames()
 		{
-			UnitsScene.Begin();
-			FlameGun gun = UnitsScene.FlameGun<FlameGun>(SlotEnum.SPECIAL_WEAPON_L, -100, out _);
-			BaseUnit tank = UnitsScene.Unit(UnitNameEnum.TANK_1, 1, -100, -200);
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_5, 2, -100, -200);
+			GameUnitsHost.Scene();
+			FlameGun gun = GameUnitsHost.FlameGun<FlameGun>(SlotEnum.SPECIAL_WEAPON_L, -100, out _);
+			BaseUnit tank = GameUnitsHost.Unit(UnitNameEnum.TANK_1, 1, -100, -200);
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_5, 2, -100, -200);
 			soldier.parent = tank;
-			UnitsScene.Frames(0.05f);
+			GameUnitsHost.Frames(0.05f);
 			gun.AutoShoot();
 			gun.Collide(tank);
 			gun.Collide(tank);
 			gun.Collide(soldier);
-			UnitsScene.Frames(1.1f);
+			GameUnitsHost.Frames(1.1f);
 			Assert.Equal(110, tank.Life);
 			Assert.Equal(30, soldier.Life);
 			gun.Uncollide(tank);
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Assert.Equal(110, tank.Life);
 
 			gun.Collide(tank);
 			gun.Pause();
 			Assert.True(gun.flames.isPaused);
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Assert.Equal(110, tank.Life);
 			gun.Unpause();
 			Assert.True(gun.flames.isPlaying);
 			gun.StopShoot();
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Assert.Equal(110, tank.Life);
 		}
 
 		[Fact]
 		public void OldFlameGunSweepsBurnsAndReloads()
 		{
-			UnitsScene.Begin();
-			FlameGunOld gun = UnitsScene.FlameGun<FlameGunOld>(SlotEnum.SPECIAL_WEAPON_R, 100, out Reloading reloading);
-			BaseUnit soldier = UnitsScene.Unit(UnitNameEnum.SOLDIER_1, 1, 100, -200);
-			UnitsScene.Frames(0.05f);
+			GameUnitsHost.Scene();
+			FlameGunOld gun = GameUnitsHost.FlameGun<FlameGunOld>(SlotEnum.SPECIAL_WEAPON_R, 100, out Reloading reloading);
+			BaseUnit soldier = GameUnitsHost.Unit(UnitNameEnum.SOLDIER_1, 1, 100, -200);
+			GameUnitsHost.Frames(0.05f);
 			gun.AutoShoot();
 			Assert.Equal("flame_gun_1", Sound());
 			soldier.activity.OnCollisionEnter(gun.colliders[2].gameObject);
-			UnitsScene.Frames(0.5f);
+			GameUnitsHost.Frames(0.5f);
 			Assert.True(soldier.dead);
 			int frames = 0;
 			while (!reloading.gameObject.activeSelf && frames++ < 600)
@@ -479,7 +479,7 @@ namespace Game.Tests
 			}
 			Assert.False(gun.flames.isPlaying);
 			Assert.False(gun.CanAutoShoot);
-			UnitsScene.Frames(3.1f);
+			GameUnitsHost.Frames(3.1f);
 			Assert.False(reloading.gameObject.activeSelf);
 			Assert.True(gun.CanAutoShoot);
 		}

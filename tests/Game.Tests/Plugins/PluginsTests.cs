@@ -87,13 +87,7 @@ namespace Game.Tests
 			unityQueue[0]();
 			Assert.Equal(1, unityRuns);
 
-			int presses = 0;
-			long back = GCHandledObjects.ObjectToGCHandle((Action)(() => presses++));
-			UIHelper.AddBackButtonHandler(-1, &back);
-			UIHelper.InvokeBackButtonPressed(-1, null);
-			UIHelper.RemoveBackButtonHandler(-1, &back);
-			UIHelper.InvokeBackButtonPressed(-1, null);
-			Assert.Equal(1, presses);
+			Assert.Equal(1, PluginsHost.BackButtonPresses());
 
 			var grid = new Grid();
 			Application.Current.RootVisual = new PhoneApplicationFrame { Content = new PhoneApplicationPage { Content = grid } };
