@@ -40,10 +40,11 @@ public static class GameStatesHost
 		for (int i = int.Parse(HostInputs.Get("kills", "12")); i > 0; i--)
 			GameManager.Killed(null);
 		float start = Time.time;
+		string asked = Pause.modalText.text;
 		StateManager.ChangeState(new GameOverState());
 		Frames(1f);
 		Console.WriteLine("game over: camera size " + Main.orthographicSize + " at " + Main.transform.position);
-		while (PauseObjects.ModalName != "GameOver" && Time.time - start < 10)
+		while (Pause.modalText.text == asked && Time.time - start < 10)
 			Frames(0.05f);
 		Console.WriteLine("game over: explosions " + (UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Length - 1) + ", fade " + GameObject.Find("Fade").GetComponent<PackedSprite>().color + " after " + (Time.time - start).ToString("0.00") + " s, \"" + Pause.modalText.text.Replace("\n", " ") + "\", survival best " + PlayerInfo.SurvivalBest("survival"));
 		StateManager.ChangeState(GameManager.GetInstance());
@@ -83,7 +84,6 @@ public static class GameStatesHost
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "states-" + Path.GetRandomFileName());
 		TextManager.language = lang;
 		LevelInfo.currentLevel = null;
-		PauseObjects.ModalName = null;
 		Cameras cams = new GameObject("Cameras").AddComponent<Cameras>();
 		cams.main = Main = Cam("Main Camera");
 		Main.tag = "MainCamera";

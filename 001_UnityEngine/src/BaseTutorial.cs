@@ -15,8 +15,6 @@ public class BaseTutorial {
 		TutorialObjects.TutorialText.GetComponent<TextMesh>().text = TextManager.Get(message);
 	}
 
-	protected internal BaseTutorial(System.UIntPtr dummy) {}
-
 	public void Start() {
 		started = true;
 	}
@@ -28,4 +26,6 @@ public class BaseTutorial {
 		TutorialObjects.TutorialText.renderer.enabled = false;
 		PlayerInfo.SetTutorialDone(id, true);
 	}
+
+	protected internal BaseTutorial(System.UIntPtr dummy) {}
 }

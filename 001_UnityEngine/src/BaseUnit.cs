@@ -459,14 +459,13 @@ public class BaseUnit : MonoBehaviour
 			deathEffect.Play();	
 		}
 		
-		// The unit is flagged dead before its exploder, GameManager and the group are told, so any
-		// re-entrant Die call returns early.
-		dead = true;
-		
 		if(unitExploder != null) {
 			unitExploder.Enable();
 		}
 		
+		// The unit is flagged dead before GameManager and the group are told, so any re-entrant
+		// Die call returns early.
+		dead = true;
 		collider.enabled = false;
 
 		GameManager.Killed(this);

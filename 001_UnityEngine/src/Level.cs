@@ -96,9 +96,9 @@ public class Level  //location
 	{
 		Reset();
 		
-		// Stops at the last day, where NextDay no longer switches.
-		while(day > 0 && day > currentDay && NextDay())
+		while(day > 0 && day > currentDay)
 		{
+			NextDay();
 		}
 	}
 	

@@ -17,11 +17,6 @@ public class PauseObjects : MonoBehaviour {
 	public TextMesh modalYes;
 	public TextMesh modalNo;
 
-	/// <summary>
-	/// Names what the open modal asks about, so its answer can be told apart.
-	/// </summary>
-	public static string ModalName;
-
 	private static PauseObjects instance;
 
 	public static TextMesh Resume {
@@ -48,8 +43,6 @@ public class PauseObjects : MonoBehaviour {
 		get { return instance.soundButton; }
 	}
 
-	protected internal PauseObjects(System.UIntPtr dummy) : base(dummy) {}
-
 	void Awake() {
 		instance = this;
 	}
@@ -59,10 +52,11 @@ public class PauseObjects : MonoBehaviour {
 	}
 
 	public static void ShowModal(string text, string name, string yes, string no) {
-		ModalName = name;
 		instance.modalText.text = text;
 		instance.modalYes.text = yes;
 		instance.modalNo.text = no;
 		instance.modal.SetActive(true);
 	}
+
+	protected internal PauseObjects(System.UIntPtr dummy) : base(dummy) {}
 }

@@ -19,8 +19,6 @@ public class StateManager : MonoBehaviour {
 		get { return instance.current; }
 	}
 
-	protected internal StateManager(System.UIntPtr dummy) : base(dummy) {}
-
 	void Awake() {
 		instance = this;
 	}
@@ -38,4 +36,6 @@ public class StateManager : MonoBehaviour {
 		instance.current = state;
 		state.Enter(instance);
 	}
+
+	protected internal StateManager(System.UIntPtr dummy) : base(dummy) {}
 }

@@ -40,9 +40,9 @@ public class TutorialObjects : MonoBehaviour {
 		get { return instance.smash; }
 	}
 
-	protected internal TutorialObjects(System.UIntPtr dummy) : base(dummy) {}
-
 	void Awake() {
 		instance = this;
 	}
+
+	protected internal TutorialObjects(System.UIntPtr dummy) : base(dummy) {}
 }

@@ -19,10 +19,20 @@ public class UnitExploder : MonoBehaviour
 		radius = unit.prototype.explRadius;
 	}
 	
+	void Awake() {
+		enabled = false;
+	}
+	
 	/// <summary>
-	/// BaseUnit.Die calls it once the unit is flagged dead, so the unit itself is left out.
+	/// BaseUnit.Die calls it; the blast comes in the exploder's next Update, once the unit is
+	/// flagged dead, so the unit itself is left out.
 	/// </summary>
 	public void Enable() {
+		enabled = true;
+	}
+	
+	void Update() {
+		enabled = false;
 		Vector3 pos = transform.position;
 		foreach(BaseUnit other in UnitsAround(pos, radius)) {
 			other.Hit(other.Type == UnitTypeEnum.Infantry ? damageInfantry : damageVehicle, null, null, true, pos.x, pos.y, radius);

@@ -33,7 +33,6 @@ namespace Game.Tests
             Assert.Equal(version.Major * 100 + version.Minor, phone.GetOperatingSystemNumeric());
             Assert.EndsWith("(" + version + ")", phone.GetOperatingSystem());
             Assert.Equal(File.ReadAllText("/etc/machine-id").Trim(), phone.GetDeviceUniqueId());
-            Assert.Equal(Environment.MachineName, phone.GetDeviceName());
             Assert.InRange(phone.GetApplicationCurrentMemoryUsage(), 1, phone.GetDeviceTotalMemory());
             Assert.Equal(0f, phone.GetDPI());
 

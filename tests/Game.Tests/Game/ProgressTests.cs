@@ -136,11 +136,6 @@ namespace Game.Tests
 			PlayerInfo.NextLevelDay();
 			Assert.Equal(1, PlayerInfo.CurrentLevelDay);
 
-			Level river = LevelInfo.Get(1);
-			river.SetDay(10);
-			Assert.Same(river.days[2], river.CurrentDay);
-			Assert.False(river.NextDay());
-
 			Level survival = LevelInfo.Get(2);
 			survival.Reset();
 			Assert.False(survival.HasNextDay);

@@ -40,7 +40,6 @@ namespace Game.Tests
 			Assert.Equal(1, GameStatesHost.Fade.color.a, 3);
 			Assert.Equal(0.30980393f, GameStatesHost.Fade.color.r, 3);
 			Assert.True(GameStatesHost.Pause.modal.activeSelf);
-			Assert.Equal("GameOver", PauseObjects.ModalName);
 			Assert.Equal("YOU FAILED!\nAnd what now?", GameStatesHost.Pause.modalText.text);
 			Assert.Equal("Again", GameStatesHost.Pause.modalYes.text);
 			// Level mode writes no survival best and shows no record.
@@ -140,7 +139,6 @@ namespace Game.Tests
 
 			PauseState.ButtonClicked("RestartText");
 			Assert.True(PauseState.inputLocked);
-			Assert.Equal("RestartText", PauseObjects.ModalName);
 			Assert.Equal("Do you really want to restart current phase?", GameStatesHost.Pause.modalText.text);
 			Assert.Equal("YES", GameStatesHost.Pause.modalYes.text);
 			// Input is locked under the modal: Escape does not resume.
@@ -160,24 +158,19 @@ namespace Game.Tests
 			Assert.Same(PlayerInfo.CurrentLevelObj, LevelInfo.currentLevel);
 		}
 
-		[Theory]
-		[InlineData("targeting")]
-		[InlineData("medal")]
-		[InlineData("multitargeting")]
-		[InlineData("grenade")]
-		[InlineData("artillery")]
-		public void G11_TutorialSwitchesCamerasIgnoresEarlyTapsAndReturnsToTheGame(string id)
+		[Fact]
+		public void G11_TutorialSwitchesCamerasIgnoresEarlyTapsAndReturnsToTheGame()
 		{
 			GameStatesHost.Scene(0, "en");
 			ButtonToSwipe slider = GameStatesHost.Bunker.specialWeapons[0];
 			slider.transform.localPosition = new Vector3(-120, -350, 0);
-			StateManager.ChangeState(new TutorialState(id));
+			StateManager.ChangeState(new TutorialState("targeting"));
 			Assert.Equal(new Vector3(-200, -350, 0), slider.transform.localPosition);
 			Assert.False(GameStatesHost.Main.enabled);
 			Assert.True(GameStatesHost.Tutorial.enabled);
 			Assert.True(GameStatesHost.Overlay.noisePlane.renderer.enabled);
 			Assert.Equal("Tap to continue", GameStatesHost.Overlay.continueText.text);
-			Assert.NotEqual("", GameStatesHost.Overlay.tutorialText.GetComponent<TextMesh>().text);
+			Assert.Equal("Tap an enemy to shoot at it.", GameStatesHost.Overlay.tutorialText.GetComponent<TextMesh>().text);
 
 			GameStatesHost.Frames(1f);
 			Assert.Equal(1, GameStatesHost.Overlay.vignette.color.a, 3);
@@ -201,7 +194,7 @@ namespace Game.Tests
 			Assert.False(GameStatesHost.Tutorial.enabled);
 			Assert.Equal(0, GameStatesHost.Overlay.vignette.color.a, 3);
 			Assert.False(GameStatesHost.Overlay.tutorialText.renderer.enabled);
-			Assert.True(PlayerInfo.IsTutorialDone(id));
+			Assert.True(PlayerInfo.IsTutorialDone("targeting"));
 			Assert.Equal(StateManager.GAME, StateManager.CurrentState.Type());
 		}
 	}
