@@ -18,11 +18,12 @@ using Handles = WinRTBridge.GCHandledObjects;
 //   ids=N,… [613,639,647] type ids   abs=N [-7]   array=N,… [3,1,4,1,5]   dims=AxBxC [2x3x4]
 //   error=text [Native assert]   values=N,… [-123,7,42]   message=text [Saved]   typed=text [Captain]
 // The bridge passes addresses as 32-bit ints: the host's memory comes from below 2 GiB, and its
-// callbacks rebuild the bridge's stack addresses from the upper half of their own.
-static unsafe class BridgeHost
+// callbacks rebuild the bridge's stack and heap addresses (NativeAddress).
+public static unsafe class BridgeHost
 {
 	static readonly List<byte> stream = new List<byte>();
 	static int position;
+	static readonly long heap = (long)GCHandle.Alloc(new byte[1], GCHandleType.Pinned).AddrOfPinnedObject() & ~0xFFFFFFFFL;
 
 	static int[] Ints(string key, string fallback)
 	{
@@ -43,15 +44,21 @@ static unsafe class BridgeHost
 		throw new OutOfMemoryException("no memory below 2 GiB");
 	}
 
-	static byte* StackAddress(int truncated)
+	/// <summary>
+	/// An address just above this call's own stack frame is one of the bridge's stack buffers and
+	/// takes the upper half of the stack address; any other is a pinned managed buffer and takes the
+	/// upper half of an array this host pinned (the GC heap shares it).
+	/// </summary>
+	public static byte* NativeAddress(int truncated)
 	{
-		return (byte*)(((long)&truncated & ~0xFFFFFFFFL) | (uint)truncated);
+		long own = (long)&truncated, stack = (own & ~0xFFFFFFFFL) | (uint)truncated;
+		return (byte*)(stack > own && stack - own < 0x10000 ? stack : heap | (uint)truncated);
 	}
 
 	[UnmanagedCallersOnly] static void WriterAlign() { while (stream.Count % 4 != 0) stream.Add(0); }
 	[UnmanagedCallersOnly] static void ReaderAlign() { position = (position + 3) & ~3; }
-	[UnmanagedCallersOnly] static void Write(int ptr, int size) { byte* p = StackAddress(ptr); for (int i = 0; i < size; i++) stream.Add(p[i]); }
-	[UnmanagedCallersOnly] static void Read(int ptr, int size) { byte* p = StackAddress(ptr); for (int i = 0; i < size; i++) p[i] = stream[position++]; }
+	[UnmanagedCallersOnly] static void Write(int ptr, int size) { byte* p = NativeAddress(ptr); for (int i = 0; i < size; i++) stream.Add(p[i]); }
+	[UnmanagedCallersOnly] static void Read(int ptr, int size) { byte* p = NativeAddress(ptr); for (int i = 0; i < size; i++) p[i] = stream[position++]; }
 	[UnmanagedCallersOnly] static void Ignore(int value) { }
 	[UnmanagedCallersOnly] static long NoObject() { return -1; }
 
@@ -143,12 +150,13 @@ static unsafe class BridgeHost
 		SerializedStateWriter.Instance.WriteInt32(saved.Length);
 		foreach (int v in saved)
 			SerializedStateWriter.Instance.WriteInt32(v);
+		SerializedStateWriter.Instance.WriteString(HostInputs.Get("message", "Saved"));
 		SerializedStateWriter.Instance.WriteBoolean(true);
 		SerializedStateWriter.Instance.Align();
 		var back = new int[SerializedStateReader.Instance.ReadInt32()];
 		for (int i = 0; i < back.Length; i++)
 			back[i] = SerializedStateReader.Instance.ReadInt32();
-		Console.WriteLine("B8 wrote " + stream.Count + " bytes, read back " + string.Join(",", back) + " and " + SerializedStateReader.Instance.ReadBoolean());
+		Console.WriteLine("B8 wrote " + stream.Count + " bytes, read back " + string.Join(",", back) + ", \"" + SerializedStateReader.Instance.ReadString() + "\" and " + SerializedStateReader.Instance.ReadBoolean());
 
 		var phone = bridge.WP8Utility;
 		MessageBox.Shown += (text, caption) => Console.WriteLine("B9 message box [" + caption + "] " + text);

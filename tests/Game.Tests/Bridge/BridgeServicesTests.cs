@@ -122,6 +122,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GCHandledObjects_ValidateObject_reports_a_block_slot_or_count_the_handle_does_not_match()
+        {
+            long handle = Handles.ObjectToGCHandle("checked");
+            int block = (int)(handle >> 11), slot = (int)(handle & 2047);
+            bridge.GCHandledObjects.ValidateObject(handle, block + 1, slot, 1, 0);
+            bridge.GCHandledObjects.ValidateObject(handle, block, slot + 1, 1, 0);
+            bridge.GCHandledObjects.ValidateObject(handle, block, slot, 2, 0);
+            Assert.Equal(new[] { "blockId", "handleIdInBlock", "referenceCount" }.Select(c => "Exception: ValidateObject: " + c), reported.Select(m => m.Split('\n')[0]));
+        }
+
+        [Fact]
         public void Marshalling_moves_native_pointers_and_rects_and_calls_back_with_managed_data()
         {
             var marshalling = bridge.Marshalling;

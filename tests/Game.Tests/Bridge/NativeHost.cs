@@ -9,7 +9,8 @@ namespace Game.Tests
     /// <summary>
     /// The phone player's part in the bridge tests. The bridge passes native addresses as 32-bit
     /// ints, so the host's memory comes from below 2 GiB, and a callback handed one of the
-    /// bridge's stack addresses rebuilds it from the upper half of its own stack address.
+    /// bridge's stack or pinned buffers rebuilds its address as the example does
+    /// (BridgeHost.NativeAddress).
     /// </summary>
     static unsafe class NativeHost
     {
@@ -32,12 +33,6 @@ namespace Game.Tests
                 munmap(p, (UIntPtr)size);
             }
             throw new OutOfMemoryException("no memory below 2 GiB");
-        }
-
-        public static byte* StackAddress(int truncated)
-        {
-            long own = (long)&truncated;
-            return (byte*)((own & ~0xFFFFFFFFL) | (uint)truncated);
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace Game.Tests
         [UnmanagedCallersOnly]
         static void WriterWrite(int ptr, int size)
         {
-            Write(NativeHost.StackAddress(ptr), size);
+            Write(BridgeHost.NativeAddress(ptr), size);
         }
 
         [UnmanagedCallersOnly]
@@ -59,7 +59,7 @@ namespace Game.Tests
         [UnmanagedCallersOnly]
         static void ReaderRead(int ptr, int size)
         {
-            Read(NativeHost.StackAddress(ptr), size);
+            Read(BridgeHost.NativeAddress(ptr), size);
         }
 
         [UnmanagedCallersOnly]
@@ -134,6 +134,17 @@ namespace Game.Tests
             Assert.Same(target, reader.ReadUnityEngineObject());
             Assert.Null(reader.ReadUnityEngineObject());
             Assert.IsType<RectOffset>(reader.ReadRectOffset());
+            Assert.Equal(stream.Count, position);
+        }
+
+        [Fact]
+        public void Strings_and_byte_arrays_cross_the_native_stream_from_pinned_buffers()
+        {
+            SerializedStateWriter.Instance.WriteString("Kapitan Żbik");
+            SerializedStateWriter.Instance.WriteArrayOfByte(new byte[] { 1, 2, 3, 250 });
+            Assert.Equal(4 + 16 + 4 + 4, stream.Count);
+            Assert.Equal("Kapitan Żbik", SerializedStateReader.Instance.ReadString());
+            Assert.Equal(new byte[] { 1, 2, 3, 250 }, SerializedStateReader.Instance.ReadArrayOfByte());
             Assert.Equal(stream.Count, position);
         }
 
