@@ -81,7 +81,7 @@ static unsafe class BridgeHost
 		int[] r = Ints("rect", "2,3,10,4");
 		var rect = new RectWrapper { m_XMin = r[0], m_YMin = r[1], m_Width = r[2], m_Height = r[3] };
 		var glyph = (UnityEngine.CharacterInfo)Handles.GCHandleToObject(bridge.Marshalling.MarshallNativeScriptingCharacterInfoTo(65, rect, rect, 1, 12, 0, false));
-		Console.WriteLine("B3 GUIStyle m_Ptr 0x" + bridge.Marshalling.MarshalFirstFieldIntoNativePtr(style).ToString("x") + "; rect -> xMax " + glyph.uv.xMax + ", yMax " + glyph.uv.yMax
+		Console.WriteLine("B3 GUIStyle m_Ptr 0x" + bridge.Marshalling.MarshalFirstFieldIntoNativePtr(style).ToString("x") + "; rect -> xMax " + (glyph.uv.x + glyph.uv.width) + ", yMax " + (glyph.uv.y + glyph.uv.height)
 			+ "; marshal callback pointer " + bridge.Marshalling.GetMarshalFirstFieldIntoNativePtrDelegatePtr() + " (" + (reports.LastOrDefault() ?? "ok") + ")");
 
 		string assemblies = HostInputs.Get("assemblies", "UnityEngine.dll,Prime31.dll,RenriLin.dll,Assembly-CSharp.dll,notes.txt");
@@ -111,8 +111,8 @@ static unsafe class BridgeHost
 			Console.WriteLine("B4 type id " + typeId + ": " + (type == null ? "no type" : type.FullName) + ", instance " + (instance == null ? "none" : instance.GetType().Name));
 		}
 		int abs = Ints("abs", "-7")[0];
-		long absolute = ((delegate* unmanaged<long, long, IntPtr, long>)table[6])(-1, abs, typeof(UnityEngine.Mathf).GetMethod("Abs", new[] { typeof(int) }).MethodHandle.Value);
-		Console.WriteLine("B4 Mathf.Abs(" + abs + ") through the table: " + Handles.GCHandleToObject(absolute));
+		long absolute = ((delegate* unmanaged<long, long, IntPtr, long>)table[6])(-1, abs, typeof(Math).GetMethod("Abs", new[] { typeof(int) }).MethodHandle.Value);
+		Console.WriteLine("B4 Math.Abs(" + abs + ") through the table: " + Handles.GCHandleToObject(absolute));
 
 		int[] values = Ints("array", "3,1,4,1,5");
 		long array = bridge.ObjectInstantiation.CreateArray(Handles.ObjectToGCHandle(typeof(int)), values.Length);

@@ -152,7 +152,7 @@ public static class GameStatesHost
 	{
 		GameObject go = new GameObject(name);
 		go.transform.position = new Vector3(x, y, 0);
-		go.AddComponent<MeshRenderer>();
+		go.AddComponent<Renderer>();
 		return go.AddComponent<TextMesh>();
 	}
 

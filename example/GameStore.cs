@@ -85,7 +85,7 @@ public static class GameStoreHost
 		list.modalManager = ui;
 		list.parent = list.transform;
 		GameObject wait = new GameObject("Wait");
-		wait.AddComponent<MeshRenderer>();
+		wait.AddComponent<Renderer>();
 		list.waitText = wait.AddComponent<TextMesh>();
 		list.gameObject.SetActive(true);
 		EngineLoop.Run((int)(seconds / 0.1f), 0.1f);

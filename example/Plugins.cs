@@ -57,18 +57,28 @@ public static class PluginsHost
 		done.Wait();
 	}
 
+	// The thread the dispatcher runs its actions on.
+	public static Thread ThreadOf(Dispatcher dispatcher)
+	{
+		Thread thread = null;
+		dispatcher.BeginInvoke(() => thread = Thread.CurrentThread);
+		Drain(dispatcher);
+		return thread;
+	}
+
 	static unsafe void RunUIHelper()
 	{
 		var ui = new Dispatcher();
 		var unity = new Dispatcher();
+		Thread uiThread = ThreadOf(ui), unityThread = ThreadOf(unity), deploymentThread = ThreadOf(Deployment.Current.Dispatcher);
 		UIHelper.initialize(null, unity.BeginInvoke);
 		long handle = GCHandledObjects.ObjectToGCHandle(ui);
 		UIHelper.InitializeDispatcher(-1, &handle);
 
-		handle = GCHandledObjects.ObjectToGCHandle((Action)(() => Console.WriteLine("runOnUiThread: ran on the UI thread: " + ui.CheckAccess())));
+		handle = GCHandledObjects.ObjectToGCHandle((Action)(() => Console.WriteLine("runOnUiThread: ran on the UI thread: " + (Thread.CurrentThread == uiThread))));
 		UIHelper.RunOnUiThreadHandle(-1, &handle);
 		Drain(ui);
-		handle = GCHandledObjects.ObjectToGCHandle((Action)(() => Console.WriteLine("runOnUnityThread: ran on the engine thread: " + unity.CheckAccess())));
+		handle = GCHandledObjects.ObjectToGCHandle((Action)(() => Console.WriteLine("runOnUnityThread: ran on the engine thread: " + (Thread.CurrentThread == unityThread))));
 		UIHelper.RunOnUnityThreadHandle(-1, &handle);
 		Drain(unity);
 		UIHelper.runOnUiThread(() => { throw new InvalidOperationException("thrown on the UI thread"); });
@@ -84,7 +94,7 @@ public static class PluginsHost
 		Console.WriteLine("getUnityGrid: root visual not a frame gives handle " + UIHelper.GetUnityGridHandle(-1, null));
 
 		UIHelper.initialize(null, null);
-		handle = GCHandledObjects.ObjectToGCHandle((Action)(() => Console.WriteLine("runOnUnityThread: no invoker, no dispatcher, ran on the deployment's dispatcher: " + Deployment.Current.Dispatcher.CheckAccess())));
+		handle = GCHandledObjects.ObjectToGCHandle((Action)(() => Console.WriteLine("runOnUnityThread: no invoker, no dispatcher, ran on the deployment's dispatcher: " + (Thread.CurrentThread == deploymentThread))));
 		UIHelper.RunOnUnityThreadHandle(-1, &handle);
 		Drain(Deployment.Current.Dispatcher);
 	}

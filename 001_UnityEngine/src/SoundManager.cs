@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the game's sounds, each on an audio source named after the sound. A source is reused once
-/// it stops, unless it was played with PlaySoundDontFree; such a source stays held until FreeSound.
-/// While sound is disabled nothing plays.
+/// its clip has stopped, unless it was played with PlaySoundDontFree; such a source stays held until
+/// FreeSound. While sound is disabled nothing plays.
+/// The sound art is missing, so each sound name gets one blank placeholder clip, made once.
 /// </summary>
 public static class SoundManager
 {
@@ -14,6 +15,7 @@ public static class SoundManager
 	private static bool soundEnabled = true;
 	private static List<AudioSource> sources = new List<AudioSource>();
 	private static List<AudioSource> held = new List<AudioSource>();
+	private static Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 	
 	
 	public static void SetEnabled(bool val)
@@ -50,7 +52,16 @@ public static class SoundManager
 			sources.Add(src);
 		}
 		
+		AudioClip clip;
+		if(!clips.TryGetValue(name, out clip))
+		{
+			// One second, mono at 44.1 kHz: about as long as the game's short effects.
+			clip = AudioClip.Create(name, 44100, 1, 44100, false);
+			clips[name] = clip;
+		}
+		
 		src.gameObject.name = name;
+		src.clip = clip;
 		src.pitch = pitch;
 		src.PlayDelayed(delay);
 		LastAudioSource = src;

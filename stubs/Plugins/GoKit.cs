@@ -3,18 +3,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum EaseType
-{
-	Linear,
-	SineIn, SineOut, SineInOut,
-	QuadIn, QuadOut, QuadInOut,
-	CubicIn, CubicOut, CubicInOut,
-	QuartIn, QuartOut, QuartInOut,
-	QuintIn, QuintOut, QuintInOut,
-	ExpoIn, ExpoOut, ExpoInOut,
-	CircIn, CircOut, CircInOut,
-	BackIn, BackOut, BackInOut
-}
+// Numbered as in GoKit: after Linear, each family's In, Out and InOut follow one another.
+public enum EaseType { Linear, CubicOut = 8, CircIn = 19, CircOut = 20 }
 
 public enum LoopType { None, RestartFromBeginning, PingPong }
 

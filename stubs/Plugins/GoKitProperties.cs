@@ -189,21 +189,15 @@ public static class GoTweenUtils
 {
 	/// <summary>
 	/// The ease as (elapsed, start, change, duration) giving start + change * eased fraction. Each family is
-	/// defined by its ease-in curve; ease-out mirrors it and ease-in-out joins the two halves.
+	/// defined by its ease-in curve; ease-out mirrors it.
 	/// </summary>
 	public static Func<float, float, float, float, float> easeFunctionForType( EaseType easeType )
 	{
 		Func<float, float> easeIn;
 		switch( ( (int)easeType + 2 ) / 3 )
 		{
-			case 1: easeIn = p => 1 - Mathf.Cos( p * Mathf.PI / 2 ); break;
-			case 2: easeIn = p => p * p; break;
 			case 3: easeIn = p => p * p * p; break;
-			case 4: easeIn = p => p * p * p * p; break;
-			case 5: easeIn = p => p * p * p * p * p; break;
-			case 6: easeIn = p => p <= 0 ? 0 : Mathf.Pow( 2, 10 * ( p - 1 ) ); break;
 			case 7: easeIn = p => 1 - Mathf.Sqrt( 1 - p * p ); break;
-			case 8: easeIn = p => p * p * ( 2.70158f * p - 1.70158f ); break;
 			default: easeIn = p => p; break;
 		}
 
@@ -211,7 +205,6 @@ public static class GoTweenUtils
 		switch( ( (int)easeType + 2 ) % 3 )
 		{
 			case 1: ease = p => 1 - easeIn( 1 - p ); break;
-			case 2: ease = p => p < 0.5f ? easeIn( 2 * p ) / 2 : 1 - easeIn( 2 - 2 * p ) / 2; break;
 			default: ease = easeIn; break;
 		}
 

@@ -1,6 +1,5 @@
-// Stand-in for MiniJSON: JSON text to and from Dictionary<string, object>, List<object>, string, long, double, bool and null.
+// Stand-in for MiniJSON: JSON text to Dictionary<string, object>, List<object>, string, long, double, bool and null.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -127,86 +126,6 @@ namespace MiniJSON
 			}
 			pos++;
 			return sb.ToString();
-		}
-
-		/// <summary>
-		/// Dictionaries become objects, other collections arrays; values of other types are written as strings.
-		/// </summary>
-		public static string Serialize( object obj )
-		{
-			var sb = new StringBuilder();
-			serializeValue( obj, sb );
-			return sb.ToString();
-		}
-
-		static void serializeValue( object value, StringBuilder sb )
-		{
-			if( value == null )
-				sb.Append( "null" );
-			else if( value is bool )
-				sb.Append( (bool)value ? "true" : "false" );
-			else if( value is string || value is char )
-				serializeString( value.ToString(), sb );
-			else if( value is IDictionary )
-			{
-				var dict = (IDictionary)value;
-				sb.Append( '{' );
-				bool first = true;
-				foreach( DictionaryEntry entry in dict )
-				{
-					if( !first )
-						sb.Append( ',' );
-					serializeString( entry.Key.ToString(), sb );
-					sb.Append( ':' );
-					serializeValue( entry.Value, sb );
-					first = false;
-				}
-				sb.Append( '}' );
-			}
-			else if( value is IEnumerable )
-			{
-				sb.Append( '[' );
-				bool first = true;
-				foreach( var item in (IEnumerable)value )
-				{
-					if( !first )
-						sb.Append( ',' );
-					serializeValue( item, sb );
-					first = false;
-				}
-				sb.Append( ']' );
-			}
-			else if( value is float || value is double || value is decimal )
-				sb.Append( Convert.ToDouble( value ).ToString( "R", CultureInfo.InvariantCulture ) );
-			else if( value is IConvertible && value.GetType().IsPrimitive )
-				sb.Append( Convert.ToString( value, CultureInfo.InvariantCulture ) );
-			else
-				serializeString( value.ToString(), sb );
-		}
-
-		static void serializeString( string str, StringBuilder sb )
-		{
-			sb.Append( '"' );
-			foreach( char c in str )
-			{
-				switch( c )
-				{
-					case '"': sb.Append( "\\\"" ); break;
-					case '\\': sb.Append( "\\\\" ); break;
-					case '\b': sb.Append( "\\b" ); break;
-					case '\f': sb.Append( "\\f" ); break;
-					case '\n': sb.Append( "\\n" ); break;
-					case '\r': sb.Append( "\\r" ); break;
-					case '\t': sb.Append( "\\t" ); break;
-					default:
-						if( c < ' ' )
-							sb.Append( "\\u" ).Append( ( (int)c ).ToString( "x4" ) );
-						else
-							sb.Append( c );
-						break;
-				}
-			}
-			sb.Append( '"' );
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for SpriteManager 2: sprites that keep size, colour, visibility and draw layer, and frame animations stepped by the engine's frame hook.
+// Stand-in for SpriteManager 2: sprites that keep size, colour and draw layer, and frame animations stepped by the engine's frame hook.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +11,6 @@ public class SpriteRoot : MonoBehaviour
 	public bool managed;
 	public int DrawLayer { get; set; }
 	public float Scale { get; set; } = 1;
-	protected bool m_hidden;
 
 	public virtual void SetColor( Color c )
 	{
@@ -25,14 +24,7 @@ public class SpriteRoot : MonoBehaviour
 	}
 
 	public virtual void Hide( bool tf )
-	{
-		m_hidden = tf;
-	}
-
-	public bool IsHidden()
-	{
-		return m_hidden;
-	}
+	{}
 }
 
 
@@ -123,13 +115,6 @@ public class AutoSpriteBase : SpriteBase
 			_animating.Add( this );
 	}
 
-	public void StopAnim()
-	{
-		PauseAnim();
-		if( curAnim != null )
-			curAnim.Reset();
-	}
-
 	/// <summary>
 	/// Moves one frame per 1/framerate seconds. When the animation has no frame left it stops and the
 	/// completion delegate is called.
@@ -178,20 +163,10 @@ public class UVAnimation
 		return frames.Length;
 	}
 
-	public int GetCurPosition()
-	{
-		return curFrame;
-	}
-
 	public void SetCurrentFrame( int frame )
 	{
 		curFrame = Mathf.Clamp( frame, 0, Mathf.Max( frames.Length - 1, 0 ) );
 		numLoops = 0;
-	}
-
-	public void Reset()
-	{
-		SetCurrentFrame( 0 );
 	}
 
 	/// <summary>

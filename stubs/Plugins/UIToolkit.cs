@@ -190,10 +190,6 @@ public class UISprite : UIObject
 {
 	public UIToolkit manager;
 	public UIUVRect uvFrame;
-	/// <summary>
-	/// Set by centerize: the position then names the sprite's centre rather than its top left corner.
-	/// </summary>
-	public bool gameObjectOriginInCenter;
 
 	public UISprite()
 	{}
@@ -224,9 +220,7 @@ public class UISprite : UIObject
 	}
 
 	public void centerize()
-	{
-		gameObjectOriginInCenter = true;
-	}
+	{}
 
 	public void destroy()
 	{
@@ -503,13 +497,11 @@ public static class Easing
 	{
 		public static float easeIn( float t ) { return t; }
 		public static float easeOut( float t ) { return t; }
-		public static float easeInOut( float t ) { return t; }
 	}
 
 	public static class Exponential
 	{
 		public static float easeIn( float t ) { return t <= 0 ? 0 : Mathf.Pow( 2, 10 * ( t - 1 ) ); }
 		public static float easeOut( float t ) { return t >= 1 ? 1 : 1 - Mathf.Pow( 2, -10 * t ); }
-		public static float easeInOut( float t ) { return t < 0.5f ? easeIn( 2 * t ) / 2 : 1 - easeIn( 2 - 2 * t ) / 2; }
 	}
 }

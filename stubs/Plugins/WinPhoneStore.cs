@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace Prime31.WinPhoneStore
 {
-	public enum ProductType { Unknown, Durable, Consumable }
+	public enum ProductType { Durable, Consumable }
 
 
 	public class ProductListing
@@ -30,7 +30,6 @@ namespace Prime31.WinPhoneStore
 	{
 		public string productId;
 		public bool isActive;
-		public bool isConsumable;
 	}
 
 
@@ -104,7 +103,7 @@ namespace Prime31.WinPhoneStore
 		{
 			var licenses = new Dictionary<string, ProductLicense>();
 			foreach( var product in _catalogue.Values )
-				licenses[product.productId] = new ProductLicense { productId = product.productId, isActive = _activeLicenses.Contains( product.productId ), isConsumable = product.productType == ProductType.Consumable };
+				licenses[product.productId] = new ProductLicense { productId = product.productId, isActive = _activeLicenses.Contains( product.productId ) };
 			return new LicenseInformation { productLicenses = licenses };
 		}
 

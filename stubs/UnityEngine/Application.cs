@@ -4,25 +4,16 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, MetroPlayerX86 = 18, MetroPlayerX64 = 19, MetroPlayerARM = 20, WP8Player = 21
-    }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, WP8Player = 21 }
 
     public sealed partial class Application
     {
         static string data = AppContext.BaseDirectory.TrimEnd('/', '\\');
-        static string persistent;
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WP8Player;
 
         public static string dataPath { get { return data; } set { data = value; } }
-        public static string persistentDataPath
-        {
-            get { return persistent ?? Path.Combine(data, "PersistentData"); }
-            set { persistent = value; }
-        }
+        public static string persistentDataPath { get { return Path.Combine(data, "PersistentData"); } }
 
         // Raised by Quit after the player preferences are saved; the host ends the program.
         public static event Action quitting;
@@ -41,7 +32,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Constructor)]
     public sealed partial class dynamicMethod : Attribute
     {
-        public DynamicMethodType type;
-        public dynamicMethod(DynamicMethodType type) { this.type = type; }
+        public dynamicMethod(DynamicMethodType type) { }
     }
 }

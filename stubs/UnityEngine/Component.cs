@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Component and Behaviour, the parts a GameObject is made of.
-using System;
 
 namespace UnityEngine
 {
@@ -18,12 +17,8 @@ namespace UnityEngine
         internal virtual void OnCloned() { }
         internal virtual void OnRemoved() { }
 
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
     }
 
     public partial class Behaviour : Component

@@ -1,10 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): EngineLoop, the frame loop the host (tests, example) drives.
-// Step(dt): Time.deltaTime = dt * Time.timeScale, Time.time += it, Time.frameCount++; then every enabled
+// Step(dt): Time.deltaTime = dt, Time.time += it, Time.frameCount++; then every enabled
 //   behaviour on an active object gets Start once (the frame's Starts all come first), then Update; then
 //   due coroutines resume; then LateUpdate; then the Frame event; then what was destroyed in the step
 //   goes, and key/button presses and releases stop being new.
 // Run(frames, dt): that many Steps. Frame: the per-step hook after the Updates (the tween stand-in ticks from it).
-// Reset(): destroys every object, drops coroutines, Time back to 0 with timeScale 1, Input cleared;
+// Reset(): destroys every object, drops coroutines, Time back to 0, Input cleared;
 //   Frame subscribers stay.
 // AddComponent runs Awake (and OnEnable) at once on an active object. Destroy acts at the end of the
 // step while one runs and at once otherwise; Destroy(obj, t) waits t seconds of game time.
@@ -26,7 +26,7 @@ namespace UnityEngine
 
         public static void Step(float deltaTime)
         {
-            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.deltaTime = deltaTime;
             Time.time += Time.deltaTime;
             Time.frameCount++;
             stepping = true;
@@ -69,7 +69,6 @@ namespace UnityEngine
             Coroutine.running.Clear();
             Time.time = Time.deltaTime = 0f;
             Time.frameCount = 0;
-            Time.timeScale = 1f;
             Input.Clear();
         }
 

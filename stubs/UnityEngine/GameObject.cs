@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): GameObject, its components, activation, lookup by name, messages.
+// Stand-in for the Unity engine (UnityEngine): GameObject, its components, activation, lookup by name.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -23,7 +23,6 @@ namespace UnityEngine
             foreach (Type t in components) AddComponent(t);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)components[0]; } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -106,22 +105,6 @@ namespace UnityEngine
             foreach (Transform c in t.children) Collect(c, type, includeInactive, found);
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy) return;
-            bool received = false;
-            foreach (Component c in components.ToArray())
-            {
-                if (!(c is MonoBehaviour)) continue;
-                MethodInfo m = MonoBehaviour.FindMethod(c.GetType(), methodName);
-                if (m == null) continue;
-                received = true;
-                EngineLoop.Invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { value });
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
         // Finds an active object by name, or by a path such as "Root/Child" ("/Root/Child" for a root).
         public static GameObject Find(string name)
         {
@@ -139,6 +122,4 @@ namespace UnityEngine
             return null;
         }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -26,8 +26,7 @@ namespace UnityEngine
         public virtual void Unity_RemapPPtrs() { }
 
 
-        // A script's own method of that name (private ones too, from the class up to MonoBehaviour),
-        // one taking no argument if there is one, else one taking one argument.
+        // A script's own method of that name taking no argument (private ones too, from the class up to MonoBehaviour).
         internal static MethodInfo FindMethod(Type type, string name)
         {
             lock (methods)
@@ -36,7 +35,7 @@ namespace UnityEngine
                 for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
                     foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (m.Name == name && m.GetParameters().Length <= 1) { found = m; if (m.GetParameters().Length == 0) break; }
+                        if (m.Name == name && m.GetParameters().Length == 0) { found = m; break; }
                 }
                 return methods[(type, name)] = found;
             }
@@ -45,7 +44,7 @@ namespace UnityEngine
         internal void Call(string name)
         {
             MethodInfo m = FindMethod(GetType(), name);
-            if (m == null || m.GetParameters().Length != 0) return;
+            if (m == null) return;
             if (EngineLoop.Invoke(m, this, null) is IEnumerator routine) StartCoroutine(routine);
         }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 
         // A system that does not loop plays until its last particles die.
         public bool isPlaying { get { return playing && !paused && (loop || Elapsed < duration + startLifetime); } }
-        public bool isPaused { get { return playing && paused; } }
 
         public void Play(bool withChildren = true)
         {

@@ -23,10 +23,6 @@ namespace UnityEngine
         internal override void OnCloned() { instance = null; }
     }
 
-    public partial class MeshRenderer : Renderer
-    {
-    }
-
     public partial class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
@@ -50,7 +46,6 @@ namespace UnityEngine
     public sealed partial class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public partial class Collider : Component

@@ -6,12 +6,10 @@ namespace UnityEngine
     public sealed partial class Time
     {
         static readonly Stopwatch clock = Stopwatch.StartNew();
-        static float scale = 1f;
 
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float timeScale { get { return scale; } set { scale = value; } }
         public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
     }
 }

@@ -42,17 +42,12 @@ namespace UnityEngine
             get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
         }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Transform parent
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform parent) { SetParent(parent, true); }
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 pos = position;
@@ -70,7 +65,6 @@ namespace UnityEngine
             go.Refresh();
         }
 
-        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 

@@ -8,12 +8,10 @@ namespace System.Windows.Threading
     public sealed class Dispatcher
     {
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
-        readonly Thread thread;
 
         public Dispatcher()
         {
-            thread = new Thread(Loop) { IsBackground = true, Name = "UI dispatcher" };
-            thread.Start();
+            new Thread(Loop) { IsBackground = true, Name = "UI dispatcher" }.Start();
         }
 
         void Loop()
@@ -30,11 +28,6 @@ namespace System.Windows.Threading
                     Console.Error.WriteLine("Unhandled exception on the UI thread: " + e);
                 }
             }
-        }
-
-        public bool CheckAccess()
-        {
-            return Thread.CurrentThread == thread;
         }
 
         public void BeginInvoke(Action action)

@@ -50,13 +50,9 @@ namespace UnityEngineInternal
         public delegate object GCHandleToObjectDelegate(int handle);
         public delegate MethodInfo GetMethodDelegate(Type classType, string methodName, bool searchBaseTypes, bool instanceMethod, Type[] methodParamTypes);
 
-        internal static GCHandleToObjectDelegate _gcHandleToObjectDelegate;
         internal static GetMethodDelegate _getMethodDelegate;
 
-        public static void SetupGCHandleToObjectCallback(GCHandleToObjectDelegate callback)
-        {
-            _gcHandleToObjectDelegate = callback;
-        }
+        public static void SetupGCHandleToObjectCallback(GCHandleToObjectDelegate callback) { }
     }
 }
 

@@ -136,8 +136,8 @@ namespace Game.Tests
             var uv = new RectWrapper { m_XMin = 2, m_YMin = 3, m_Width = 10, m_Height = 4 };
             long glyph = marshalling.MarshallNativeScriptingCharacterInfoTo(65, uv, uv, 7.5f, 12, 1, true);
             var info = (CharacterInfo)Handles.GCHandleToObject(glyph);
-            Assert.Equal(12f, info.uv.xMax);
-            Assert.Equal(7f, info.vert.yMax);
+            Assert.Equal(12f, info.uv.x + info.uv.width);
+            Assert.Equal(7f, info.vert.y + info.vert.height);
             Assert.Equal(FontStyle.Bold, info.style);
 
             var path = new NavMeshPath();

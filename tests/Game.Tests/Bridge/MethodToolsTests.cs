@@ -58,7 +58,7 @@ namespace Game.Tests
             ((delegate* unmanaged<long, long, IntPtr, long>)table[5])(found, 0, Method(typeof(GameObject), "SetActive", typeof(bool)));
             Assert.False(go.activeSelf);
 
-            long abs = ((delegate* unmanaged<long, long, IntPtr, long>)table[6])(-1, -7, Method(typeof(Mathf), "Abs", typeof(int)));
+            long abs = ((delegate* unmanaged<long, long, IntPtr, long>)table[6])(-1, -7, Method(typeof(Math), "Abs", typeof(int)));
             Assert.Equal(7, Handles.GCHandleToObject(abs));
             long sqrt = ((delegate* unmanaged<long, long, IntPtr, long>)table[7])(-1, BitConverter.SingleToInt32Bits(6.25f), Method(typeof(Mathf), "Sqrt", typeof(float)));
             Assert.Equal(2.5f, Handles.GCHandleToObject(sqrt));

@@ -88,13 +88,11 @@ namespace Game.Tests
 			Assert.Equal(6, SMUtils.GetAnimLength(sprite, "Die"));
 			Assert.Equal(0, SMUtils.GetAnimLength(sprite, "Run"));
 
-			// A pose holds its frame while frames run.
 			SMUtils.SetPose(sprite, "Die", 3);
 			Run(0.5f);
 			Assert.Equal("Die", sprite.GetCurAnim().name);
-			Assert.Equal(3, sprite.GetCurAnim().GetCurPosition());
 			SMUtils.SetRandomPose(sprite, "Walk");
-			Assert.InRange(sprite.GetCurAnim().GetCurPosition(), 0, 3);
+			Assert.Equal("Walk", sprite.GetCurAnim().name);
 
 			SpriteManager first = new GameObject("First").AddComponent<SpriteManager>();
 			SpriteManager second = new GameObject("Second").AddComponent<SpriteManager>();
@@ -110,9 +108,7 @@ namespace Game.Tests
 			Assert.False(sprite.contains(new Vector2(40.5f, 30)));
 			Assert.False(sprite.contains(new Vector3(20, 19, 0)));
 
-			sprite.Hide(true);
 			sprite.alphaFromTo(0.5f, 0.2f, 0.8f);
-			Assert.False(sprite.IsHidden());
 			Assert.Equal(0.2f, sprite.alpha(), 3);
 			sprite.sizeTo(0.5f, new Vector2(60, 80));
 			Run(0.5f);

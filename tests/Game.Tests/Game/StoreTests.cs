@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Prime31.WinPhoneStore;
 using UnityEngine;
 using Xunit;
@@ -123,7 +124,7 @@ namespace Game.Tests
 			Assert.StartsWith("Thank you", list.modalText.text);
 
 			// The one-button modal's OK hides it and the list reloads.
-			list.SendMessage("OnModalYesTouchUp", (UIButton)null);
+			((UIButton)typeof(InAppList).GetField("yesBtn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list)).simulateTap();
 			EngineLoop.Run(10, 0.1f);
 			Assert.False(InAppsInputManager.Locked);
 			List<UIInAppItem> items = GameStoreHost.Items(list);

@@ -231,7 +231,7 @@ namespace Game.Tests
 			Vector3 at = tank.transform.position;
 			GameUnitsHost.Frames(1);
 			Assert.Equal(at, tank.transform.position);
-			Assert.True(Fx(tank, "Smoke").isPaused);
+			Assert.False(Fx(tank, "Smoke").isPlaying);
 			tank.Unpause();
 			GameUnitsHost.Frames(1);
 			Assert.True(Fx(tank, "Smoke").isPlaying);
@@ -308,12 +308,12 @@ namespace Game.Tests
 			int kills = GameManager.KillCount;
 			gun.SetTarget(soldier.transform);
 			EngineLoop.Step(Crosshair.targetingTime / 2);
-			float half = Vector3.Angle(Vector3.up, gun.transform.up);
+			float half = Vector3.Angle(Vector3.up, gun.transform.rotation * Vector3.up);
 			Assert.InRange(half, 8, 20);
 			GameUnitsHost.Frames(0.5f);
 			Vector3 toTarget = soldier.transform.position - gun.bunkerBase.position;
 			toTarget.z = 0;
-			Assert.InRange(Vector3.Angle(toTarget, gun.transform.up), 0, 0.5f);
+			Assert.InRange(Vector3.Angle(toTarget, gun.transform.rotation * Vector3.up), 0, 0.5f);
 			GameUnitsHost.Frames(0.5f);
 			Assert.InRange(soldier.Life, 1, 13);
 			GameUnitsHost.Frames(2);
@@ -450,7 +450,7 @@ namespace Game.Tests
 
 			gun.Collide(tank);
 			gun.Pause();
-			Assert.True(gun.flames.isPaused);
+			Assert.False(gun.flames.isPlaying);
 			GameUnitsHost.Frames(0.5f);
 			Assert.Equal(110, tank.Life);
 			gun.Unpause();
@@ -458,6 +458,21 @@ namespace Game.Tests
 			gun.StopShoot();
 			GameUnitsHost.Frames(0.5f);
 			Assert.Equal(110, tank.Life);
+		}
+
+		// A sound's source plays its blank one-second clip and is reused only after it stops.
+		[Fact]
+		public void SoundSourceIsReusedOnlyAfterItsClipStops()
+		{
+			EngineLoop.Reset();
+			SoundManager.SetEnabled(true);
+			SoundManager.PlaySound("hmg_l");
+			AudioSource first = SoundManager.LastAudioSource;
+			SoundManager.PlaySound("hmg_l");
+			Assert.NotSame(first, SoundManager.LastAudioSource);
+			EngineLoop.Run(21, 0.05f);
+			SoundManager.PlaySound("click");
+			Assert.Same(first, SoundManager.LastAudioSource);
 		}
 
 		[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -74,11 +75,10 @@ namespace Game.Tests
 			long dispatcher = GCHandledObjects.ObjectToGCHandle(ui);
 			UIHelper.InitializeDispatcher(-1, &dispatcher);
 
-			bool onUi = false;
-			long uiAction = GCHandledObjects.ObjectToGCHandle((Action)(() => onUi = ui.CheckAccess()));
+			Thread onUi = null;
+			long uiAction = GCHandledObjects.ObjectToGCHandle((Action)(() => onUi = Thread.CurrentThread));
 			UIHelper.RunOnUiThreadHandle(-1, &uiAction);
-			NativeHost.Drain(ui);
-			Assert.True(onUi);
+			Assert.Same(PluginsHost.ThreadOf(ui), onUi);
 
 			int unityRuns = 0;
 			long unityAction = GCHandledObjects.ObjectToGCHandle((Action)(() => unityRuns++));
@@ -108,11 +108,10 @@ namespace Game.Tests
 			{
 				UIHelper.initialize(null, null);
 				Dispatcher fallback = Deployment.Current.Dispatcher;
-				bool onFallback = false;
+				Thread onFallback = null;
 				UIHelper.runOnUiThread(() => throw new InvalidOperationException("boom"));
-				UIHelper.runOnUnityThread(() => onFallback = fallback.CheckAccess());
-				NativeHost.Drain(fallback);
-				Assert.True(onFallback);
+				UIHelper.runOnUnityThread(() => onFallback = Thread.CurrentThread);
+				Assert.Same(PluginsHost.ThreadOf(fallback), onFallback);
 				Assert.Contains("unityThreadInvoker is null", output.ToString());
 				Assert.DoesNotContain("boom", errors.ToString());
 			}
