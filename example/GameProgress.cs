@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -12,7 +11,9 @@ static class GameProgressHost
 	{
 
 		EngineLoop.Reset();
-		PlayerPrefs.FilePath = HostInputs.Get("prefs", Path.Combine(Path.GetTempPath(), "game-progress-prefs.txt"));
+		Screen.height = 960;
+		Screen.width = Mathf.RoundToInt(960 * float.Parse(HostInputs.Get("aspect", "0.6666667"), System.Globalization.CultureInfo.InvariantCulture));
+		PlayerPrefs.FilePath = HostInputs.Get("prefs", null);
 		PlayerPrefs.Reload();
 		if (HostInputs.Get("fresh", "0") == "1") PlayerPrefs.DeleteAll();
 		Console.WriteLine("progress: " + (PlayerPrefs.GetInt("wasAlreadyRun") == 1 ? "read back from " : "first run, starting loadout; saved to ") + PlayerPrefs.FilePath);
@@ -21,7 +22,6 @@ static class GameProgressHost
 		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
 		camera.tag = "MainCamera";
 		camera.orthographicSize = 480;
-		camera.aspect = float.Parse(HostInputs.Get("aspect", "0.6666667"), System.Globalization.CultureInfo.InvariantCulture);
 		new GameObject("ScreenInfo").AddComponent<ScreenInfo>();
 		TextMesh scoreText = new GameObject("Score").AddComponent<TextMesh>();
 		scoreText.gameObject.AddComponent<ScoreDisplay>();
@@ -34,10 +34,10 @@ static class GameProgressHost
 			PlayerInfo.UnlockLevel(int.Parse(HostInputs.Get("level", "0")));
 			PlayerInfo.CurrentLevel = int.Parse(HostInputs.Get("level", "0"));
 		}
-		foreach (string id in HostInputs.Get("buy", "").Split(',').Where(s => s.Length > 0))
+		foreach (ShopItem item in HostInputs.List("buy", "", "item", (string id, out ShopItem found) => (found = ItemInfo.GetById(id)) != null))
 		{
 			// Into the first slot of the item's kind that is free or holds it.
-			ShopItem item = ItemInfo.GetById(id);
+			string id = item.id;
 			SlotEnum[] kind = Enum.GetValues<SlotEnum>().Where(s => s.ToString().StartsWith(item.slot.ToString())).ToArray();
 			SlotEnum slot = kind.FirstOrDefault(s => PlayerInfo.GetItem(s) == null || PlayerInfo.GetItem(s).id == id, kind[0]);
 			int level = PlayerInfo.GetItemLevel(id, slot) + 1;
@@ -79,8 +79,11 @@ static class GameProgressHost
 			PlayerInfo.UpdateRetries();
 		PlayerInfo.UpdateRateApp();
 		Console.WriteLine("rate-app prompt due: " + PlayerInfo.ShouldRateApp + "; retries here: " + PlayerInfo.GetRetries() + "; score display: " + scoreText.text);
-		Console.WriteLine("screen: width " + ScreenInfo.Width + ", height " + ScreenInfo.Height + ", font factor " + ScreenInfo.FontFactor.ToString("0.###")
-			+ ", width factor " + ScreenInfo.WidthFactor.ToString("0.###") + ", no stretch " + ScreenInfo.WidthFactorNoStretch.ToString("0.###"));
+		Camera ui = new GameObject("UI Camera").AddComponent<Camera>();
+		ScreenInfo.FixUIToolkitCamera(ui);
+		Console.WriteLine("screen: " + Screen.width + "x" + Screen.height + ", width " + ScreenInfo.Width + ", height " + ScreenInfo.Height + ", font factor " + ScreenInfo.FontFactor.ToString("0.###")
+			+ ", width factor " + ScreenInfo.WidthFactor.ToString("0.###") + ", no stretch " + ScreenInfo.WidthFactorNoStretch.ToString("0.###")
+			+ "; UI camera: size " + ui.orthographicSize + ", aspect " + ui.aspect.ToString("0.###") + ", at " + ui.transform.position);
 		PlayerInfo.Save();
 		Print();
 	}

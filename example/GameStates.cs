@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using StateMachineCore;
 using UnityEngine;
@@ -72,6 +71,7 @@ public static class GameStatesHost
 			Frames(0.5f);
 			Console.WriteLine("tweens at " + i * 0.5f + " s: alpha " + sprite.alpha() + ", size " + sprite.width + "x" + sprite.height + ", at " + sprite.transform.position + ", camera " + Main.orthographicSize + ", volume " + music.volume);
 		}
+		TempPrefs.End();
 	}
 
 	// The battle scene's state objects as the scene holds them: the game and tutorial cameras, the
@@ -80,9 +80,11 @@ public static class GameStatesHost
 	public static void Scene(int level, string lang)
 	{
 		EngineLoop.Reset();
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "states-" + Path.GetRandomFileName());
+		TempPrefs.Start("states-");
 		TextManager.language = lang;
 		LevelInfo.currentLevel = null;
+		Screen.width = 480;
+		Screen.height = 800;
 		PauseObjects.ModalName = null;
 		Cameras cams = new GameObject("Cameras").AddComponent<Cameras>();
 		cams.main = Main = Cam("Main Camera");
@@ -95,6 +97,7 @@ public static class GameStatesHost
 		Bunker.explosionPrefab = new GameObject("Explosion").AddComponent<ParticleSystem>();
 		Bunker.specialWeapons = new[] { Slider("Grenade", -200), Slider("Artillery", 200) };
 		new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
+		PlayerInfo.UnlockLevel(level);
 		PlayerInfo.CurrentLevel = level;
 		Fade = new GameObject("Fade").AddComponent<PackedSprite>();
 		Fade.SetColor(new Color(0, 0, 0, 0));
@@ -136,7 +139,6 @@ public static class GameStatesHost
 		Camera cam = new GameObject(name).AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 400;
-		cam.aspect = 0.6f;
 		cam.transform.position = new Vector3(0, 0, -10);
 		return cam;
 	}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Prime31.WinPhoneStore;
@@ -36,6 +35,7 @@ public static class GameStoreHost
 			Console.WriteLine("tap " + id + ": " + (item == null ? "not listed" : locked ? "ignored, screen locked" : "purchase requested") + "; missions " + PlayerInfo.MissionsPurchased
 				+ ", survival " + PlayerInfo.SurvivalPurchased + ", 3x " + PlayerInfo.Multiplier3xPurchased + ", medals " + PlayerInfo.PurchasedMedals);
 		}
+		TempPrefs.End();
 	}
 
 	// A clean engine and billing stand-in: fresh PlayerPrefs, nothing listed or owned, input open,
@@ -43,7 +43,7 @@ public static class GameStoreHost
 	public static void Fresh(string lang)
 	{
 		EngineLoop.Reset();
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "store-" + Path.GetRandomFileName());
+		TempPrefs.Start("store-");
 		PlayerPrefs.Reload();
 		TextManager.language = lang;
 		LevelInfo.currentLevel = null;
@@ -66,10 +66,11 @@ public static class GameStoreHost
 	// The in-app screen as the game builds it: opens it and steps frames of 0.1 s for the given seconds.
 	public static InAppList Open(float seconds)
 	{
+		Screen.width = 640;
+		Screen.height = 960;
 		Camera cam = new GameObject("Main Camera").AddComponent<Camera>();
 		cam.tag = "MainCamera";
 		cam.orthographicSize = 480f;
-		cam.aspect = 640f / 960f;
 		new GameObject("ScreenInfo").AddComponent<ScreenInfo>();
 		GameObject fade = new GameObject("Fading");
 		fade.AddComponent<PackedSprite>();

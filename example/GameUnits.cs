@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using StateMachineCore;
 using UnityEngine;
 
 // Units and weapons: loads the unit types, places the bunker's machine guns with the player's
@@ -13,22 +11,16 @@ public static class GameUnitsHost
 {
 	public const float BunkerY = -400;
 
-	class Playing : FSMState<StateManager>
-	{
-		public int Type() { return StateManager.GAME; }
-		public void Enter(StateManager m) { }
-		public void Execute(StateManager m) { }
-		public void Exit(StateManager m) { }
-	}
-
 	public static void Run(string[] args)
 	{
-		UnitNameEnum[] names = HostInputs.Get("units", "SOLDIER_1,SOLDIER_3,TANK_1,KAMIKAZE").Split(',').Select(n => Enum.Parse<UnitNameEnum>(n)).ToArray();
+		UnitNameEnum[] names = HostInputs.List<UnitNameEnum>("units", "SOLDIER_1,SOLDIER_3,TANK_1,KAMIKAZE", "unit", Enum.TryParse);
 		string[] items = HostInputs.Get("guns", "anti_infantry_gun,anti_vehicle_gun").Split(',');
 		float seconds = float.Parse(HostInputs.Get("seconds", "30"), System.Globalization.CultureInfo.InvariantCulture);
 		UnityEngine.Random.seed = int.Parse(HostInputs.Get("seed", "1"));
 
-		Scene();
+		// The player's saved items: a copy of the progress part's file.
+		PlayerPrefs.FilePath = HostInputs.Get("prefs", null);
+		Scene(PlayerPrefs.FilePath);
 		new GameObject("Weapons").AddComponent<WeaponPrefabs>().prefabs = new[] { Bullet("bullet_vehicle").gameObject };
 		var guns = new List<Gun>();
 		SlotEnum[] slots = { SlotEnum.MACHINE_GUN_L, SlotEnum.MACHINE_GUN_C, SlotEnum.MACHINE_GUN_R };
@@ -77,6 +69,8 @@ public static class GameUnitsHost
 				Console.WriteLine(string.Format("{0,6:0.00}s flame gun fires", Time.time));
 			}
 			EngineLoop.Step(1f / 30);
+			if (f == 1)
+				Console.WriteLine("guns: " + string.Join(", ", guns.Select(g => g.slot + " " + g.ItemId + " (damage " + g.damageInfantry + "/" + g.damageVehicle + ", fire rate " + g.shotFreq + ")")));
 			foreach (BaseUnit u in units.Where(u => u.Life != lives[u]))
 			{
 				hits[u]++;
@@ -90,27 +84,30 @@ public static class GameUnitsHost
 		foreach (BaseUnit u in units)
 			Console.WriteLine(u.name + ": " + hits[u] + " hits, " + (u.dead ? "dead" : u.gameObject.activeSelf ? "alive, life " + u.Life : "drove off"));
 		Console.WriteLine("kills: " + (GameManager.KillCount - kills0) + " after " + Time.time.ToString("0.00") + "s");
+		TempPrefs.End();
 	}
 
-	// The battle scene as the game's scene holds it: camera and screen metrics, the units' and
-	// bunker's sprite managers, the bunker, the player's progress, the battle playing and the unit types.
-	public static void Scene()
+	// The battle scene as the game's scene holds it: screen, camera and screen metrics, the units' and
+	// bunker's sprite managers, the bunker, the player's progress (fresh, or a copy of the saved file
+	// named), the battle playing and the unit types.
+	public static void Scene(string saved = null)
 	{
 		EngineLoop.Reset();
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "units-" + Path.GetRandomFileName());
+		TempPrefs.Start("units-", saved);
 		UnitFactory.types.Clear();
+		Screen.width = 640;
+		Screen.height = 960;
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
 		Camera camera = cam.AddComponent<Camera>();
 		camera.orthographicSize = 480;
-		camera.aspect = 2f / 3;
 		cam.AddComponent<ScreenInfo>();
 		new GameObject("UnitsSM").AddComponent<SpriteManager>();
 		new GameObject("BunkerSM").AddComponent<SpriteManager>();
 		new GameObject("Bunker").AddComponent<Bunker>().transform.position = new Vector3(0, BunkerY, 0);
 		new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
 		new GameObject("States").AddComponent<StateManager>();
-		StateManager.ChangeState(new Playing());
+		StateManager.ChangeState(GameManager.GetInstance());
 		new UnitXmlLoader().Load();
 	}
 

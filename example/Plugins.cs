@@ -18,7 +18,7 @@ public static class PluginsHost
 {
 	public static int Run(string[] args)
 	{
-		IEnumerable<int> ids = HostInputs.Has("ids") ? HostInputs.Get("ids", "").Split(',').Select(int.Parse) : Enumerable.Range(612, 37);
+		IEnumerable<int> ids = HostInputs.Has("ids") ? HostInputs.List<int>("ids", "", "id", int.TryParse) : Enumerable.Range(612, 37);
 		foreach (int id in ids)
 			PrintBinding(id);
 		RunUIHelper();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 
 // The host's part: starts one shipped part as its host program would and prints what its jobs computed.
 //   dotnet run --project example -- <game|bridge|plugins> [key=value ...] [@file]
@@ -25,6 +26,13 @@ static class Program
 		}
 		var rest = inputs.ToArray();
 		HostInputs.Set(rest);
+		// The player ends the program when the game quits.
+		Application.quitting += () =>
+		{
+			Console.WriteLine("the game quit: the run ends");
+			TempPrefs.End();
+			Environment.Exit(1);
+		};
 		switch (args[0])
 		{
 		case "bridge":
@@ -38,7 +46,7 @@ static class Program
 			GameStatesHost.Run(rest);
 			return 0;
 		default:
-			Console.Error.WriteLine("unknown part: " + args[0]);
+			HostInputs.Unknown("part", args[0]);
 			return 2;
 		}
 	}
@@ -63,5 +71,46 @@ static class HostInputs
 	{
 		string value;
 		return values.TryGetValue(key, out value) ? value : fallback;
+	}
+
+	public delegate bool Parse<T>(string text, out T value);
+
+	// The input's comma-separated values; one that doesn't parse is reported and left out.
+	public static T[] List<T>(string key, string fallback, string what, Parse<T> parse)
+	{
+		var list = new List<T>();
+		foreach (string text in Get(key, fallback).Split(',', StringSplitOptions.RemoveEmptyEntries))
+		{
+			if (parse(text, out T value)) list.Add(value);
+			else Unknown(what, text);
+		}
+		return list.ToArray();
+	}
+
+	// A mistaken input, in one line.
+	public static void Unknown(string what, string text)
+	{
+		Console.Error.WriteLine("unknown " + what + ": " + text);
+	}
+}
+
+// A part's or test's own PlayerPrefs file in the temp folder, started as a copy of the file named
+// (if there is one); End deletes it when the part or test ends.
+public static class TempPrefs
+{
+	static string file;
+
+	public static void Start(string prefix, string copyOf = null)
+	{
+		End();
+		file = Path.Combine(Path.GetTempPath(), prefix + Path.GetRandomFileName());
+		if (copyOf != null && File.Exists(copyOf)) File.Copy(copyOf, file);
+		PlayerPrefs.FilePath = file;
+	}
+
+	public static void End()
+	{
+		if (file != null) File.Delete(file);
+		file = null;
 	}
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +9,7 @@ namespace Game.Tests
 		public static void Fresh()
 		{
 			EngineLoop.Reset();
-			PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "gameb-" + System.Guid.NewGuid() + ".txt");
+			TempPrefs.Start("progress-");
 			TextManager.language = "en";
 			LevelInfo.currentLevel = null;
 		}

@@ -93,6 +93,9 @@ namespace Game.Tests
 			Assert.Equal("$1.99", items[0].price.text);
 			Assert.Equal("-", items[3].price.text);
 			Assert.Same(items[0], items[0].icon.parentUIObject);
+			// The list sits inside the screen the host set, which the camera follows.
+			UIObject frame = items[0].parentUIObject;
+			Assert.InRange(frame.position.x, 0f, Screen.width - frame.width);
 			Assert.False(list.waitText.gameObject.activeSelf);
 			Assert.False(StoreScene.WaitPulses(list));
 			Assert.False(InAppList.Locked);
