@@ -25,21 +25,32 @@ public static unsafe class BridgeHost
 	static int position;
 	static readonly long heap = (long)GCHandle.Alloc(new byte[1], GCHandleType.Pinned).AddrOfPinnedObject() & ~0xFFFFFFFFL;
 
-	static int[] Ints(string key, string fallback)
+	// The input's numbers; one that doesn't parse is reported and left out, and an input of a fixed
+	// size given too few takes its default.
+	static int[] Ints(string key, string fallback, int size = 0)
 	{
-		return HostInputs.Get(key, fallback).Split(new[] { ',', 'x' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+		int[] given = HostInputs.List<int>(key, fallback, key + " value", int.TryParse, ",x");
+		if (given.Length >= size)
+			return given;
+		Console.Error.WriteLine(key + " takes " + size + " numbers: " + fallback + " taken");
+		return fallback.Split(',', 'x').Select(int.Parse).ToArray();
 	}
 
 	[DllImport("libc")]
 	static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
 
-	static int LowAlloc(int size)
+	[DllImport("libc")]
+	static extern int munmap(IntPtr addr, UIntPtr length);
+
+	// Zeroed memory whose address fits in an int.
+	public static int LowAlloc(int size)
 	{
 		for (long hint = 0x50000000; hint < 0x80000000; hint += 0x1000000)
 		{
 			var p = mmap(new IntPtr(hint), (UIntPtr)size, 3, 0x22, -1, IntPtr.Zero);
 			if (p.ToInt64() != -1 && p.ToInt64() + size <= int.MaxValue)
 				return (int)p;
+			munmap(p, (UIntPtr)size);
 		}
 		throw new OutOfMemoryException("no memory below 2 GiB");
 	}
@@ -71,7 +82,7 @@ public static unsafe class BridgeHost
 		bridge.Control = grid;
 		Console.WriteLine("B1 services: " + string.Join(", ", typeof(IBridge).GetProperties().Where(p => p.GetValue(bridge) != null).Select(p => p.Name)));
 
-		int count = Ints("objects", "2050")[0];
+		int count = Ints("objects", "2050", 1)[0];
 		long last = -1;
 		for (int i = 0; i < count; i++)
 			last = Handles.ObjectToGCHandle(i);
@@ -82,10 +93,10 @@ public static unsafe class BridgeHost
 		int id = bridge.GCHandles.Create("kept");
 		Console.WriteLine("B2 after two sweeps: allocated " + objects.AllocatedObjectCount + "; GCHandles id " + id + " -> " + bridge.GCHandles.GetObject(id));
 
-		int ptr = Convert.ToInt32(HostInputs.Get("ptr", "0x1234"), 16);
+		int ptr = HostInputs.List<int>("ptr", "0x1234", "ptr value", (string text, out int value) => int.TryParse(text.Replace("0x", ""), System.Globalization.NumberStyles.HexNumber, null, out value)).FirstOrDefault(0x1234);
 		var style = new UnityEngine.GUIStyle();
 		bridge.Marshalling.MarshalNativePtrIntoFirstField(style, ptr);
-		int[] r = Ints("rect", "2,3,10,4");
+		int[] r = Ints("rect", "2,3,10,4", 4);
 		var rect = new RectWrapper { m_XMin = r[0], m_YMin = r[1], m_Width = r[2], m_Height = r[3] };
 		var glyph = (UnityEngine.CharacterInfo)Handles.GCHandleToObject(bridge.Marshalling.MarshallNativeScriptingCharacterInfoTo(65, rect, rect, 1, 12, 0, false));
 		Console.WriteLine("B3 GUIStyle m_Ptr 0x" + bridge.Marshalling.MarshalFirstFieldIntoNativePtr(style).ToString("x") + "; rect -> xMax " + (glyph.uv.x + glyph.uv.width) + ", yMax " + (glyph.uv.y + glyph.uv.height)
@@ -117,7 +128,7 @@ public static unsafe class BridgeHost
 			var instance = Handles.GCHandleToObject(((delegate* unmanaged<IntPtr, long>)table[2])(binding));
 			Console.WriteLine("B4 type id " + typeId + ": " + (type == null ? "no type" : type.FullName) + ", instance " + (instance == null ? "none" : instance.GetType().Name));
 		}
-		int abs = Ints("abs", "-7")[0];
+		int abs = Ints("abs", "-7", 1)[0];
 		long absolute = ((delegate* unmanaged<long, long, IntPtr, long>)table[6])(-1, abs, typeof(Math).GetMethod("Abs", new[] { typeof(int) }).MethodHandle.Value);
 		Console.WriteLine("B4 Math.Abs(" + abs + ") through the table: " + Handles.GCHandleToObject(absolute));
 
@@ -126,7 +137,7 @@ public static unsafe class BridgeHost
 		int* data = (int*)bridge.ArrayTools.GetArrayPointerToElement(array);
 		for (int i = 0; i < values.Length; i++)
 			data[i] = values[i];
-		int[] dims = Ints("dims", "2x3x4");
+		int[] dims = Ints("dims", "2x3x4", 3);
 		long cube = bridge.ObjectInstantiation.CreateArray3D(Handles.ObjectToGCHandle(typeof(float)), dims[0], dims[1], dims[2]);
 		Console.WriteLine("B5 int array written natively, read back: " + string.Join(",", (int[])bridge.ArrayTools.GetArrayObject(array)) + "; " + string.Join("x", dims) + " array length " + bridge.ArrayTools.GetArrayLength(cube));
 
@@ -162,17 +173,17 @@ public static unsafe class BridgeHost
 		MessageBox.Shown += (text, caption) => Console.WriteLine("B9 message box [" + caption + "] " + text);
 		phone.DisplayMessageBox(HostInputs.Get("message", "Saved"), "Game");
 		phone.EnableUserIdleDetection = false;
-		PluginsHost.Drain(Deployment.Current.Dispatcher);
+		PluginsHost.Drain();
 		Console.WriteLine("B9 " + phone.GetOperatingSystem() + " (" + phone.GetOperatingSystemNumeric() + "), device " + phone.GetDeviceName() + " by " + phone.GetDeviceManufacturer()
 			+ ", id " + phone.GetDeviceUniqueId() + ", memory " + phone.GetApplicationCurrentMemoryUsage() + " of " + phone.GetDeviceTotalMemory() + ", DPI " + phone.GetDPI() + ", idle detection " + phone.EnableUserIdleDetection);
 
 		var keyboard = phone.CreateKeyboard();
 		keyboard.Show("", WP8KeyboardType.Default, true, false, false);
-		PluginsHost.Drain(Deployment.Current.Dispatcher);
+		PluginsHost.Drain();
 		var box = (TextBox)grid.Children[0];
 		string typed = HostInputs.Get("typed", "Captain");
 		grid.Dispatcher.BeginInvoke(() => { box.Text = typed; box.RaiseKeyUp(Key.Enter); });
-		PluginsHost.Drain(Deployment.Current.Dispatcher);
+		PluginsHost.Drain();
 		Console.WriteLine("B10 keyboard typed \"" + keyboard.Text + "\", active " + keyboard.IsActive + ", done " + keyboard.IsDone + ", canceled " + keyboard.WasCanceled + ", boxes left " + grid.Children.Count);
 		return 0;
 	}

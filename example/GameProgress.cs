@@ -12,7 +12,7 @@ static class GameProgressHost
 
 		EngineLoop.Reset();
 		Screen.height = 960;
-		Screen.width = Mathf.RoundToInt(960 * float.Parse(HostInputs.Get("aspect", "0.6666667"), System.Globalization.CultureInfo.InvariantCulture));
+		Screen.width = (int)Math.Round(960 * HostInputs.Number("aspect", 2.0 / 3));
 		PlayerPrefs.FilePath = HostInputs.Get("prefs", null);
 		PlayerPrefs.Reload();
 		if (HostInputs.Get("fresh", "0") == "1") PlayerPrefs.DeleteAll();
@@ -28,11 +28,12 @@ static class GameProgressHost
 		new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
 		Print();
 
-		PlayerInfo.Score += int.Parse(HostInputs.Get("score", "0"));
+		PlayerInfo.Score += (int)HostInputs.Number("score", 0);
 		if (HostInputs.Has("level"))
 		{
-			PlayerInfo.UnlockLevel(int.Parse(HostInputs.Get("level", "0")));
-			PlayerInfo.CurrentLevel = int.Parse(HostInputs.Get("level", "0"));
+			int level = (int)HostInputs.Number("level", 0);
+			PlayerInfo.UnlockLevel(level);
+			PlayerInfo.CurrentLevel = level;
 		}
 		foreach (ShopItem item in HostInputs.List("buy", "", "item", (string id, out ShopItem found) => (found = ItemInfo.GetById(id)) != null))
 		{
@@ -59,7 +60,8 @@ static class GameProgressHost
 		Console.WriteLine("level " + PlayerInfo.CurrentLevel + " \"" + lev.Name() + "\" day " + day.number + "/" + lev.days.Count + (PlayerInfo.IsSurvival ? " survival" : "")
 			+ "\n  briefing: " + lev.Briefing() + "\n  intel: " + day.Intel() + "\n  tip: " + day.Tip());
 		Wave wave = null;
-		for (int t = 0; t <= int.Parse(HostInputs.Get("seconds", "45")) && !lev.CurrentWave.IsEndWave; t++)
+		int seconds = (int)HostInputs.Number("seconds", 45);
+		for (int t = 0; t <= seconds && !lev.CurrentWave.IsEndWave; t++)
 		{
 			if (lev.CurrentWave != wave)
 			{
@@ -72,7 +74,7 @@ static class GameProgressHost
 		Console.WriteLine("  progress " + day.Progress.ToString("0.00") + (lev.CurrentWave.IsEndWave ? ", day won" : ", day lost"));
 		if (lev.CurrentWave.IsEndWave)
 		{
-			PlayerInfo.UpdateStars(int.Parse(HostInputs.Get("stars", "3")));
+			PlayerInfo.UpdateStars((int)HostInputs.Number("stars", 3));
 			if (lev.HasNextDay) GameManager.EndOfDay(); else GameManager.EndOfLevel();
 		}
 		else

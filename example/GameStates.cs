@@ -19,8 +19,8 @@ public static class GameStatesHost
 
 	public static void Run(string[] args)
 	{
-		UnityEngine.Random.seed = int.Parse(HostInputs.Get("seed", "1"));
-		Scene(int.Parse(HostInputs.Get("level", "0")), HostInputs.Get("lang", "en"));
+		UnityEngine.Random.seed = (int)HostInputs.Number("seed", 1);
+		Scene((int)HostInputs.Number("level", 0), HostInputs.Get("lang", "en"));
 
 		StateManager.ChangeState((FSMState<StateManager>)new PauseStateBinding().CreateInstance());
 		Key(KeyCode.Escape);
@@ -36,7 +36,7 @@ public static class GameStatesHost
 		Frames(1f);
 		Console.WriteLine("pause: resume -> state " + State + ", closed " + PauseState.pauseClosed + ", resume x " + Pause.resume.transform.position.x);
 
-		for (int i = int.Parse(HostInputs.Get("kills", "12")); i > 0; i--)
+		for (int i = (int)HostInputs.Number("kills", 12); i > 0; i--)
 			GameManager.Killed(null);
 		float start = Time.time;
 		string asked = Pause.modalText.text;

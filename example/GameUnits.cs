@@ -15,8 +15,8 @@ public static class GameUnitsHost
 	{
 		UnitNameEnum[] names = HostInputs.List<UnitNameEnum>("units", "SOLDIER_1,SOLDIER_3,TANK_1,KAMIKAZE", "unit", Enum.TryParse);
 		string[] items = HostInputs.Get("guns", "anti_infantry_gun,anti_vehicle_gun").Split(',');
-		float seconds = float.Parse(HostInputs.Get("seconds", "30"), System.Globalization.CultureInfo.InvariantCulture);
-		UnityEngine.Random.seed = int.Parse(HostInputs.Get("seed", "1"));
+		float seconds = (float)HostInputs.Number("seconds", 30);
+		UnityEngine.Random.seed = (int)HostInputs.Number("seed", 1);
 
 		// The player's saved items: a copy of the progress part's file.
 		PlayerPrefs.FilePath = HostInputs.Get("prefs", null);

@@ -50,11 +50,13 @@ public static class PluginsHost
 	}
 
 	// Waits until the dispatcher has run everything queued before this call.
-	internal static void Drain(Dispatcher dispatcher)
+	// Waits until the dispatcher (the deployment's unless given) has run everything queued so far.
+	public static void Drain(Dispatcher dispatcher = null)
 	{
 		var done = new ManualResetEventSlim();
-		dispatcher.BeginInvoke(done.Set);
-		done.Wait();
+		(dispatcher ?? Deployment.Current.Dispatcher).BeginInvoke(done.Set);
+		if (!done.Wait(5000))
+			throw new TimeoutException("dispatcher did not drain");
 	}
 
 	// The thread the dispatcher runs its actions on.
@@ -96,7 +98,7 @@ public static class PluginsHost
 		UIHelper.initialize(null, null);
 		handle = GCHandledObjects.ObjectToGCHandle((Action)(() => Console.WriteLine("runOnUnityThread: no invoker, no dispatcher, ran on the deployment's dispatcher: " + (Thread.CurrentThread == deploymentThread))));
 		UIHelper.RunOnUnityThreadHandle(-1, &handle);
-		Drain(Deployment.Current.Dispatcher);
+		Drain();
 	}
 
 	// The back button pressed twice through the bridge's entry points, subscribed for the first

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -76,15 +77,21 @@ static class HostInputs
 	public delegate bool Parse<T>(string text, out T value);
 
 	// The input's comma-separated values; one that doesn't parse is reported and left out.
-	public static T[] List<T>(string key, string fallback, string what, Parse<T> parse)
+	public static T[] List<T>(string key, string fallback, string what, Parse<T> parse, string separators = ",")
 	{
 		var list = new List<T>();
-		foreach (string text in Get(key, fallback).Split(',', StringSplitOptions.RemoveEmptyEntries))
+		foreach (string text in Get(key, fallback).Split(separators.ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
 		{
 			if (parse(text, out T value)) list.Add(value);
 			else Unknown(what, text);
 		}
 		return list.ToArray();
+	}
+
+	// A number input; one that doesn't parse is reported and the default taken.
+	public static double Number(string key, double fallback)
+	{
+		return List<double>(key, "", key + " value", (string text, out double value) => double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)).FirstOrDefault(fallback);
 	}
 
 	// A mistaken input, in one line.

@@ -209,7 +209,7 @@ namespace Game.Tests
         [Fact]
         public void Type_names_are_copied_to_native_buffers_up_to_255_bytes()
         {
-            int assembly = NativeHost.Alloc(3 * 256), space = assembly + 256, name = assembly + 512;
+            int assembly = BridgeHost.LowAlloc(3 * 256), space = assembly + 256, name = assembly + 512;
             var info = bridge.TypeInformation;
             Assert.True(info.GetUnityType(Handles.ObjectToGCHandle(typeof(Dictionary<string, Outer.Inner>)), assembly, space, name));
             Assert.Equal("System.Private.CoreLib.dll", NativeHost.ReadString(assembly));

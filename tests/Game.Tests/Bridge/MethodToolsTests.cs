@@ -23,7 +23,7 @@ namespace Game.Tests
         {
             bridge.ExceptionHandling.SetupExceptionHandler((handle, message) => reported.Add(message));
             bridge.Utils.LoadAssemblies("UnityEngine.dll\nPrime31.dll\nRenriLin.dll");
-            int address = NativeHost.Alloc(17 * 8);
+            int address = BridgeHost.LowAlloc(17 * 8);
             bridge.MethodTools.InitializeFunctionTable(address);
             table = (IntPtr*)address;
         }
@@ -67,7 +67,7 @@ namespace Game.Tests
 
             bool ran = false;
             ((delegate* unmanaged<long, long, IntPtr, long>)table[10])(-1, Bits((Action)(() => ran = true)), Method(typeof(UIHelper), "runOnUiThread", typeof(Action)));
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.True(ran);
             Assert.Empty(reported);
         }

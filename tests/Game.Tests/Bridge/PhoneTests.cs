@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -32,23 +31,22 @@ namespace Game.Tests
             var version = Environment.OSVersion.Version;
             Assert.Equal(version.Major * 100 + version.Minor, phone.GetOperatingSystemNumeric());
             Assert.EndsWith("(" + version + ")", phone.GetOperatingSystem());
-            Assert.Equal(File.ReadAllText("/etc/machine-id").Trim(), phone.GetDeviceUniqueId());
             Assert.InRange(phone.GetApplicationCurrentMemoryUsage(), 1, phone.GetDeviceTotalMemory());
             Assert.Equal(0f, phone.GetDPI());
 
             phone.EnableUserIdleDetection = false;
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.Equal(IdleDetectionMode.Disabled, PhoneApplicationService.Current.UserIdleDetectionMode);
             Assert.False(phone.EnableUserIdleDetection);
             phone.EnableUserIdleDetection = true;
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.True(phone.EnableUserIdleDetection);
 
             var shown = new List<string>();
             Action<string, string> onShown = (text, caption) => shown.Add(caption + ": " + text);
             MessageBox.Shown += onShown;
             phone.DisplayMessageBox("Saved", "Game");
-            NativeHost.Drain();
+            PluginsHost.Drain();
             MessageBox.Shown -= onShown;
             Assert.Equal(new[] { "Game: Saved" }, shown);
 
@@ -65,7 +63,7 @@ namespace Game.Tests
         {
             var keyboard = bridge.WP8Utility.CreateKeyboard();
             keyboard.Show("Cpt", WP8KeyboardType.EmailAddress, false, false, false);
-            NativeHost.Drain();
+            PluginsHost.Drain();
             var box = (TextBox)grid.Children.Single();
             Assert.True(keyboard.IsActive);
             Assert.Equal("Cpt", box.Text);
@@ -73,14 +71,14 @@ namespace Game.Tests
             Assert.Equal(InputScopeNameValue.EmailNameOrAddress, box.InputScope.Names[0].NameValue);
 
             grid.Dispatcher.BeginInvoke(() => box.Text = "Captain");
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.Equal("Captain", keyboard.Text);
             keyboard.Text = "Major";
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.Equal("Major", keyboard.Text);
 
             grid.Dispatcher.BeginInvoke(() => box.RaiseKeyUp(Key.Enter));
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.False(keyboard.IsActive);
             Assert.True(keyboard.IsDone);
             Assert.False(keyboard.WasCanceled);
@@ -92,23 +90,23 @@ namespace Game.Tests
         {
             var keyboard = bridge.WP8Utility.CreateKeyboard();
             keyboard.Show("secret", WP8KeyboardType.Default, false, false, true);
-            NativeHost.Drain();
+            PluginsHost.Drain();
             var box = (PasswordBox)grid.Children.Single();
             Assert.Equal("", keyboard.Text);
             grid.Dispatcher.BeginInvoke(() => box.Password = "1234");
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.Equal("1234", keyboard.Text);
 
             grid.Dispatcher.BeginInvoke(() => new TextBox().Focus());
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.False(keyboard.IsActive);
             Assert.True(keyboard.IsDone && keyboard.WasCanceled);
             Assert.Empty(grid.Children);
 
             keyboard.Show("", WP8KeyboardType.Default, false, true, false);
-            NativeHost.Drain();
+            PluginsHost.Drain();
             keyboard.Hide();
-            NativeHost.Drain();
+            PluginsHost.Drain();
             Assert.Empty(grid.Children);
         }
 

@@ -81,6 +81,7 @@ namespace Game.Tests
 			finally
 			{
 				Application.quitting -= onQuit;
+				Directory.Delete(Application.dataPath, true);
 				Application.dataPath = dataPath;
 				Application.platform = RuntimePlatform.WP8Player;
 			}
