@@ -10,18 +10,14 @@ using System.Xml;
 /// </summary>
 public class LevelXmlLoader
 {
-	public XmlDocument doc;
-	
 	public LevelXmlLoader()
 	{
-		doc = new XmlDocument();
-		doc.XmlResolver = null;
 	}
 	
 	
 	public List<Level> Load()
 	{
-		doc.LoadXml(XmlNetLoader.GetFile("Levels"));
+		XmlDocument doc = XmlNetLoader.GetXml("Levels");
 		
 		List<Level> levels = new List<Level>();
 		foreach(XmlElement levelNode in doc.GetElementsByTagName("level"))

@@ -9,18 +9,14 @@ using System.Xml;
 /// </summary>
 public class StoreXMLLoader
 {
-	public XmlDocument doc;
-	
 	public StoreXMLLoader()
 	{
-		doc = new XmlDocument();
-		doc.XmlResolver = null;
 	}
 	
 	
 	public Dictionary<string, ShopItem> Load()
 	{
-		doc.LoadXml(XmlNetLoader.GetFile("Items"));
+		XmlDocument doc = XmlNetLoader.GetXml("Items");
 		
 		Dictionary<string, ShopItem> items = new Dictionary<string, ShopItem>();
 		foreach(XmlElement node in doc.GetElementsByTagName("item"))

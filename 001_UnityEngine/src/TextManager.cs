@@ -25,10 +25,7 @@ public class TextManager : MonoBehaviour
 		if(polish == null)
 		{
 			polish = new Dictionary<string, string>();
-			XmlDocument doc = new XmlDocument();
-			doc.XmlResolver = null;
-			doc.LoadXml(XmlNetLoader.GetFile("Texts"));
-			foreach(XmlElement text in doc.GetElementsByTagName("text"))
+			foreach(XmlElement text in XmlNetLoader.GetXml("Texts").GetElementsByTagName("text"))
 			{
 				polish[text.GetAttribute("en")] = text.GetAttribute("pl");
 			}

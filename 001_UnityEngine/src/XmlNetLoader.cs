@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml;
 
 using UnityEngine;
 
@@ -31,6 +32,16 @@ public class XmlNetLoader : MonoBehaviour
 		}
 		
 		return files[name];
+	}
+	
+	
+	// The named file as an XML document, with no outside references resolved.
+	public static XmlDocument GetXml(string name)
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.XmlResolver = null;
+		doc.LoadXml(GetFile(name));
+		return doc;
 	}
 	
 	protected internal XmlNetLoader(System.UIntPtr dummy) : base(dummy) {}
