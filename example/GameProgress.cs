@@ -9,7 +9,6 @@ static class GameProgressHost
 {
 	public static void Run(string[] args)
 	{
-
 		EngineLoop.Reset();
 		Screen.height = 960;
 		Screen.width = (int)Math.Round(960 * HostInputs.Number("aspect", 2.0 / 3));

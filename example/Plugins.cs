@@ -49,7 +49,6 @@ public static class PluginsHost
 		gcHandle.Free();
 	}
 
-	// Waits until the dispatcher has run everything queued before this call.
 	// Waits until the dispatcher (the deployment's unless given) has run everything queued so far.
 	public static void Drain(Dispatcher dispatcher = null)
 	{

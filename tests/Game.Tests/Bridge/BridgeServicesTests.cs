@@ -212,11 +212,11 @@ namespace Game.Tests
             int assembly = BridgeHost.LowAlloc(3 * 256), space = assembly + 256, name = assembly + 512;
             var info = bridge.TypeInformation;
             Assert.True(info.GetUnityType(Handles.ObjectToGCHandle(typeof(Dictionary<string, Outer.Inner>)), assembly, space, name));
-            Assert.Equal("System.Private.CoreLib.dll", NativeHost.ReadString(assembly));
-            Assert.Equal("System.Collections.Generic", NativeHost.ReadString(space));
-            Assert.Equal("Dictionary`2[System.String,Game.Tests.BridgeServicesTests+Outer+Inner]", NativeHost.ReadString(name));
+            Assert.Equal("System.Private.CoreLib.dll", Marshal.PtrToStringUTF8(assembly));
+            Assert.Equal("System.Collections.Generic", Marshal.PtrToStringUTF8(space));
+            Assert.Equal("Dictionary`2[System.String,Game.Tests.BridgeServicesTests+Outer+Inner]", Marshal.PtrToStringUTF8(name));
             Assert.True(info.GetUnityTypeFromObject(Handles.ObjectToGCHandle(new GUIStyle()), assembly, space, name));
-            Assert.Equal("UnityEngine.dll|UnityEngine|GUIStyle", NativeHost.ReadString(assembly) + "|" + NativeHost.ReadString(space) + "|" + NativeHost.ReadString(name));
+            Assert.Equal("UnityEngine.dll|UnityEngine|GUIStyle", Marshal.PtrToStringUTF8(assembly) + "|" + Marshal.PtrToStringUTF8(space) + "|" + Marshal.PtrToStringUTF8(name));
 
             var tooLong = typeof((Outer.Inner, Outer.Inner, Outer.Inner, Outer.Inner, Outer.Inner, Outer.Inner));
             Assert.False(info.GetUnityType(Handles.ObjectToGCHandle(tooLong), assembly, space, name));

@@ -33,11 +33,6 @@ namespace Game.Tests
             return type.GetMethod(name, parameters).MethodHandle.Value;
         }
 
-        static long Bits(object value)
-        {
-            return Handles.ObjectToGCHandle(value);
-        }
-
         [Fact]
         public void Table_reaches_a_registry_creates_an_instance_and_invokes_its_methods()
         {
@@ -66,7 +61,7 @@ namespace Game.Tests
             Assert.Equal(1.5, Handles.GCHandleToObject(root));
 
             bool ran = false;
-            ((delegate* unmanaged<long, long, IntPtr, long>)table[10])(-1, Bits((Action)(() => ran = true)), Method(typeof(UIHelper), "runOnUiThread", typeof(Action)));
+            ((delegate* unmanaged<long, long, IntPtr, long>)table[10])(-1, Handles.ObjectToGCHandle((Action)(() => ran = true)), Method(typeof(UIHelper), "runOnUiThread", typeof(Action)));
             PluginsHost.Drain();
             Assert.True(ran);
             Assert.Empty(reported);
@@ -77,7 +72,7 @@ namespace Game.Tests
         {
             int pressed = 0;
             long* args = stackalloc long[1];
-            args[0] = Bits((Action)(() => pressed++));
+            args[0] = Handles.ObjectToGCHandle((Action)(() => pressed++));
             ((delegate* unmanaged<long, long*, IntPtr, long>)table[4])(-1, args, Method(typeof(UIHelper), "AddBackButtonHandler", typeof(long), typeof(long*)));
             UIHelper.backButtonPressed();
             ((delegate* unmanaged<long, long*, IntPtr, long>)table[4])(-1, args, Method(typeof(UIHelper), "RemoveBackButtonHandler", typeof(long), typeof(long*)));
@@ -90,7 +85,7 @@ namespace Game.Tests
         {
             var go = new GameObject("Camera");
             var camera = go.AddComponent<Camera>();
-            long cam = Bits(camera), transform = Bits(go.transform);
+            long cam = Handles.ObjectToGCHandle(camera), transform = Handles.ObjectToGCHandle(go.transform);
 
             ((delegate* unmanaged<long, int, IntPtr, void>)table[12])(cam, 0, typeof(Behaviour).GetProperty("enabled").SetMethod.MethodHandle.Value);
             Assert.False(camera.enabled);
@@ -114,7 +109,7 @@ namespace Game.Tests
             Assert.Equal(-1, result);
             Assert.Contains("System.FormatException", reported[0]);
 
-            float missing = ((delegate* unmanaged<long, int, IntPtr, float>)table[15])(Bits(new GameObject().transform), 3, typeof(Transform).GetProperty("position").GetMethod.MethodHandle.Value);
+            float missing = ((delegate* unmanaged<long, int, IntPtr, float>)table[15])(Handles.ObjectToGCHandle(new GameObject().transform), 3, typeof(Transform).GetProperty("position").GetMethod.MethodHandle.Value);
             Assert.Equal(0f, missing);
             Assert.Contains("has no float component 3", reported[1]);
         }

@@ -13,11 +13,6 @@ namespace Game.Tests
 			return sprite;
 		}
 
-		static void Run(float seconds)
-		{
-			EngineLoop.Run(Mathf.RoundToInt(seconds / 0.05f), 0.05f);
-		}
-
 		[Fact]
 		public void G12_TweenPropertiesRunAbsoluteRelativeAndFromThroughGo()
 		{
@@ -36,7 +31,7 @@ namespace Game.Tests
 			PackedSprite c = Sprite("C");
 			Go.to(c.gameObject, 0.5f, new TweenConfig().spriteAlpha(0).setIterations(2).setLoopType(LoopType.PingPong));
 
-			Run(0.5f);
+			GameStatesHost.Frames(0.5f);
 			Assert.Equal(0.6f, a.color.a, 3);
 			Assert.Equal(20, a.width, 3);
 			Assert.Equal(30, a.height, 3);
@@ -50,7 +45,7 @@ namespace Game.Tests
 			Assert.Equal(0.4f, audio.volume, 3);
 			Assert.Equal(0, c.color.a, 3);
 
-			Run(0.5f);
+			GameStatesHost.Frames(0.5f);
 			Assert.Equal(0.2f, a.color.a, 3);
 			Assert.Equal(40, a.height, 3);
 			Assert.Equal(100, a.transform.position.x, 3);
@@ -70,7 +65,7 @@ namespace Game.Tests
 			// one; the UI sprite and the audio source only themselves.
 			Go.to(sprite.transform, 0.5f, new TweenConfig().spriteAlpha(0.5f).uiSpriteAlpha(0).volume(0).orthographicSize(1));
 			Go.to(new UISprite(), 0.5f, new TweenConfig().spriteAlpha(0));
-			Run(0.5f);
+			GameStatesHost.Frames(0.5f);
 			Assert.Equal(0.5f, sprite.color.a, 3);
 		}
 
@@ -89,7 +84,7 @@ namespace Game.Tests
 			Assert.Equal(0, SMUtils.GetAnimLength(sprite, "Run"));
 
 			SMUtils.SetPose(sprite, "Die", 3);
-			Run(0.5f);
+			GameStatesHost.Frames(0.5f);
 			Assert.Equal("Die", sprite.GetCurAnim().name);
 			SMUtils.SetRandomPose(sprite, "Walk");
 			Assert.Equal("Walk", sprite.GetCurAnim().name);
@@ -111,11 +106,11 @@ namespace Game.Tests
 			sprite.alphaFromTo(0.5f, 0.2f, 0.8f);
 			Assert.Equal(0.2f, sprite.alpha(), 3);
 			sprite.sizeTo(0.5f, new Vector2(60, 80));
-			Run(0.5f);
+			GameStatesHost.Frames(0.5f);
 			Assert.Equal(0.8f, sprite.alpha(), 3);
 			Assert.Equal(60, sprite.width, 3);
 			sprite.colorTo(0.5f, new Color(1, 0, 0, 1));
-			Run(0.25f);
+			GameStatesHost.Frames(0.25f);
 			Assert.Equal(0.9f, sprite.alpha(), 3);
 			Assert.Equal(0.5f, sprite.color.g, 3);
 			sprite.setAlpha(0.1f);

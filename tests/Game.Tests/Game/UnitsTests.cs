@@ -22,7 +22,6 @@ namespace Game.Tests
 		[Fact]
 		public void UnitTypesLoadIntoTheFactory()
 		{
-			GameUnitsHost.Scene();
 			UnitFactory.types.Clear();
 			new UnitXmlLoader().Load();
 			Assert.Equal(24, UnitFactory.types.Count);
