@@ -188,24 +188,17 @@ class MaterialColorTweenProperty : AbstractColorTweenProperty
 public static class GoTweenUtils
 {
 	/// <summary>
-	/// The ease as (elapsed, start, change, duration) giving start + change * eased fraction. Each family is
-	/// defined by its ease-in curve; ease-out mirrors it.
+	/// The ease as (elapsed, start, change, duration) giving start + change * eased fraction.
 	/// </summary>
 	public static Func<float, float, float, float, float> easeFunctionForType( EaseType easeType )
 	{
-		Func<float, float> easeIn;
-		switch( ( (int)easeType + 2 ) / 3 )
-		{
-			case 3: easeIn = p => p * p * p; break;
-			case 7: easeIn = p => 1 - Mathf.Sqrt( 1 - p * p ); break;
-			default: easeIn = p => p; break;
-		}
-
 		Func<float, float> ease;
-		switch( ( (int)easeType + 2 ) % 3 )
+		switch( easeType )
 		{
-			case 1: ease = p => 1 - easeIn( 1 - p ); break;
-			default: ease = easeIn; break;
+			case EaseType.CubicOut: ease = p => 1 - ( 1 - p ) * ( 1 - p ) * ( 1 - p ); break;
+			case EaseType.CircIn: ease = p => 1 - Mathf.Sqrt( 1 - p * p ); break;
+			case EaseType.CircOut: ease = p => 1 - ( 1 - Mathf.Sqrt( 1 - ( 1 - p ) * ( 1 - p ) ) ); break;
+			default: ease = p => p; break;
 		}
 
 		return ( t, b, c, d ) => b + c * ease( d > 0 ? Mathf.Clamp01( t / d ) : 1 );

@@ -4,7 +4,7 @@
 // UITouchableSprite.simulateTap stands in for a finger tapping the sprite.
 using System;
 using System.Collections.Generic;
-using MiniJSON;
+using System.Text.Json;
 using UnityEngine;
 
 public enum UITextAlignMode { Left, Center, Right }
@@ -59,16 +59,19 @@ public class UIToolkit : MonoBehaviour
 
 	public void loadTexturePackerJSON( string json )
 	{
-		var root = (Dictionary<string, object>)Json.Deserialize( json );
-		var size = (Dictionary<string, object>)( (Dictionary<string, object>)root["meta"] )["size"];
-		var textureSize = new Vector2( Convert.ToSingle( size["w"] ), Convert.ToSingle( size["h"] ) );
-
-		_textureDetails = new Dictionary<string, UITextureInfo>();
-		foreach( var entry in (Dictionary<string, object>)root["frames"] )
+		using( var doc = JsonDocument.Parse( json ) )
 		{
-			var frame = (Dictionary<string, object>)( (Dictionary<string, object>)entry.Value )["frame"];
-			int x = Convert.ToInt32( frame["x"] ), y = Convert.ToInt32( frame["y"] ), w = Convert.ToInt32( frame["w"] ), h = Convert.ToInt32( frame["h"] );
-			_textureDetails[entry.Key] = new UITextureInfo { frame = new Rect( x, y, w, h ), uvRect = new UIUVRect( x, y, w, h, textureSize ) };
+			var root = doc.RootElement;
+			var size = root.GetProperty( "meta" ).GetProperty( "size" );
+			var textureSize = new Vector2( size.GetProperty( "w" ).GetSingle(), size.GetProperty( "h" ).GetSingle() );
+
+			_textureDetails = new Dictionary<string, UITextureInfo>();
+			foreach( var entry in root.GetProperty( "frames" ).EnumerateObject() )
+			{
+				var frame = entry.Value.GetProperty( "frame" );
+				int x = frame.GetProperty( "x" ).GetInt32(), y = frame.GetProperty( "y" ).GetInt32(), w = frame.GetProperty( "w" ).GetInt32(), h = frame.GetProperty( "h" ).GetInt32();
+				_textureDetails[entry.Name] = new UITextureInfo { frame = new Rect( x, y, w, h ), uvRect = new UIUVRect( x, y, w, h, textureSize ) };
+			}
 		}
 	}
 
@@ -108,6 +111,12 @@ public class UIObject
 	public bool hidden;
 	public float width { get; protected set; }
 	public float height { get; protected set; }
+
+	public void setSize( float width, float height )
+	{
+		this.width = width;
+		this.height = height;
+	}
 
 	public UIObject()
 	{}
@@ -211,12 +220,6 @@ public class UISprite : UIObject
 	public void setSpriteImage( string filename )
 	{
 		uvFrame = manager.textureInfoForFilename( filename ).uvRect;
-	}
-
-	public void setSize( float width, float height )
-	{
-		this.width = width;
-		this.height = height;
 	}
 
 	public void centerize()
@@ -384,12 +387,6 @@ public abstract class UIAbstractContainer : UIObject
 	public List<UISprite> Children
 	{
 		get { return _children; }
-	}
-
-	public void setSize( float width, float height )
-	{
-		this.width = width;
-		this.height = height;
 	}
 
 	public void addChild( params UISprite[] children )

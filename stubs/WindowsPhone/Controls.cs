@@ -148,12 +148,10 @@ namespace System.Windows.Controls
         public TextWrapping TextWrapping { get; set; }
         public InputScope InputScope { get; set; }
         public int SelectionStart { get; private set; }
-        public int SelectionLength { get; private set; }
 
         public void Select(int start, int length)
         {
             SelectionStart = start;
-            SelectionLength = length;
         }
     }
 
