@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): coroutines and what they yield (null for the next frame, WaitForSeconds, another Coroutine).
+// Stand-in for the Unity engine (UnityEngine): coroutines and what they yield (null for the next frame, WaitForSeconds).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -23,7 +23,6 @@ namespace UnityEngine
         internal bool done;
         int yieldFrame;
         float resumeAt;
-        Coroutine awaited;
 
         // Runs the routine up to its first yield at once, as Unity does, and keeps it if it goes on.
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
@@ -41,12 +40,11 @@ namespace UnityEngine
             object current = routine.Current;
             yieldFrame = Time.frameCount;
             resumeAt = current is WaitForSeconds w ? Time.time + w.seconds : 0f;
-            awaited = current as Coroutine;
         }
 
         bool Due
         {
-            get { return Time.frameCount > yieldFrame && Time.time >= resumeAt && (awaited == null || awaited.done); }
+            get { return Time.frameCount > yieldFrame && Time.time >= resumeAt; }
         }
 
         // Resumes every coroutine that is due in this frame, once each.

@@ -1,13 +1,13 @@
 // Stand-in for the Unity engine (UnityEngine): EngineLoop, the frame loop the host (tests, example) drives.
 // Step(dt): Time.deltaTime = dt, Time.time += it, Time.frameCount++; then every enabled
 //   behaviour on an active object gets Start once (the frame's Starts all come first), then Update; then
-//   due coroutines resume; then LateUpdate; then the Frame event; then what was destroyed in the step
+//   due coroutines resume; then the Frame event; then what was destroyed in the step
 //   goes, and key/button presses and releases stop being new.
 // Run(frames, dt): that many Steps. Frame: the per-step hook after the Updates (the tween stand-in ticks from it).
 // Reset(): destroys every object, drops coroutines, Time back to 0, Input cleared;
 //   Frame subscribers stay.
-// AddComponent runs Awake (and OnEnable) at once on an active object. Destroy acts at the end of the
-// step while one runs and at once otherwise; Destroy(obj, t) waits t seconds of game time.
+// AddComponent runs Awake at once on an active object. Destroy acts at the end of the
+// step while one runs and at once otherwise.
 // An exception thrown by a script reaches the host.
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,6 @@ namespace UnityEngine
     {
         static bool stepping;
         static readonly List<Object> pending = new List<Object>();
-        static readonly List<(Object obj, float at)> timed = new List<(Object, float)>();
 
         public static event Action Frame;
 
@@ -41,15 +40,11 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in scripts)
                     if (mb.live && mb.started) mb.Call("Update");
                 Coroutine.ResumeDue();
-                foreach (MonoBehaviour mb in scripts)
-                    if (mb.live && mb.started) mb.Call("LateUpdate");
                 Frame?.Invoke();
             }
             finally
             {
                 stepping = false;
-                foreach (var t in timed.ToArray())
-                    if (t.at <= Time.time) { timed.Remove(t); pending.Add(t.obj); }
                 foreach (Object o in pending.ToArray()) DestroyNow(o);
                 pending.Clear();
                 Input.EndFrame();
@@ -65,17 +60,15 @@ namespace UnityEngine
         {
             foreach (GameObject go in GameObject.all.ToArray()) DestroyNow(go);
             pending.Clear();
-            timed.Clear();
             Coroutine.running.Clear();
             Time.time = Time.deltaTime = 0f;
             Time.frameCount = 0;
             Input.Clear();
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
-            if (t > 0f) timed.Add((obj, Time.time + t));
-            else if (stepping) pending.Add(obj);
+            if (stepping) pending.Add(obj);
             else DestroyNow(obj);
         }
 
@@ -89,11 +82,6 @@ namespace UnityEngine
                 go.transform.parentTransform?.children.Remove(go.transform);
                 go.transform.destroyed = true;
                 GameObject.all.Remove(go);
-            }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
-                return;
             }
             else if (obj is Component c)
             {

@@ -53,7 +53,7 @@ namespace UnityEngine
         }
 
         // Brings every behaviour below this object in line with its active/enabled state
-        // (Awake on first activation, then OnEnable/OnDisable on changes).
+        // (Awake on first activation; a behaviour runs only while enabled on an active object).
         internal void Refresh()
         {
             foreach (Component c in components.ToArray()) if (!c.destroyed) c.RefreshState();

@@ -44,8 +44,7 @@ namespace UnityEngine
         internal void Call(string name)
         {
             MethodInfo m = FindMethod(GetType(), name);
-            if (m == null) return;
-            if (EngineLoop.Invoke(m, this, null) is IEnumerator routine) StartCoroutine(routine);
+            if (m != null) EngineLoop.Invoke(m, this, null);
         }
 
         internal override void RefreshState()
@@ -60,7 +59,6 @@ namespace UnityEngine
             bool on = act && enabled;
             if (on == live) return;
             live = on;
-            Call(on ? "OnEnable" : "OnDisable");
             if (!act) StopAllCoroutines();
         }
 
@@ -68,7 +66,7 @@ namespace UnityEngine
 
         internal override void OnRemoved()
         {
-            if (live) { live = false; Call("OnDisable"); }
+            live = false;
             if (awoken) Call("OnDestroy");
             StopAllCoroutines();
         }

@@ -39,8 +39,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object x, Object y) { return !(x == y); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) EngineLoop.ScheduleDestroy(obj, t); }
+        public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) EngineLoop.ScheduleDestroy(obj); }
 
         // There is one scene and no level is ever loaded here, so every object already lives on.
         public static void DontDestroyOnLoad(Object target) { }
