@@ -137,7 +137,6 @@ public static class GameStatesHost
 	static Camera Cam(string name)
 	{
 		Camera cam = new GameObject(name).AddComponent<Camera>();
-		cam.orthographic = true;
 		cam.orthographicSize = 400;
 		cam.transform.position = new Vector3(0, 0, -10);
 		return cam;

@@ -16,14 +16,12 @@ namespace UnityEngine
 
     public sealed partial class AudioSource : Behaviour
     {
-        bool playing, paused, awakePlayed;
+        bool playing, paused;
         float startTime, pausedAt;
 
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
-        public bool playOnAwake = true;
 
         // Seconds into the clip.
         public float time
@@ -32,14 +30,14 @@ namespace UnityEngine
             {
                 if (!playing || clip == null) return 0f;
                 float t = Mathf.Max(0f, ((paused ? pausedAt : Time.time) - startTime) * pitch);
-                return loop && clip.length > 0f ? Mathf.Repeat(t, clip.length) : Mathf.Min(t, clip.length);
+                return Mathf.Min(t, clip.length);
             }
             set { startTime = (paused ? pausedAt : Time.time) - value / pitch; }
         }
 
         public bool isPlaying
         {
-            get { return playing && !paused && clip != null && isActiveAndEnabled && (loop || (Time.time - startTime) * pitch < clip.length); }
+            get { return playing && !paused && clip != null && isActiveAndEnabled && (Time.time - startTime) * pitch < clip.length; }
         }
 
         public void Play() { PlayDelayed(0f); }
@@ -53,14 +51,5 @@ namespace UnityEngine
             paused = true;
             pausedAt = Time.time;
         }
-
-        internal override void RefreshState()
-        {
-            if (awakePlayed || !isActiveAndEnabled) return;
-            awakePlayed = true;
-            if (playOnAwake && clip != null) Play();
-        }
-
-        internal override void OnCloned() { awakePlayed = playing = paused = false; }
     }
 }

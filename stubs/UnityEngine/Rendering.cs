@@ -5,22 +5,12 @@ namespace UnityEngine
 {
     public partial class Renderer : Component
     {
-        Material shared, instance;
+        Material own;
 
         public bool enabled = true;
 
-        // As in Unity, reading material gives this renderer its own copy of the shared one (a new one if none).
-        public Material material
-        {
-            get
-            {
-                if (instance == null) instance = shared = shared == null ? new Material() : new Material(shared);
-                return shared;
-            }
-            set { instance = shared = value; }
-        }
-
-        internal override void OnCloned() { instance = null; }
+        // This renderer's own material, made on first use.
+        public Material material { get { return own ?? (own = new Material()); } }
     }
 
     public partial class Material : Object
@@ -30,12 +20,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
 
         internal Material() { name = "Default-Material"; }
-        public Material(Material source)
-        {
-            name = source.name;
-            mainTextureOffset = source.mainTextureOffset;
-            colors = new Dictionary<string, Color>(source.colors);
-        }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 

@@ -45,24 +45,19 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform parent, bool worldPositionStays)
-        {
-            Vector3 pos = position;
-            Quaternion rot = rotation;
-            Vector3 scale = lossyScale;
-            parentTransform?.children.Remove(this);
-            parentTransform = parent;
-            parent?.children.Add(this);
-            if (worldPositionStays)
+            set
             {
+                Vector3 pos = position;
+                Quaternion rot = rotation;
+                Vector3 scale = lossyScale;
+                parentTransform?.children.Remove(this);
+                parentTransform = value;
+                value?.children.Add(this);
                 position = pos;
                 rotation = rot;
-                localScl = parent == null ? scale : Vector3.Scale(scale, Inverse(parent.lossyScale));
+                localScl = value == null ? scale : Vector3.Scale(scale, Inverse(value.lossyScale));
+                go.Refresh();
             }
-            go.Refresh();
         }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
