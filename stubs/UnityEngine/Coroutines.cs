@@ -10,8 +10,8 @@ namespace UnityEngine
 
     public sealed partial class WaitForSeconds : YieldInstruction
     {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+        internal float m_Seconds;
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
     public sealed partial class Coroutine : YieldInstruction
@@ -39,7 +39,7 @@ namespace UnityEngine
             if (!routine.MoveNext()) { done = true; return; }
             object current = routine.Current;
             yieldFrame = Time.frameCount;
-            resumeAt = current is WaitForSeconds w ? Time.time + w.seconds : 0f;
+            resumeAt = current is WaitForSeconds w ? Time.time + w.m_Seconds : 0f;
         }
 
         bool Due

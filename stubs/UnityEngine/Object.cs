@@ -11,7 +11,7 @@ namespace UnityEngine
     public partial class Object
     {
         static int nextInstanceId;
-        internal int instanceId = ++nextInstanceId;
+        internal int m_InstanceID = ++nextInstanceId; // also the native side's id
         internal bool destroyed;
         string objectName = "";
 
@@ -23,10 +23,10 @@ namespace UnityEngine
             set { if (this is Component c && c.go != null) c.go.name = value; else objectName = value; }
         }
 
-        public int GetInstanceID() { return instanceId; }
+        public int GetInstanceID() { return m_InstanceID; }
 
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
-        public override int GetHashCode() { return instanceId; }
+        public override int GetHashCode() { return m_InstanceID; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         // As in Unity, a destroyed object compares equal to null.
@@ -52,7 +52,6 @@ namespace UnityEngine
             foreach (GameObject go in GameObject.all)
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.components)
                     if (type.IsInstanceOfType(c)) found.Add(c);
             }
@@ -109,7 +108,7 @@ namespace UnityEngine
 
         void Renew()
         {
-            instanceId = ++nextInstanceId;
+            m_InstanceID = ++nextInstanceId;
             destroyed = false;
         }
     }
