@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): coroutines and what they yield (null for the next frame, WaitForSeconds, another Coroutine).
+// Stand-in for the Unity engine (UnityEngine): coroutines and what they yield (null for the next frame, WaitForSeconds).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,8 +10,8 @@ namespace UnityEngine
 
     public sealed partial class WaitForSeconds : YieldInstruction
     {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+        internal float m_Seconds;
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
     public sealed partial class Coroutine : YieldInstruction
@@ -23,7 +23,6 @@ namespace UnityEngine
         internal bool done;
         int yieldFrame;
         float resumeAt;
-        Coroutine awaited;
 
         // Runs the routine up to its first yield at once, as Unity does, and keeps it if it goes on.
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
@@ -40,13 +39,12 @@ namespace UnityEngine
             if (!routine.MoveNext()) { done = true; return; }
             object current = routine.Current;
             yieldFrame = Time.frameCount;
-            resumeAt = current is WaitForSeconds w ? Time.time + w.seconds : 0f;
-            awaited = current as Coroutine;
+            resumeAt = current is WaitForSeconds w ? Time.time + w.m_Seconds : 0f;
         }
 
         bool Due
         {
-            get { return Time.frameCount > yieldFrame && Time.time >= resumeAt && (awaited == null || awaited.done); }
+            get { return Time.frameCount > yieldFrame && Time.time >= resumeAt; }
         }
 
         // Resumes every coroutine that is due in this frame, once each.

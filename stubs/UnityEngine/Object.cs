@@ -11,7 +11,7 @@ namespace UnityEngine
     public partial class Object
     {
         static int nextInstanceId;
-        internal int instanceId = ++nextInstanceId;
+        internal int m_InstanceID = ++nextInstanceId; // also the native side's id
         internal bool destroyed;
         string objectName = "";
 
@@ -23,10 +23,10 @@ namespace UnityEngine
             set { if (this is Component c && c.go != null) c.go.name = value; else objectName = value; }
         }
 
-        public int GetInstanceID() { return instanceId; }
+        public int GetInstanceID() { return m_InstanceID; }
 
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
-        public override int GetHashCode() { return instanceId; }
+        public override int GetHashCode() { return m_InstanceID; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         // As in Unity, a destroyed object compares equal to null.
@@ -39,8 +39,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object x, Object y) { return !(x == y); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) EngineLoop.ScheduleDestroy(obj, t); }
+        public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) EngineLoop.ScheduleDestroy(obj); }
 
         // There is one scene and no level is ever loaded here, so every object already lives on.
         public static void DontDestroyOnLoad(Object target) { }
@@ -53,7 +52,6 @@ namespace UnityEngine
             foreach (GameObject go in GameObject.all)
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.components)
                     if (type.IsInstanceOfType(c)) found.Add(c);
             }
@@ -110,7 +108,7 @@ namespace UnityEngine
 
         void Renew()
         {
-            instanceId = ++nextInstanceId;
+            m_InstanceID = ++nextInstanceId;
             destroyed = false;
         }
     }
