@@ -34,7 +34,7 @@ static class GameProgressHost
 			PlayerInfo.UnlockLevel(level);
 			PlayerInfo.CurrentLevel = level;
 		}
-		foreach (ShopItem item in HostInputs.List("buy", "", "item", (string id, out ShopItem found) => (found = ItemInfo.GetById(id)) != null))
+		foreach (ShopItem item in HostInputs.List<ShopItem>("buy", "", "item", Item))
 		{
 			// Into the first slot of the item's kind that is free or holds it.
 			string id = item.id;
@@ -87,6 +87,12 @@ static class GameProgressHost
 			+ "; UI camera: size " + ui.orthographicSize + ", aspect " + ui.aspect.ToString("0.###") + ", at " + ui.transform.position);
 		PlayerInfo.Save();
 		Print();
+	}
+
+	// A shop item input: one that Items.xml holds.
+	public static bool Item(string id, out ShopItem item)
+	{
+		return (item = ItemInfo.GetById(id)) != null;
 	}
 
 	static void Print()

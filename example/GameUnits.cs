@@ -13,20 +13,20 @@ public static class GameUnitsHost
 
 	public static void Run(string[] args)
 	{
-		UnitNameEnum[] names = HostInputs.List<UnitNameEnum>("units", "SOLDIER_1,SOLDIER_3,TANK_1,KAMIKAZE", "unit", Enum.TryParse);
-		string[] items = HostInputs.Get("guns", "anti_infantry_gun,anti_vehicle_gun").Split(',');
+		ShopItem[] items = HostInputs.List<ShopItem>("guns", "anti_infantry_gun,anti_vehicle_gun", "item", GameProgressHost.Item);
 		float seconds = (float)HostInputs.Number("seconds", 30);
 		UnityEngine.Random.seed = (int)HostInputs.Number("seed", 1);
 
 		// The player's saved items: a copy of the progress part's file.
 		PlayerPrefs.FilePath = HostInputs.Get("prefs", null);
 		Scene(PlayerPrefs.FilePath);
+		UnitNameEnum[] names = HostInputs.List("units", "SOLDIER_1,SOLDIER_3,TANK_1,KAMIKAZE", "unit", (string text, out UnitNameEnum name) => Enum.TryParse(text, out name) && UnitFactory.types.ContainsKey(name));
 		new GameObject("Weapons").AddComponent<WeaponPrefabs>().prefabs = new[] { Bullet("bullet_vehicle").gameObject };
 		var guns = new List<Gun>();
 		SlotEnum[] slots = { SlotEnum.MACHINE_GUN_L, SlotEnum.MACHINE_GUN_C, SlotEnum.MACHINE_GUN_R };
 		for (int i = 0; i < items.Length && i < 3; i++)
 		{
-			PlayerInfo.EquipItem(items[i], slots[i]);
+			PlayerInfo.EquipItem(items[i].id, slots[i]);
 			Gun gun = Gun<Gun>(slots[i], (i - 1) * 120);
 			gun.bulletPrefab = Bullet("bullet");
 			guns.Add(gun);
