@@ -14,12 +14,6 @@ public static class GameStoreHost
 	{
 		string[][] catalogue = HostInputs.List("store", "missions:Missions:$1.99,survival:Survival:$1.99,missions_survival:Both modes:$2.99,multiplier_3x:Multiplier:$0.99,medals_50k:Medals:$2.99:consumable",
 			"store entry", (string entry, out string[] f) => (f = entry.Split(':')).Length >= 3);
-		// The screen reads the pack's listing without a check.
-		if (!catalogue.Any(f => f[0] == "missions_survival"))
-		{
-			Console.Error.WriteLine("store: the catalogue lacks missions_survival, which the in-app screen reads; no store screen");
-			return;
-		}
 		Fresh(HostInputs.Get("lang", "en"));
 		foreach (string[] f in catalogue)
 			Store.RegisterProduct(f[0], f[1], f[1] + " for the bunker", f[2], f.Length > 3 ? ProductType.Consumable : ProductType.Durable);

@@ -557,6 +557,7 @@ public class BaseUnit : MonoBehaviour
 		fadingAfterDeath = false;
 		fadingTime = 0;
 		
+		delayedHit = false;
 		delayedDamageTime = -1;
 		deathAnimIn = -1f;
 		deathAnimStarted = false;

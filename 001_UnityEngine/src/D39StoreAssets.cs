@@ -66,7 +66,9 @@ public class D39StoreAssets {
             itemsLoaded = true;
             Debug.Log(wp8StoreData);
             Debug.Log(wp8StoreData.productListings);
-            Debug.Log(wp8StoreData.productListings[MISSIONS_SURVIVAL_PRODUCT_ID]);
+            ProductListing missionsSurvival;
+            wp8StoreData.productListings.TryGetValue(MISSIONS_SURVIVAL_PRODUCT_ID, out missionsSurvival);
+            Debug.Log(missionsSurvival);
             Debug.Log("zaladowane!!!!");
             // Licences are restored only after a listing has loaded.
             WP8_RestorePurchases();

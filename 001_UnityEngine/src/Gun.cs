@@ -80,7 +80,7 @@ public class Gun : MonoBehaviour,UnityEngine.IUnitySerializable
 			foreach (ParticleSystem ps in shots)
 			{
 				ps.transform.position = flash.position;
-				ps.transform.RotateAroundLocal(Vector3.forward, flash.localRotation.z);
+				ps.transform.RotateAroundLocal(Vector3.forward, flash.localRotation.eulerAngles.z * Mathf.Deg2Rad);
 				ps.transform.parent = flash;
 				
 				Func.SetLayerRecursively(ps.gameObject,gameObject.layer);
@@ -279,7 +279,7 @@ public class Gun : MonoBehaviour,UnityEngine.IUnitySerializable
 		pos.z = 0;
 		
 		if (barrel != null)
-			bullet.SetOriginAndRot(flash.position, Quaternion.identity);
+			bullet.SetOriginAndRot(pos, Quaternion.identity);
 		else
 		{
 			pos = bunkerBase.position;

@@ -278,7 +278,7 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 					btn.tweenAlphaTo(fadeTime,1f,Easing.Linear.easeIn);
 				}
 			}
-		// Every marker starts transparent; CreatePickMeAnim then pulses just one of them.
+		// Every marker starts transparent; CreatePickMeAnim then pulses at most one of them.
 		if(pickMissionsSurvival != null)
 		{
 			pickMissionsSurvival.setAlpha(0.0f);
@@ -451,6 +451,9 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 		Go.killAllTweensWithTarget(pickMissionsSurvival);
 		Go.killAllTweensWithTarget(pickMultiplier);
 		
+		// The suggested item may have no listing, and then there is no marker to pulse.
+		if(visible == null){return;}
+		
 		Debugger.Log("visible uv: " + visible.uvFrame);
 		
 		// Pulses alpha between 0 and 1, one second each way, until killed.
@@ -474,7 +477,7 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 		// Breaks lines at 28 characters.
 		modalText.text = Func.BreakText(text,28);
 		Vector3 lScale = modalText.localScale;
-		lScale.x*=ScreenInfo.WidthFactor;
+		lScale.x = lScale.y*ScreenInfo.WidthFactor;
 		modalText.localScale = lScale;
 		
 		yesText.text = yes;

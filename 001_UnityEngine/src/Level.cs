@@ -98,7 +98,10 @@ public class Level  //location
 		
 		while(day > 0 && day > currentDay)
 		{
-			NextDay();
+			if(!NextDay())
+			{
+				break;
+			}
 		}
 	}
 	

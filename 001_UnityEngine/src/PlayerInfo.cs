@@ -127,8 +127,9 @@ public class PlayerInfo : MonoBehaviour, IUnitySerializable
 			return _instance.shouldRateApp;
 		}
 		set {
-			_instance.shouldRateApp = true;
-			_instance.alreadyRated = false;
+			_instance.shouldRateApp = value;
+			if(value)
+				_instance.alreadyRated = false;
 		}
 	}
 	

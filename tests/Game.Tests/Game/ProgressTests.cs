@@ -141,6 +141,11 @@ namespace Game.Tests
 			Assert.False(survival.NextDay());
 			Assert.Same(survival.days[0], survival.CurrentDay);
 			Assert.Null(LevelInfo.Get(3));
+
+			// A saved day past the level's last one starts the last day.
+			Level outpost = LevelInfo.Get(0);
+			Assert.True(System.Threading.Tasks.Task.Run(() => outpost.SetDay(5)).Wait(5000));
+			Assert.Same(outpost.days[1], outpost.CurrentDay);
 		}
 
 		[Fact]

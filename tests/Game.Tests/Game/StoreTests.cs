@@ -65,6 +65,13 @@ namespace Game.Tests
 			// No purchase check passes on ownership alone.
 			D39StoreAssets.SetItemOwned("missions");
 			Assert.False(PlayerInfo.MissionsPurchased);
+
+			// A listing without the combined pack still restores the licences.
+			Store.Reset();
+			Store.RegisterProduct("survival", "Survival", "Survival mode", "$1.99", ProductType.Durable);
+			Store.SetLicenseActive("survival", true);
+			D39StoreAssets.Load();
+			Assert.True(D39StoreAssets.IsItemOwned("survival"));
 		}
 
 		[Fact]
@@ -155,6 +162,38 @@ namespace Game.Tests
 			Assert.StartsWith("No Internet", list.modalText.text);
 			Assert.True(InAppsInputManager.Locked);
 			Assert.Null(D39StoreAssets.itemLoadingMsg);
+		}
+
+		[Fact]
+		public void WithoutTheCombinedPackTheListLoadsAndReloads()
+		{
+			GameStoreHost.Fresh("en");
+			Store.RegisterProduct("missions", "Missions", "All missions", "$1.99", ProductType.Durable);
+			Store.RegisterProduct("survival", "Survival", "Survival mode", "$1.99", ProductType.Durable);
+			InAppList list = GameStoreHost.Open(1f);
+			Assert.False(InAppList.Locked);
+			InAppList.LoadItemsStatic();
+			EngineLoop.Run(10, 0.1f);
+			Assert.Equal(new[] { "missions", "survival" }, GameStoreHost.Items(list).Select(i => i.shopItem));
+		}
+
+		[Fact]
+		public void TheModalTextIsWidenedOnceOnAWiderScreen()
+		{
+			GameStoreHost.Fresh("en");
+			StoreScene.Catalogue();
+			InAppList list = GameStoreHost.Open(1f);
+			// 720 wide instead of the layout's 640.
+			Camera.main.aspect = 0.75f;
+			Object.Destroy(GameObject.Find("ScreenInfo"));
+			EngineLoop.Step(0.1f);
+			new GameObject("ScreenInfo").AddComponent<ScreenInfo>();
+			InAppList.ShowModal("First", null);
+			float shown = list.modalText.localScale.x;
+			InAppList.HideModal();
+			InAppList.ShowModal("Second", null);
+			Assert.Equal(list.modalText.localScale.y * 1.125f, shown, 3);
+			Assert.Equal(shown, list.modalText.localScale.x);
 		}
 
 		[Fact]
