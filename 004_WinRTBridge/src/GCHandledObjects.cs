@@ -107,7 +107,10 @@ namespace WinRTBridge
             // The shifts undo GenerateHandleId.
             int blockId = (int)(handleId >> Block.kMaxHandlesShift);
             int handleIdInBlock = (int)(handleId & Block.kHandleMask);
-            _blocks[blockId].FreeHandle(handleIdInBlock);
+            lock (_blocks)
+            {
+                _blocks[blockId].FreeHandle(handleIdInBlock);
+            }
         }
 
         public static object GCHandleToObject(long handleId)

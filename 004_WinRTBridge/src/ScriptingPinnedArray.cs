@@ -58,11 +58,13 @@ namespace WinRTBridge
 
             if (result)
             {
-                // Only declared fields are examined; nested structs are not inspected recursively.
-                // Fields of type bool disqualify the element type, as do fields of reference type.
+                // Fields of type bool disqualify the element type, as do fields of reference or
+                // interface type, here or in a nested struct's instance fields.
                 foreach (FieldInfo fieldInfo in elementType.GetTypeInfo().DeclaredFields)
                 {
-                    if (fieldInfo.FieldType.GetTypeInfo().IsClass || fieldInfo.FieldType == typeof(bool))
+                    TypeInfo fieldType = fieldInfo.FieldType.GetTypeInfo();
+                    if (fieldType.IsClass || fieldType.IsInterface || fieldInfo.FieldType == typeof(bool)
+                        || (!fieldInfo.IsStatic && fieldType.IsValueType && !fieldType.IsPrimitive && !IsBlittable(Array.CreateInstance(fieldInfo.FieldType, 0))))
                     {
                         result = false;
                         break;
@@ -87,16 +89,29 @@ namespace WinRTBridge
 
         /// <summary>
         /// Element access goes through Array.SetValue and GetValue with boxing, and so works for
-        /// both pinned and unpinned arrays. Both throw when array is null.
+        /// both pinned and unpinned arrays. Both throw when array is null. The index of an element
+        /// of a 2D or 3D array counts in memory order, the last dimension fastest.
         /// </summary>
         public void SetValue(int index, object value)
         {
-            array.SetValue(value, index);
+            array.SetValue(value, Indices(index));
         }
 
         public object GetValue(int index)
         {
-            return array.GetValue(index);
+            return array.GetValue(Indices(index));
+        }
+
+        private int[] Indices(int index)
+        {
+            var indices = new int[array.Rank];
+            for (int dimension = array.Rank - 1; dimension > 0; dimension--)
+            {
+                indices[dimension] = index % array.GetLength(dimension);
+                index /= array.GetLength(dimension);
+            }
+            indices[0] = index;
+            return indices;
         }
 
         public int Length

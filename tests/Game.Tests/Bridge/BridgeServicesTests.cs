@@ -191,6 +191,21 @@ namespace Game.Tests
             Assert.IsType<float[,,]>(bridge.ArrayTools.GetArrayObject(grid));
             long flags = bridge.ObjectInstantiation.CreateArray2D(Handles.ObjectToGCHandle(typeof(bool)), 2, 2);
             Assert.Equal(0, bridge.ArrayTools.GetArrayPointerToElement(flags));
+            // Elements of 2D and 3D arrays are reached by their index in memory order.
+            bridge.ArrayTools.SetArrayValue(grid, 23, Handles.ObjectToGCHandle(2.5f));
+            Assert.Equal(2.5f, ((float[,,])bridge.ArrayTools.GetArrayObject(grid))[1, 2, 3]);
+            Assert.Equal(2.5f, ((float*)bridge.ArrayTools.GetArrayPointerToElement(grid))[23]);
+            bridge.ArrayTools.SetArrayValue(flags, 1, Handles.ObjectToGCHandle(true));
+            Assert.Equal(true, Handles.GCHandleToObject(bridge.ArrayTools.GetArrayValue(flags, 1)));
+            Assert.True(((bool[,])bridge.ArrayTools.GetArrayObject(flags))[0, 1]);
+            Assert.Throws<IndexOutOfRangeException>(() => bridge.ArrayTools.GetArrayValue(flags, 4));
+
+            // Structs holding references, directly through an interface or inside a nested struct, are not pinned.
+            foreach (Type holder in new[] { typeof(Compared), typeof(Wrapped) })
+            {
+                long held = bridge.ObjectInstantiation.CreateArray(Handles.ObjectToGCHandle(holder), 2);
+                Assert.Equal(0, bridge.ArrayTools.GetArrayPointerToElement(held));
+            }
 
             long names = bridge.ObjectInstantiation.CreateArray(Handles.ObjectToGCHandle(typeof(string)), 2);
             bridge.ArrayTools.SetArrayStringValue(names, 1, "Grenadier");
@@ -205,6 +220,9 @@ namespace Game.Tests
         }
 
         class Outer { public class Inner { } }
+        struct Compared { public IComparable value; }
+        struct Named { public int id; public string name; }
+        struct Wrapped { public Named inner; }
 
         [Fact]
         public void Type_names_are_copied_to_native_buffers_up_to_255_bytes()
