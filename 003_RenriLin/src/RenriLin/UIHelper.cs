@@ -35,7 +35,7 @@ namespace RenriLin
 				do
 				{
 					beforeValue = _backButtonAction;
-					afterValue = (Action) System.Delegate.Combine( _backButtonAction, value );
+					afterValue = (Action) System.Delegate.Combine( beforeValue, value );
 				} while( Interlocked.CompareExchange( ref _backButtonAction, afterValue, beforeValue ) != beforeValue );
 			}
 			remove
@@ -44,7 +44,7 @@ namespace RenriLin
 				do
 				{
 					beforeValue = _backButtonAction;
-					afterValue = (Action) System.Delegate.Remove( _backButtonAction, value );
+					afterValue = (Action) System.Delegate.Remove( beforeValue, value );
 				} while( Interlocked.CompareExchange( ref _backButtonAction, afterValue, beforeValue ) != beforeValue );
 			}
 		}
@@ -162,13 +162,13 @@ namespace RenriLin
 		#region UWP Wrapper
 
 		/// <summary>
-		/// Reads the field once per check and once per call, so a handler removed between the two
-		/// can still be invoked; with no subscribers nothing happens.
+		/// Invokes the handlers subscribed when it reads the field; with no subscribers nothing happens.
 		/// </summary>
 		public static void backButtonPressed()
 		{
-			if( _backButtonAction != null )
-				_backButtonAction();
+			Action backButtonAction = _backButtonAction;
+			if( backButtonAction != null )
+				backButtonAction();
 		}
 
 		#endregion
