@@ -11,7 +11,7 @@ using BridgeInterface;
 using UnityEngine.Serialization;
 using Handles = WinRTBridge.GCHandledObjects;
 
-// The phone player's part for the bridge: starts from WinRTBridge.GetInstance() and runs B1–B10
+// The phone player's part for the bridge: starts from WinRTBridge.GetInstance() and runs each bridge service
 // on the inputs, printing what each computed. Inputs (key=value, defaults in brackets):
 //   objects=N [2050] handles to allocate   ptr=N [0x1234] native pointer   rect=x,y,w,h [2,3,10,4]
 //   assemblies=a.dll,… [UnityEngine.dll,Prime31.dll,RenriLin.dll,Assembly-CSharp.dll,notes.txt]
@@ -80,18 +80,18 @@ public static unsafe class BridgeHost
 		bridge.ExceptionHandling.SetupExceptionHandler((handle, message) => reports.Add(message.Split('\n')[0]));
 		var grid = new DrawingSurfaceBackgroundGrid();
 		bridge.Control = grid;
-		Console.WriteLine("B1 services: " + string.Join(", ", typeof(IBridge).GetProperties().Where(p => p.GetValue(bridge) != null).Select(p => p.Name)));
+		Console.WriteLine("services: " + string.Join(", ", typeof(IBridge).GetProperties().Where(p => p.GetValue(bridge) != null).Select(p => p.Name)));
 
 		int count = Ints("objects", "2050", 1)[0];
 		long last = -1;
 		for (int i = 0; i < count; i++)
 			last = Handles.ObjectToGCHandle(i);
 		var objects = bridge.GCHandledObjects;
-		Console.WriteLine("B2 " + count + " handles: last " + last + " (block " + (last >> 11) + ", slot " + (last & 2047) + "), blocks " + objects.BlockCount + ", allocated " + objects.AllocatedObjectCount);
+		Console.WriteLine("GCHandledObjects: " + count + " handles: last " + last + " (block " + (last >> 11) + ", slot " + (last & 2047) + "), blocks " + objects.BlockCount + ", allocated " + objects.AllocatedObjectCount);
 		objects.FreeHandles();
 		objects.FreeHandles();
 		int id = bridge.GCHandles.Create("kept");
-		Console.WriteLine("B2 after two sweeps: allocated " + objects.AllocatedObjectCount + "; GCHandles id " + id + " -> " + bridge.GCHandles.GetObject(id));
+		Console.WriteLine("GCHandledObjects after two sweeps: allocated " + objects.AllocatedObjectCount + "; GCHandles id " + id + " -> " + bridge.GCHandles.GetObject(id));
 
 		int ptr = HostInputs.List<int>("ptr", "0x1234", "ptr value", (string text, out int value) => int.TryParse(text.Replace("0x", ""), System.Globalization.NumberStyles.HexNumber, null, out value)).FirstOrDefault(0x1234);
 		var style = new UnityEngine.GUIStyle();
@@ -99,17 +99,17 @@ public static unsafe class BridgeHost
 		int[] r = Ints("rect", "2,3,10,4", 4);
 		var rect = new RectWrapper { m_XMin = r[0], m_YMin = r[1], m_Width = r[2], m_Height = r[3] };
 		var glyph = (UnityEngine.CharacterInfo)Handles.GCHandleToObject(bridge.Marshalling.MarshallNativeScriptingCharacterInfoTo(65, rect, rect, 1, 12, 0, false));
-		Console.WriteLine("B3 GUIStyle m_Ptr 0x" + bridge.Marshalling.MarshalFirstFieldIntoNativePtr(style).ToString("x") + "; rect -> xMax " + (glyph.uv.x + glyph.uv.width) + ", yMax " + (glyph.uv.y + glyph.uv.height)
+		Console.WriteLine("Marshalling: GUIStyle m_Ptr 0x" + bridge.Marshalling.MarshalFirstFieldIntoNativePtr(style).ToString("x") + "; rect -> xMax " + (glyph.uv.x + glyph.uv.width) + ", yMax " + (glyph.uv.y + glyph.uv.height)
 			+ "; marshal callback pointer " + bridge.Marshalling.GetMarshalFirstFieldIntoNativePtrDelegatePtr() + " (" + (reports.LastOrDefault() ?? "ok") + ")");
 
 		string assemblies = HostInputs.Get("assemblies", "UnityEngine.dll,Prime31.dll,RenriLin.dll,Assembly-CSharp.dll,notes.txt");
 		int metadata = bridge.Utils.LoadAssemblies(assemblies.Replace(',', '\n'));
 		var loaded = (List<Assembly>)typeof(WinRTBridge.AssemblyProvider).GetProperty("LoadedAssemblies", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		int registries = metadata == 0 ? 0 : *(int*)metadata;
-		Console.WriteLine("B6 loaded in order: " + string.Join(", ", loaded.Select(a => a.GetName().Name)) + "; metadata lists " + registries + " type registries" + (bridge.Utils.LoadAssembliesError ?? ""));
+		Console.WriteLine("Utils: loaded in order: " + string.Join(", ", loaded.Select(a => a.GetName().Name)) + "; metadata lists " + registries + " type registries" + (bridge.Utils.LoadAssembliesError ?? ""));
 		int names = LowAlloc(768);
 		bridge.TypeInformation.GetUnityType(Handles.ObjectToGCHandle(typeof(Dictionary<string, List<int>>)), names, names + 256, names + 512);
-		Console.WriteLine("B6 type name: " + Marshal.PtrToStringUTF8((IntPtr)names) + " | " + Marshal.PtrToStringUTF8((IntPtr)(names + 256)) + " | " + Marshal.PtrToStringUTF8((IntPtr)(names + 512)));
+		Console.WriteLine("TypeInformation: type name: " + Marshal.PtrToStringUTF8(names) + " | " + Marshal.PtrToStringUTF8(names + 256) + " | " + Marshal.PtrToStringUTF8(names + 512));
 
 		int tableAddress = LowAlloc(17 * 8);
 		bridge.MethodTools.InitializeFunctionTable(tableAddress);
@@ -121,16 +121,16 @@ public static unsafe class BridgeHost
 				binding = ((delegate* unmanaged<int, IntPtr, IntPtr>)table[0])(typeId, (IntPtr)((long*)(metadata + 8))[i]);
 			if (binding == IntPtr.Zero)
 			{
-				Console.WriteLine("B4 type id " + typeId + ": no registry knows it");
+				Console.WriteLine("MethodTools: type id " + typeId + ": no registry knows it");
 				continue;
 			}
 			var type = (Type)Handles.GCHandleToObject(((delegate* unmanaged<IntPtr, long>)table[1])(binding));
 			var instance = Handles.GCHandleToObject(((delegate* unmanaged<IntPtr, long>)table[2])(binding));
-			Console.WriteLine("B4 type id " + typeId + ": " + (type == null ? "no type" : type.FullName) + ", instance " + (instance == null ? "none" : instance.GetType().Name));
+			Console.WriteLine("MethodTools: type id " + typeId + ": " + (type == null ? "no type" : type.FullName) + ", instance " + (instance == null ? "none" : instance.GetType().Name));
 		}
 		int abs = Ints("abs", "-7", 1)[0];
 		long absolute = ((delegate* unmanaged<long, long, IntPtr, long>)table[6])(-1, abs, typeof(Math).GetMethod("Abs", new[] { typeof(int) }).MethodHandle.Value);
-		Console.WriteLine("B4 Math.Abs(" + abs + ") through the table: " + Handles.GCHandleToObject(absolute));
+		Console.WriteLine("MethodTools: Math.Abs(" + abs + ") through the table: " + Handles.GCHandleToObject(absolute));
 
 		int[] values = Ints("array", "3,1,4,1,5");
 		long array = bridge.ObjectInstantiation.CreateArray(Handles.ObjectToGCHandle(typeof(int)), values.Length);
@@ -139,9 +139,9 @@ public static unsafe class BridgeHost
 			data[i] = values[i];
 		int[] dims = Ints("dims", "2x3x4", 3);
 		long cube = bridge.ObjectInstantiation.CreateArray3D(Handles.ObjectToGCHandle(typeof(float)), dims[0], dims[1], dims[2]);
-		Console.WriteLine("B5 int array written natively, read back: " + string.Join(",", (int[])bridge.ArrayTools.GetArrayObject(array)) + "; " + string.Join("x", dims) + " array length " + bridge.ArrayTools.GetArrayLength(cube));
+		Console.WriteLine("arrays: int array written natively, read back: " + string.Join(",", (int[])bridge.ArrayTools.GetArrayObject(array)) + "; " + string.Join("x", dims) + " array length " + bridge.ArrayTools.GetArrayLength(cube));
 
-		bridge.Utils.ScriptingGUIContentToTempNative(new UnityEngine.GUIContent { tooltip = "tip" }, (text, tip, image) => Console.WriteLine("B6 GUI content sent as " + text + "/" + tip + "; GC generations 0.." + bridge.Utils.GCMaxGeneration()));
+		bridge.Utils.ScriptingGUIContentToTempNative(new UnityEngine.GUIContent { tooltip = "tip" }, (text, tip, image) => Console.WriteLine("Utils: GUI content sent as " + text + "/" + tip + "; GC generations 0.." + bridge.Utils.GCMaxGeneration()));
 
 		try
 		{
@@ -149,10 +149,10 @@ public static unsafe class BridgeHost
 		}
 		catch (UnityEngine.UnityException e)
 		{
-			Console.WriteLine("B7 raised and described: " + bridge.ExceptionHandling.GetExceptionDescription(Handles.ObjectToGCHandle(e)).condition);
+			Console.WriteLine("ExceptionHandling: raised and described: " + bridge.ExceptionHandling.GetExceptionDescription(Handles.ObjectToGCHandle(e)).condition);
 		}
 		bridge.Marshalling.MarshalFirstFieldIntoNativePtr(new object());
-		Console.WriteLine("B7 reported to the player: " + reports.Last());
+		Console.WriteLine("ExceptionHandling: reported to the player: " + reports.Last());
 
 		long ignore = (long)(delegate* unmanaged<int, void>)&Ignore;
 		bridge.SetupSerializationWriter((long)(delegate* unmanaged<void>)&WriterAlign, (long)(delegate* unmanaged<int, int, void>)&Write, ignore, ignore, ignore, ignore, ignore);
@@ -167,14 +167,14 @@ public static unsafe class BridgeHost
 		var back = new int[SerializedStateReader.Instance.ReadInt32()];
 		for (int i = 0; i < back.Length; i++)
 			back[i] = SerializedStateReader.Instance.ReadInt32();
-		Console.WriteLine("B8 wrote " + stream.Count + " bytes, read back " + string.Join(",", back) + ", \"" + SerializedStateReader.Instance.ReadString() + "\" and " + SerializedStateReader.Instance.ReadBoolean());
+		Console.WriteLine("serialization: wrote " + stream.Count + " bytes, read back " + string.Join(",", back) + ", \"" + SerializedStateReader.Instance.ReadString() + "\" and " + SerializedStateReader.Instance.ReadBoolean());
 
 		var phone = bridge.WP8Utility;
-		MessageBox.Shown += (text, caption) => Console.WriteLine("B9 message box [" + caption + "] " + text);
+		MessageBox.Shown += (text, caption) => Console.WriteLine("WP8Utility: message box [" + caption + "] " + text);
 		phone.DisplayMessageBox(HostInputs.Get("message", "Saved"), "Game");
 		phone.EnableUserIdleDetection = false;
 		PluginsHost.Drain();
-		Console.WriteLine("B9 " + phone.GetOperatingSystem() + " (" + phone.GetOperatingSystemNumeric() + "), device " + phone.GetDeviceName() + " by " + phone.GetDeviceManufacturer()
+		Console.WriteLine("WP8Utility: " + phone.GetOperatingSystem() + " (" + phone.GetOperatingSystemNumeric() + "), device " + phone.GetDeviceName() + " by " + phone.GetDeviceManufacturer()
 			+ ", id " + phone.GetDeviceUniqueId() + ", memory " + phone.GetApplicationCurrentMemoryUsage() + " of " + phone.GetDeviceTotalMemory() + ", DPI " + phone.GetDPI() + ", idle detection " + phone.EnableUserIdleDetection);
 
 		var keyboard = phone.CreateKeyboard();
@@ -184,7 +184,7 @@ public static unsafe class BridgeHost
 		string typed = HostInputs.Get("typed", "Captain");
 		grid.Dispatcher.BeginInvoke(() => { box.Text = typed; box.RaiseKeyUp(Key.Enter); });
 		PluginsHost.Drain();
-		Console.WriteLine("B10 keyboard typed \"" + keyboard.Text + "\", active " + keyboard.IsActive + ", done " + keyboard.IsDone + ", canceled " + keyboard.WasCanceled + ", boxes left " + grid.Children.Count);
+		Console.WriteLine("WP8Keyboard: typed \"" + keyboard.Text + "\", active " + keyboard.IsActive + ", done " + keyboard.IsDone + ", canceled " + keyboard.WasCanceled + ", boxes left " + grid.Children.Count);
 		return 0;
 	}
 }

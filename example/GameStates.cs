@@ -93,7 +93,7 @@ public static class GameStatesHost
 		cams.tutorial = Tutorial = Cam("Tutorial Camera");
 		Tutorial.enabled = false;
 		Bunker = new GameObject("Bunker").AddComponent<Bunker>();
-		Bunker.transform.position = new Vector3(0, -400, 0);
+		Bunker.transform.position = new Vector3(0, GameUnitsHost.BunkerY, 0);
 		Bunker.explosionPrefab = new GameObject("Explosion").AddComponent<ParticleSystem>();
 		Bunker.specialWeapons = new[] { Slider("Grenade", -200), Slider("Artillery", 200) };
 		new GameObject("PlayerInfo").AddComponent<PlayerInfo>();

@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 
-// The host's part: starts one shipped part as its host program would and prints what its jobs computed.
+// The host's part: starts one shipped part as its host program would and prints what it computed.
 //   dotnet run --project example -- <game|bridge|plugins> [key=value ...] [@file]
 // An argument @file is replaced by the whitespace-separated inputs written in that file.
 static class Program

@@ -12,7 +12,7 @@ using Handles = WinRTBridge.GCHandledObjects;
 namespace Game.Tests
 {
     /// <summary>
-    /// B1–B3, B5–B7: the bridge's services as the phone player reaches them from GetInstance().
+    /// The bridge's services as the phone player reaches them from GetInstance().
     /// </summary>
     public class BridgeServicesTests
     {

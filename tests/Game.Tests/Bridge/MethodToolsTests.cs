@@ -10,7 +10,7 @@ using Handles = WinRTBridge.GCHandledObjects;
 namespace Game.Tests
 {
     /// <summary>
-    /// B4: the native side reaches the scripts only through the 17 functions of the table that
+    /// The native side reaches the scripts only through the 17 functions of the table that
     /// MethodTools fills, after the script assemblies are loaded.
     /// </summary>
     public unsafe class MethodToolsTests

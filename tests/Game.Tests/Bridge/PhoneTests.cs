@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// B9 and B10: the phone services the player reaches through IBridge.WP8Utility, run on the
+    /// The phone services the player reaches through IBridge.WP8Utility, run on the
     /// phone stand-in's UI dispatcher.
     /// </summary>
     public class PhoneTests

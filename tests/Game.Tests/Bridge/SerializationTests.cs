@@ -10,7 +10,7 @@ using Handles = WinRTBridge.GCHandledObjects;
 namespace Game.Tests
 {
     /// <summary>
-    /// B8: the player installs its serialized-state reader, writer and remapper as native
+    /// The player installs its serialized-state reader, writer and remapper as native
     /// functions; the scripts then read and write through SerializedStateReader/Writer.Instance.
     /// The host here keeps the data in one byte stream, as the native side keeps it, with Align
     /// padding to 4 bytes.

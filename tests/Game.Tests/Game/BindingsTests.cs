@@ -9,7 +9,7 @@ namespace Game.Tests
 {
 	public class BindingsTests
 	{
-		// G14: every binding of the game's scripts creates an instance of exactly the type it
+		// Every binding of the game's scripts creates an instance of exactly the type it
 		// reports; a binding that doesn't override CreateInstance creates none and only reports.
 		[Fact]
 		public void EveryBindingCreatesItsTypeOrReportsIt()

@@ -26,7 +26,7 @@ namespace Game.Tests
 	public class ProgressTests
 	{
 		[Fact]
-		public void G1_FirstRunResetsThenProgressIsSavedAndLoadedBack()
+		public void FirstRunResetsThenProgressIsSavedAndLoadedBack()
 		{
 			ProgressScene.Fresh();
 			ProgressScene.Player();
@@ -186,7 +186,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void G2_WavesSwitchAsTheDayRunsAndTextsFollowTheLanguage()
+		public void WavesSwitchAsTheDayRunsAndTextsFollowTheLanguage()
 		{
 			ProgressScene.Fresh();
 			ProgressScene.Player();
@@ -223,7 +223,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void G13_ScreenMetricsComeFromTheMainCamera()
+		public void ScreenMetricsComeFromTheMainCamera()
 		{
 			ProgressScene.Fresh();
 			Assert.Equal(1f, ScreenInfo.WidthFactor);

@@ -18,7 +18,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void G9_GameOverZoomsShakesExplodesFadesRedAndShowsTheModal()
+		public void GameOverZoomsShakesExplodesFadesRedAndShowsTheModal()
 		{
 			GameStatesHost.Scene(0, "en");
 			StateManager.ChangeState(new GameOverState());
@@ -82,7 +82,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void G10_PauseSlidesInLocksInputUntilArrivedAndEscapeResumes()
+		public void PauseSlidesInLocksInputUntilArrivedAndEscapeResumes()
 		{
 			GameStatesHost.Scene(0, "en");
 			StateManager.ChangeState(NewPause());
@@ -159,7 +159,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void G11_TutorialSwitchesCamerasIgnoresEarlyTapsAndReturnsToTheGame()
+		public void TutorialSwitchesCamerasIgnoresEarlyTapsAndReturnsToTheGame()
 		{
 			GameStatesHost.Scene(0, "en");
 			ButtonToSwipe slider = GameStatesHost.Bunker.specialWeapons[0];

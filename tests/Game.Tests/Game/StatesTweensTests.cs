@@ -14,7 +14,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void G12_TweenPropertiesRunAbsoluteRelativeAndFromThroughGo()
+		public void TweenPropertiesRunAbsoluteRelativeAndFromThroughGo()
 		{
 			EngineLoop.Reset();
 			PackedSprite a = Sprite("A");

@@ -34,7 +34,7 @@ namespace Game.Tests
 	public class StoreTests
 	{
 		[Fact]
-		public void G7_ListingLoadsAndActiveLicencesRestoreNonConsumables()
+		public void ListingLoadsAndActiveLicencesRestoreNonConsumables()
 		{
 			GameStoreHost.Fresh("en");
 			StoreScene.Catalogue();
@@ -88,7 +88,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void G8_ScreenListsItemsPulsesThePickAndAnUnpaidTapBuysNothing()
+		public void ScreenListsItemsPulsesThePickAndAnUnpaidTapBuysNothing()
 		{
 			GameStoreHost.Fresh("en");
 			StoreScene.Catalogue();

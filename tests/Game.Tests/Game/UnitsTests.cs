@@ -18,7 +18,7 @@ namespace Game.Tests
 			return SoundManager.LastAudioSource == null ? null : SoundManager.LastAudioSource.name;
 		}
 
-		// G3: the unit types come from the game's data through XmlNetLoader, the data file and Resources.
+		// The unit types come from the game's data through XmlNetLoader, the data file and Resources.
 		[Fact]
 		public void UnitTypesLoadIntoTheFactory()
 		{
@@ -86,7 +86,7 @@ namespace Game.Tests
 			}
 		}
 
-		// G4: a unit starts its activity, walks with its dust, smokes, burns, dies once, plays its
+		// A unit starts its activity, walks with its dust, smokes, burns, dies once, plays its
 		// death and fades out.
 		[Fact]
 		public void UnitWalksIsHitDiesAndFadesOut()
@@ -292,7 +292,7 @@ namespace Game.Tests
 			Assert.Equal(UnitSpawner.UNIT_Z, pos.z);
 		}
 
-		// G5: a bunker gun with the player's item aims over the targeting time, turns with a moving
+		// A bunker gun with the player's item aims over the targeting time, turns with a moving
 		// target, fires at its rate and its bullets hit until the unit dies.
 		[Fact]
 		public void GunAimsFollowsFiresAndKills()
@@ -383,7 +383,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { 110, 110, 28 }, new[] { tank.Life, close.Life, soldier.Life });
 		}
 
-		// G6: the flame gun fills its tank, sweeps, burns the units in its flames once per hurt
+		// The flame gun fills its tank, sweeps, burns the units in its flames once per hurt
 		// time until they die, then reloads and tells it is ready.
 		[Fact]
 		public void FlameGunSweepsBurnsAndReloads()

@@ -22,7 +22,7 @@ namespace Game.Tests
 			return (TypeBindingBase)gcHandle.Target;
 		}
 
-		// P1: ids 613 to 630 and 634 to 636 are bindings with no type; 631 to 633 report RenriLin's.
+		// UnityTypeRegistry: ids 613 to 630 and 634 to 636 are bindings with no type; 631 to 633 report RenriLin's.
 		[Fact]
 		public void RegistryHandsOutABindingForEachId()
 		{
@@ -38,7 +38,7 @@ namespace Game.Tests
 			}
 		}
 
-		// P2: ids 637 to 647 report RenriLin's types; only the constructible classes are created.
+		// UnityTypeResolver: ids 637 to 647 report RenriLin's types; only the constructible classes are created.
 		[Fact]
 		public void ResolverBindingsReportAndCreateRenriLinTypes()
 		{
@@ -64,7 +64,7 @@ namespace Game.Tests
 			Assert.Equal(IntPtr.Zero, UnityTypeResolver.GetUnityType(648));
 		}
 
-		// P3: the bridge's entry points set the dispatcher, queue actions to the UI thread and the
+		// UIHelper: the bridge's entry points set the dispatcher, queue actions to the UI thread and the
 		// engine's invoker, keep back-button subscribers and hand out the grid.
 		[Fact]
 		public unsafe void UIHelperRunsThroughTheBridgeEntryPoints()
