@@ -326,7 +326,7 @@ public class BaseUnit : MonoBehaviour
 			Die(gun, bullet, forceExplosion, explX, explY, explRadius);
 		}
 		else {
-			// Ricochet sounds only count hits on vehicles from weapon-slot guns or "tank_gun". The
+			// Ricochet sounds only count hits on vehicles from machine-gun-slot guns or "tank_gun". The
 			// counter is reset to 3–5 after each sound, so one sound plays every 3–5 qualifying
 			// hits. For anti_vehicle_gun and tank_gun it is reset to 0 instead, so every
 			// qualifying hit plays one.

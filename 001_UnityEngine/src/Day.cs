@@ -12,7 +12,7 @@ public class Day  //battle/colony
 	
 	public string tip;
 	
-	public string intel;//wstêp
+	public string intel;//wstęp
 	public string intel_pl = string.Empty;
 	
 	public int tipMinRetries;

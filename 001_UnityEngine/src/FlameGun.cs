@@ -173,14 +173,6 @@ public class FlameGun : Gun
 
 	public void DelayColliders(float angleDelta)
 	{
-		// myphase and rotDir are computed but not read below.
-		float myphase = 1f - progress;
-		if (myphase > 0f) {
-			myphase = progress;
-		}
-		// collidersSign mirrors the trailing for turrets on the right half, set in Start from the
-		// sign of x.
-		float rotDir = 0.12f*collidersSign;
 		for(int i=0;i<colliderTransforms.Length;i++) {
 			if (progress < 1.9f && progress > 0.4f) {
 				float 	aa = angleDelta;
@@ -338,10 +330,10 @@ public class FlameGun : Gun
 		float phase_ = 2;
 		if (phase_ <= 1)
 		{
-			tgt.x = Mathf.Lerp(-myphase * ScreenInfo.Width / 3, myphase * ScreenInfo.Width / 3, phase_ * 1f);
+			tgt.x = Mathf.Lerp(-myphase * ScreenInfo.Width / 3, myphase * ScreenInfo.Width / 3, phase_);
 		}
 		else {
-			tgt.x = Mathf.Lerp(myphase * ScreenInfo.Width / 3, -myphase * ScreenInfo.Width / 3, (phase_ - 1)* 1f);
+			tgt.x = Mathf.Lerp(myphase * ScreenInfo.Width / 3, -myphase * ScreenInfo.Width / 3, phase_ - 1);
 		}
 		tgt.y = 0;
 		SetTarget(tgt);
@@ -357,21 +349,18 @@ public class FlameGun : Gun
 		tgt = transform.position;		
 		float myphase = Mathf.Sign(tgt.x);  
 		
-		float temp = progress;
-		
 		// progress runs from 2 down to 0 as ammo drains; with maxAmmo 20 and ammo 15 it is 1.5, so
-		// the sweep is in its second half, from Width/2 on this side back toward -Width/3.
+		// the sweep is in its first half, going from -Width/3 toward Width/2 on this side.
 		progress = ammo*2f/maxAmmo;
-		float prog = (maxAmmo-ammo)*2f / maxAmmo;
 		
 		
 		
 		if (progress <= 1)
 		{
-			tgt.x = Mathf.Lerp(-myphase * ScreenInfo.Width / 3, myphase * ScreenInfo.Width / 2, progress * 1f);
+			tgt.x = Mathf.Lerp(-myphase * ScreenInfo.Width / 3, myphase * ScreenInfo.Width / 2, progress);
 		}
 		else {
-			tgt.x = Mathf.Lerp(myphase * ScreenInfo.Width / 2, -myphase * ScreenInfo.Width / 3, (progress - 1)* 1f);
+			tgt.x = Mathf.Lerp(myphase * ScreenInfo.Width / 2, -myphase * ScreenInfo.Width / 3, progress - 1);
 		}
 		tgt.y = 0;
 		SetTarget(tgt);
@@ -386,7 +375,6 @@ public class FlameGun : Gun
 		float temp = progress;
 		
 		progress = ammo*2f/maxAmmo;
-		float prog = (maxAmmo-ammo)*2f / maxAmmo;
 		
 		if (progress < 1f && temp >= 1f) {
 			ResetColliderRotations();
@@ -401,7 +389,7 @@ public class FlameGun : Gun
 					fakeAmmo--;
 				}
 				
-				tgt.x = Mathf.Lerp(-myphase * ScreenInfo.Width / 3, myphase * ScreenInfo.Width / 3, progress * 1f);
+				tgt.x = Mathf.Lerp(-myphase * ScreenInfo.Width / 3, myphase * ScreenInfo.Width / 3, progress);
 				if (progress <= 0.4f) {
 					ammoChanged = true;
 				}
@@ -413,7 +401,7 @@ public class FlameGun : Gun
 			}
 		}
 		else {
-			tgt.x = Mathf.Lerp(myphase * ScreenInfo.Width / 3, -myphase * ScreenInfo.Width / 3, (progress - 1)* 1f);
+			tgt.x = Mathf.Lerp(myphase * ScreenInfo.Width / 3, -myphase * ScreenInfo.Width / 3, progress - 1);
 		}
 		tgt.y = 0;
 		SetTarget(tgt);

@@ -343,11 +343,11 @@ public class FlameGunOld : Gun
 		float p = 2f;
 		if (p <= 1f)
 		{
-			tgt.x = Mathf.Lerp(-(float)sign * ScreenInfo.Width / 3f, (float)sign * ScreenInfo.Width / 3f, p * 1f);
+			tgt.x = Mathf.Lerp(-sign * ScreenInfo.Width / 3f, sign * ScreenInfo.Width / 3f, p);
 		}
 		else
 		{
-			tgt.x = Mathf.Lerp((float)sign * ScreenInfo.Width / 3f, -(float)sign * ScreenInfo.Width / 3f, (p - 1) * 1f);
+			tgt.x = Mathf.Lerp(sign * ScreenInfo.Width / 3f, -sign * ScreenInfo.Width / 3f, p - 1);
 		}
 		tgt.y = 0;
 
@@ -363,18 +363,18 @@ public class FlameGunOld : Gun
 	{
 		tgt = transform.position;
 		int sign = (int)Mathf.Sign(tgt.x);
-		// Progress runs from 2 at full ammo down to 0. Above 1 the target moves from sign*Width/3
-		// to -sign*Width/3, below 1 it moves back. With maxAmmo 20 and ammo 15, progress is 1.5
+		// Progress runs from 2 at full ammo down to 0. Above 1 the target moves from -sign*Width/3
+		// to sign*Width/3, below 1 it moves back. With maxAmmo 20 and ammo 15, progress is 1.5
 		// and the target x is 0.
 		progress = ammo * 2f / maxAmmo;
 
 		if (progress <= 1f)
 		{
-			tgt.x = Mathf.Lerp(-(float)sign * ScreenInfo.Width / 3f, (float)sign * ScreenInfo.Width / 3f, progress * 1f);
+			tgt.x = Mathf.Lerp(-sign * ScreenInfo.Width / 3f, sign * ScreenInfo.Width / 3f, progress);
 		}
 		else
 		{
-			tgt.x = Mathf.Lerp((float)sign * ScreenInfo.Width / 3f, -(float)sign * ScreenInfo.Width / 3f, (progress - 1) * 1f);
+			tgt.x = Mathf.Lerp(sign * ScreenInfo.Width / 3f, -sign * ScreenInfo.Width / 3f, progress - 1);
 		}
 
 		tgt.y = 0;
@@ -404,7 +404,7 @@ public class FlameGunOld : Gun
 					fakeAmmo -= 1;
 				}
 
-				tgt.x = Mathf.Lerp(-(float)sign * ScreenInfo.Width / 3f, (float)sign * ScreenInfo.Width / 3f, progress * 1f);
+				tgt.x = Mathf.Lerp(-sign * ScreenInfo.Width / 3f, sign * ScreenInfo.Width / 3f, progress);
 				if (progress <= 0.4f)
 				{
 					ammoChanged = true;
@@ -414,12 +414,12 @@ public class FlameGunOld : Gun
 			{
 				ResetColliderRotations();
 				shouldDelayColliders = false;
-				tgt.x = Mathf.Lerp(-(float)sign * ScreenInfo.Width / 3f, (float)sign * ScreenInfo.Width / 3f, progress - 0.1f);
+				tgt.x = Mathf.Lerp(-sign * ScreenInfo.Width / 3f, sign * ScreenInfo.Width / 3f, progress - 0.1f);
 			}
 		}
 		else
 		{
-			tgt.x = Mathf.Lerp((float)sign * ScreenInfo.Width / 3f, -(float)sign * ScreenInfo.Width / 3f, (progress - 1) * 1f);
+			tgt.x = Mathf.Lerp(sign * ScreenInfo.Width / 3f, -sign * ScreenInfo.Width / 3f, progress - 1);
 		}
 
 		tgt.y = 0;

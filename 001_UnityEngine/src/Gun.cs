@@ -150,12 +150,6 @@ public class Gun : MonoBehaviour,UnityEngine.IUnitySerializable
 	{
 		paused = true;
 		
-		if (shots!=null)
-		{
-			foreach(ParticleSystem ps in shots)
-			{}
-		}
-		
 		if ((bullets != null) && (bullets.Parent != null))
 		{
 			// Only bullets that are children of the pool parent are paused.
@@ -173,12 +167,6 @@ public class Gun : MonoBehaviour,UnityEngine.IUnitySerializable
 	public virtual void Unpause()
 	{
 		paused = false;
-		
-		if (shots!=null)
-		{
-			foreach(ParticleSystem ps in shots)
-			{}
-		}
 		
 		if ((bullets != null) && (bullets.Parent != null))
 		{

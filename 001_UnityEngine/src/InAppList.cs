@@ -68,8 +68,6 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 	
 	private void Start()
 	{
-		float t = Time.realtimeSinceStartup;
-		
 		text = InAppsManager.UiText;
 		textThin = InAppsManager.UiTextThin;
 		
@@ -380,8 +378,7 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 	
 	private UIInAppItem CreateButton(string item)
 	{
-		UIInAppItem btn = null;
-		btn = UIInAppItem.create(uiManager,"item.png","item_highlighted.png",0, 0, 40, 0.2f);
+		UIInAppItem btn = UIInAppItem.create(uiManager,"item.png","item_highlighted.png",0, 0, 40, 0.2f);
 		btn.AlphaTo(0.0f);
 		btn.text = this.text;
 		btn.textThin = this.textThin;
@@ -556,7 +553,7 @@ public class InAppList : MonoBehaviour, IUnitySerializable
 			if(withWait)
 			{
 				wait.hidden = false;
-				wait.alphaTo(duration,toAlpha, Easing.Linear.easeIn).onComplete+=WaitOnComplete;;
+				wait.alphaTo(duration,toAlpha, Easing.Linear.easeIn).onComplete+=WaitOnComplete;
 			}
 		}
 		else

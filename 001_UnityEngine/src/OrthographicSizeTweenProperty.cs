@@ -23,7 +23,7 @@ public class OrthographicSizeTweenProperty : AbstractTweenProperty
 
 	public override bool validateTarget( object target )
 	{
-		cam = (target as Transform).GetComponent<Camera>() as Camera;
+		cam = (target as Transform).GetComponent<Camera>();
 		
 		return cam != null;
 	}
@@ -32,7 +32,7 @@ public class OrthographicSizeTweenProperty : AbstractTweenProperty
 	public override void prepareForUse()
 	{
 		if( cam == null )
-			cam = (_ownerTween.target as Transform).GetComponent<Camera>() as Camera;
+			cam = (_ownerTween.target as Transform).GetComponent<Camera>();
 			
 		_endValue = _originalEndValue;
 		// In a from tween the passed value becomes the start and the camera's current size becomes

@@ -63,11 +63,11 @@ public class TutorialState : FSMState<StateManager> {
 		Cameras.Main.enabled = false;
 		Cameras.Tutorial.enabled = true;
 		continueText = TutorialObjects.ContinueText;
-		continueText.renderer.material.color = new Color(1,1,1,0);
+		continueText.renderer.material.color = transparent;
 		continueText.text = TextManager.Get("Tap to continue");
         TutorialObjects.NoisePlane.renderer.enabled = true;
         noise = TutorialObjects.NoisePlane.renderer.material;
-        noise.SetColor("_Color", new Color(1,1,1,0));
+        noise.SetColor("_Color", transparent);
         noise.colorTo(0.5f, noiseColor, MaterialColorType.Color);
         TutorialObjects.UnitPopupText.renderer.enabled = false;
         TutorialObjects.Smash.Hide(true);

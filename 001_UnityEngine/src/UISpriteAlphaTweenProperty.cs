@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// NGUI counterpart of SpriteAlphaTweenProperty. It writes alpha through UISprite.color.
+/// UIToolkit counterpart of SpriteAlphaTweenProperty. It writes alpha through UISprite.color.
 /// </summary>
 public class UISpriteAlphaTweenProperty : AbstractTweenProperty
 {
@@ -26,15 +26,13 @@ public class UISpriteAlphaTweenProperty : AbstractTweenProperty
 	public override bool validateTarget( object target )
 	{
 		sprite = target as UISprite;
-		// The object cast compares the reference directly and skips UnityEngine.Object's
-		// overloaded ==, which would also report destroyed objects as null.
-		return (object)sprite != null;
+		return sprite != null;
 	}
 	
 	
 	public override void prepareForUse()
 	{
-		if( (object)sprite == null )
+		if( sprite == null )
 			sprite = _ownerTween.target as UISprite;
 		tmpCol = new Color();
 			
