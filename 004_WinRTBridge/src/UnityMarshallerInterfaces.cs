@@ -3,6 +3,12 @@ using UnityEngine;
 
 namespace WinRTBridge
 {
+    internal interface IIntPtrMarshaler
+    {
+        void SetIntPtr(object o, IntPtr ptr);
+        IntPtr GetIntPtr(object o);
+    }
+
     /// <summary>
     /// Each marshaler reads or writes the m_Ptr field of one engine type. The cast throws
     /// InvalidCastException if it is handed a different type.

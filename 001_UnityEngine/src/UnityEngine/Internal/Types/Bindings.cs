@@ -588,8 +588,7 @@ namespace UnityEngine.Internal.Types
         }
 
         /// <summary>
-        /// Callers get the type only; creating a value goes through TypeBindingBase, not this
-        /// class.
+        /// Callers get the type only; this binding never creates an instance.
         /// </summary>
         public override Type GetSystemType()
         {

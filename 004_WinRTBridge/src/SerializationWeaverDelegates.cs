@@ -2,12 +2,6 @@ using System;
 
 namespace WinRTBridge
 {
-	internal interface IIntPtrMarshaler
-	{
-		void SetIntPtr(object o, IntPtr ptr);
-		IntPtr GetIntPtr(object o);
-	}
-
 	/// <summary>
 	/// Security checks are skipped on each native callback through these delegates.
 	/// </summary>
