@@ -17,8 +17,7 @@ namespace WinRTBridge
         public void SetArrayValue(long arrayObject, int index, long value)
         {
             ScriptingPinnedArray array = GCHandledObjects.GCHandleToObject(arrayObject) as ScriptingPinnedArray;
-            object param = GCHandledObjects.GCHandleToObject(value);
-            array.SetValue(index, param);
+            array.SetValue(index, GCHandledObjects.GCHandleToObject(value));
         }
 
         /// <summary>
@@ -27,9 +26,7 @@ namespace WinRTBridge
         public long GetArrayValue(long arrayObject, int index)
         {
             ScriptingPinnedArray array = GCHandledObjects.GCHandleToObject(arrayObject) as ScriptingPinnedArray;
-
-            object element = array.GetValue(index);
-            return GCHandledObjects.ObjectToGCHandle(element);
+            return GCHandledObjects.ObjectToGCHandle(array.GetValue(index));
         }
 
         public void SetArrayStringValue(long arrayObject, int index, string value)

@@ -103,15 +103,14 @@ namespace WinRTBridge
         /// </summary>
         static string GetTypeName(Type type)
         {
-            var typ = type;
-            string name = typ.Name;
+            string name = type.Name;
 
-            if (typ.IsNested)
-                name = GetTypeName(typ.DeclaringType) + '+' + name;
-            if (!typ.IsGenericType || typ.IsGenericTypeDefinition)
+            if (type.IsNested)
+                name = GetTypeName(type.DeclaringType) + '+' + name;
+            if (!type.IsGenericType || type.IsGenericTypeDefinition)
                 return name;
             name += '[';
-            foreach (var argument in typ.GenericTypeArguments)
+            foreach (var argument in type.GenericTypeArguments)
             {
                 if (name[name.Length - 1] != '[')
                     name += ',';

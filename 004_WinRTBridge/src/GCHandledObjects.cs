@@ -47,8 +47,7 @@ namespace WinRTBridge
         {
             if (handleId == -1)
                 return false;
-            object theObject = GCHandleToObject(handleId);
-            return (bool)theObject;
+            return (bool)GCHandleToObject(handleId);
         }
 
         static long GenerateHandleId(int blockId, int objectHandleIdInBlock)
@@ -248,7 +247,7 @@ namespace WinRTBridge
                 }
 
                 const int expectedReferenceCount = 1;
-                const int noHnadles = 0;
+                const int noHandles = 0;
                 lock (this)
                 {
                     for (int i = 0; i < kMaxHandlesPerBlock; i++)
@@ -258,7 +257,7 @@ namespace WinRTBridge
                             _handlesPendingForDeletionFrameCount[i] = _handlesPendingForDeletionFrameCount[i] + 1;
                             if (_handles[i] != null && _handlesPendingForDeletionFrameCount[i] > 1)
                             {
-                                Interlocked.Exchange(ref _handlesReferenceCount[i], noHnadles);
+                                Interlocked.Exchange(ref _handlesReferenceCount[i], noHandles);
                                 _handles[i] = null;
                                 ++_freeHandlesCount;
                             }
@@ -267,7 +266,7 @@ namespace WinRTBridge
                         {
                             // A count other than 1 resets the frame counter, so the wait starts
                             // over.
-                            _handlesPendingForDeletionFrameCount[i] = noHnadles;
+                            _handlesPendingForDeletionFrameCount[i] = noHandles;
                         }
                     }
                 }
@@ -343,15 +342,15 @@ namespace WinRTBridge
         {
             get
             {
-                int execpted = 0;
+                int allocated = 0;
                 lock (_blocks)
                 {
                     for (int i = 0; i < _blocks.Count; i++)
                     {
-                        execpted += Block.kMaxHandlesPerBlock - _blocks[i].FreeHandleCount;
+                        allocated += Block.kMaxHandlesPerBlock - _blocks[i].FreeHandleCount;
                     }
                 }
-                return execpted;
+                return allocated;
             }
         }
 
@@ -368,7 +367,7 @@ namespace WinRTBridge
 
         /// <summary>
         /// The upper 32 bits carry the object's identity hash and the lower 32 bits the block and
-        /// slot, so only the first 65536 blocks can be checked.
+        /// slot, so only the first 2097152 blocks can be checked.
         /// </summary>
         public void ValidateObject(long handleId, int blockId, int handleIdInBlock, int referenceCount, int ptrToReferences)
         {

@@ -37,11 +37,11 @@ namespace WinRTBridge
         /// </summary>
         internal void GoToNextFreeHandle()
         {
-            var exceptedGCHandle = _gcHandleCount;
+            var startGCHandle = _gcHandleCount;
             while ((_gcHandleCount == 0) || _gcHandles.ContainsKey(_gcHandleCount))
             {
                 _gcHandleCount += 1;
-                if (_gcHandleCount == exceptedGCHandle)
+                if (_gcHandleCount == startGCHandle)
                 {
                     throw new Exception("Out of gc handles?!");
                 }

@@ -38,8 +38,8 @@ namespace WinRTBridge
 		/// </summary>
 		internal static MethodInfo GetMethod(Type classType, string methodName, bool searchBaseTypes, bool instanceMethod, Type[] methodParamTypes)
 		{
-			MethodInfo[] array = classType.GetTypeInfo().DeclaredMethods.Where((method) => method.Name == methodName && method.IsStatic != instanceMethod).ToArray();
-			foreach (MethodInfo methodInfo in array)
+			MethodInfo[] methods = classType.GetTypeInfo().DeclaredMethods.Where((method) => method.Name == methodName && method.IsStatic != instanceMethod).ToArray();
+			foreach (MethodInfo methodInfo in methods)
 			{
 				if (methodParamTypes == null)
 				{
@@ -48,14 +48,14 @@ namespace WinRTBridge
 				ParameterInfo[] parameters = methodInfo.GetParameters();
 				if (parameters.Length == methodParamTypes.Length)
 				{
-					bool flag = true;
-					for (int j = 0; j < parameters.Length && flag; j++)
+					bool parametersMatch = true;
+					for (int j = 0; j < parameters.Length && parametersMatch; j++)
 					{
 						// Parameter types must match exactly; a derived or assignable type does
 						// not count as a match.
-						flag = (parameters[j].ParameterType == methodParamTypes[j]);
+						parametersMatch = (parameters[j].ParameterType == methodParamTypes[j]);
 					}
-					if (flag)
+					if (parametersMatch)
 					{
 						return methodInfo;
 					}

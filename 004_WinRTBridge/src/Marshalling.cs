@@ -72,7 +72,7 @@ namespace WinRTBridge
             {
                 // ToInt32 throws OverflowException if the stored pointer does not fit in 32 bits.
                 // That case is caught and reported like a missing marshaler.
-                return ((IntPtr)_intPtrMarshallers[instance.GetType()].GetIntPtr(instance)).ToInt32();
+                return _intPtrMarshallers[instance.GetType()].GetIntPtr(instance).ToInt32();
             }
             catch (Exception e)
             {
@@ -119,8 +119,7 @@ namespace WinRTBridge
                 // Stored in a field rather than a local so the delegate outlives this call. The
                 // function pointer stays valid only while the delegate is reachable.
                 _marshalFirstFieldIntoNativePtrDelegate = MarshalFirstFieldIntoNativePtrGC;
-                IntPtr funcPtr = Marshal.GetFunctionPointerForDelegate(_marshalFirstFieldIntoNativePtrDelegate);
-                return funcPtr.ToInt32();
+                return Marshal.GetFunctionPointerForDelegate(_marshalFirstFieldIntoNativePtrDelegate).ToInt32();
             }
             catch (Exception e)
             {
@@ -137,8 +136,7 @@ namespace WinRTBridge
             try
             {
                 _marshalNativePtrIntoFirstFieldDelegate = MarshalNativePtrIntoFirstFieldGC;
-                IntPtr funcPtr = Marshal.GetFunctionPointerForDelegate(_marshalNativePtrIntoFirstFieldDelegate);
-                return funcPtr.ToInt32();
+                return Marshal.GetFunctionPointerForDelegate(_marshalNativePtrIntoFirstFieldDelegate).ToInt32();
             }
             catch (Exception e)
             {
@@ -454,15 +452,15 @@ namespace WinRTBridge
 
         public void MarshallNativeMonoCollisionTo(float rvx, float rvy, float rvz, long rigidbody, long collder, long contacts, long dest)
         {
-            var pth = (Collision)GCHandledObjects.GCHandleToObject(dest);
-            if (pth != null)
+            var collision = (Collision)GCHandledObjects.GCHandleToObject(dest);
+            if (collision != null)
             {
-                pth.m_RelativeVelocity = new Vector3(rvx, rvy, rvz);
-                pth.m_Rigidbody = (Rigidbody)GCHandledObjects.GCHandleToObject(rigidbody);
-                pth.m_Collider = (Collider)GCHandledObjects.GCHandleToObject(collder);
+                collision.m_RelativeVelocity = new Vector3(rvx, rvy, rvz);
+                collision.m_Rigidbody = (Rigidbody)GCHandledObjects.GCHandleToObject(rigidbody);
+                collision.m_Collider = (Collider)GCHandledObjects.GCHandleToObject(collder);
                 // contacts must be a pinned-array handle holding a ContactPoint[], matching the
                 // format used for NavMeshPath corners.
-                pth.m_Contacts = (ContactPoint[])GCHandledObjects.GCHandleToPinnedArrayObject(contacts);
+                collision.m_Contacts = (ContactPoint[])GCHandledObjects.GCHandleToPinnedArrayObject(contacts);
             }
         }
 
@@ -523,13 +521,13 @@ namespace WinRTBridge
 
         public void MarshallNativeCollision2DTo(float rvx, float rvy, long rigidbody, long collider, long contacts, long dest)
         {
-            var pth = (Collision2D)GCHandledObjects.GCHandleToObject(dest);
-            if (pth != null)
+            var collision = (Collision2D)GCHandledObjects.GCHandleToObject(dest);
+            if (collision != null)
             {
-                pth.m_RelativeVelocity = new Vector2(rvx, rvy);
-                pth.m_Rigidbody = (Rigidbody2D)GCHandledObjects.GCHandleToObject(rigidbody);
-                pth.m_Collider = (Collider2D)GCHandledObjects.GCHandleToObject(collider);
-                pth.m_Contacts = (ContactPoint2D[])GCHandledObjects.GCHandleToPinnedArrayObject(contacts);
+                collision.m_RelativeVelocity = new Vector2(rvx, rvy);
+                collision.m_Rigidbody = (Rigidbody2D)GCHandledObjects.GCHandleToObject(rigidbody);
+                collision.m_Collider = (Collider2D)GCHandledObjects.GCHandleToObject(collider);
+                collision.m_Contacts = (ContactPoint2D[])GCHandledObjects.GCHandleToPinnedArrayObject(contacts);
             }
         }
 

@@ -179,7 +179,7 @@ namespace WinRTBridge
 
             // The write order is the table layout the native side reads, 17 entries in all.
             // Adding, removing or reordering a line shifts every later slot.
-            var pointer = (IntPtr*)(void*)table;
+            var pointer = (IntPtr*)table;
             *pointer++ = Marshal.GetFunctionPointerForDelegate(getUnityTypeDelegate);
             *pointer++ = Marshal.GetFunctionPointerForDelegate(getSystemTypeHandleDelegate);
             *pointer++ = Marshal.GetFunctionPointerForDelegate(createInstanceDelegate);

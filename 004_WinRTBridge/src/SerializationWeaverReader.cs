@@ -150,8 +150,7 @@ namespace WinRTBridge
 
         public List<byte> ReadListOfByte()
         {
-            var array = ReadArrayOfByte();
-            return new List<byte>(array);
+            return new List<byte>(ReadArrayOfByte());
         }
     }
 }

@@ -28,16 +28,16 @@ namespace WinRTBridge
 
         public void ScriptingGUIContentToTempNative(object content, ScriptingGUIContentToTempNativeDelegate callback)
         {
-            var gUIContent = (GUIContent)content;
+            var guiContent = (GUIContent)content;
             // A null text is sent as the literal "(Null)", while a null tooltip passes through
             // unchanged.
-            callback(gUIContent.text == null ? "(Null)" : gUIContent.text, gUIContent.tooltip, gUIContent.image);
+            callback(guiContent.text == null ? "(Null)" : guiContent.text, guiContent.tooltip, guiContent.image);
         }
 
         public void ScriptingGUIContentToTempNativeGC(long content, ScriptingGUIContentToTempNativeDelegateGC callback)
         {
-            var gUIContent = (GUIContent)GCHandledObjects.GCHandleToObject(content);
-            callback(gUIContent.text == null ? "(Null)" : gUIContent.text, gUIContent.tooltip, GCHandledObjects.ObjectToGCHandle(gUIContent.image));
+            var guiContent = (GUIContent)GCHandledObjects.GCHandleToObject(content);
+            callback(guiContent.text == null ? "(Null)" : guiContent.text, guiContent.tooltip, GCHandledObjects.ObjectToGCHandle(guiContent.image));
         }
 
         public bool CompareObjects(long a, long b)

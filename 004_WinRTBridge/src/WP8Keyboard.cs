@@ -218,7 +218,7 @@ namespace WinRTBridge
 			public abstract Control Control { get; }
 			public abstract string Text { get; set; }
 
-			EventHandler<string> m;
+			EventHandler<string> textChanged;
 
 			public event EventHandler<string> TextChanged
 			{
@@ -226,23 +226,23 @@ namespace WinRTBridge
 				// the handler list in between.
 				add
 				{
-					EventHandler<string> xchg, curr = m;
+					EventHandler<string> xchg, curr = textChanged;
 					do
 					{
 						xchg = curr;
-						EventHandler<string> value2 = (EventHandler<string>)(object)Delegate.Combine((Delegate)(object)xchg, value);
-						curr = System.Threading.Interlocked.CompareExchange(ref m, value2, xchg);
+						EventHandler<string> value2 = (EventHandler<string>)Delegate.Combine(xchg, value);
+						curr = System.Threading.Interlocked.CompareExchange(ref textChanged, value2, xchg);
 					}
 					while ((object)curr != (object)xchg);
 				}
 				remove
 				{
-					EventHandler<string> xchg, curr = m;
+					EventHandler<string> xchg, curr = textChanged;
 					do
 					{
 						xchg = curr;
-						EventHandler<string> value2 = (EventHandler<string>)(object)Delegate.Remove((Delegate)(object)xchg, value);
-						curr = System.Threading.Interlocked.CompareExchange(ref m, value2, xchg);
+						EventHandler<string> value2 = (EventHandler<string>)Delegate.Remove(xchg, value);
+						curr = System.Threading.Interlocked.CompareExchange(ref textChanged, value2, xchg);
 					}
 					while ((object)curr != (object)xchg);
 				}
@@ -264,7 +264,7 @@ namespace WinRTBridge
 			{
 				// The handler is copied first so a concurrent remove cannot leave it null between
 				// the check and the call.
-				EventHandler<string> h = m;
+				EventHandler<string> h = textChanged;
 				if (h != null)
 				{
 					h(this, text);

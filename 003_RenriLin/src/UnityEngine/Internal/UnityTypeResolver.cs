@@ -12,8 +12,8 @@ namespace UnityEngine.Internal
 	{
 
 	/// <summary>
-	/// Each call allocates a new GC handle the caller receives as a raw pointer; it stays pinned
-	/// against collection until something frees it. The ids 637 to 647 must match the ids the
+	/// Each call allocates a new GC handle the caller receives as a raw pointer; the handle keeps
+	/// the object alive until something frees it. The ids 637 to 647 must match the ids the
 	/// bridge asks for, so renumbering one side alone breaks lookup.
 	/// </summary>
 	public static IntPtr GetUnityType(int id)
