@@ -65,8 +65,8 @@ public class FlameGun : Gun
 			// Copies the rotation values rather than the struct reference; Quaternion is a value
 			// type, so either gives an independent copy.
 			baseColliderRotations[k] = new Quaternion(0,0,0,0);
-			Quaternion qq = colliderTransforms[k].localRotation;
-			baseColliderRotations[k].Set(qq.x, qq.y, qq.z, qq.w);
+			Quaternion rotation = colliderTransforms[k].localRotation;
+			baseColliderRotations[k].Set(rotation.x, rotation.y, rotation.z, rotation.w);
 			k++;
 		}
 		
@@ -89,11 +89,11 @@ public class FlameGun : Gun
 		// reaching out; after DisableColliders growTime is 999, which skips this.
 		growTime += Time.deltaTime;
 		if (growTime < maxGrowTime) {
-			float gg = growTime / maxGrowTime;
+			float growth = growTime / maxGrowTime;
 			for (int i=0;i<colliders.Length;i++) {
-				Vector3 vv = colliderTransforms[i].localScale;
-				vv.x = gg*colliderWidths[i];
-				colliderTransforms[i].localScale = vv;
+				Vector3 scale = colliderTransforms[i].localScale;
+				scale.x = growth*colliderWidths[i];
+				colliderTransforms[i].localScale = scale;
 			}
 		}
 		
@@ -175,18 +175,18 @@ public class FlameGun : Gun
 	{
 		for(int i=0;i<colliderTransforms.Length;i++) {
 			if (progress < 1.9f && progress > 0.4f) {
-				float 	aa = angleDelta;
+				float localAngle = angleDelta;
 				if (progress >= 0.99f && progress <= 1.2f) {
 					// Both rotations scale with (i+1), so outer colliders trail further behind the
 					// barrel and the flame looks bent; sum tracks only the index 0 share.
-					colliderTransforms[i].RotateAround(transform.position, Vector3.forward, 0.75f*aa*(i+1));
-					if (i==0) sum += 0.75f*aa;
+					colliderTransforms[i].RotateAround(transform.position, Vector3.forward, 0.75f*localAngle*(i+1));
+					if (i==0) sum += 0.75f*localAngle;
 				}
 				if (progress<0.9f) {
-					aa *= 1.5f;
+					localAngle *= 1.5f;
 				}
-				colliderTransforms[i].RotateAround(transform.position, Vector3.forward, -0.5f*aa*(i+1));
-				if (i==0) sum += -0.5f*aa;
+				colliderTransforms[i].RotateAround(transform.position, Vector3.forward, -0.5f*localAngle*(i+1));
+				if (i==0) sum += -0.5f*localAngle;
 			}
 		}
 	}
@@ -227,9 +227,9 @@ public class FlameGun : Gun
 		foreach(Collider c in colliders) {
 			c.enabled = true;
 			// Width starts at zero and grows in Update.
-			Vector3 vv = colliderTransforms[k].localScale;
-			vv.x = 0f;
-			colliderTransforms[k].localScale = vv;
+			Vector3 scale = colliderTransforms[k].localScale;
+			scale.x = 0f;
+			colliderTransforms[k].localScale = scale;
 			k++;
 		}
 		
