@@ -26,7 +26,6 @@ public class FlameGun : Gun
 	private Dictionary<int, float> burningUnits = new Dictionary<int, float>();
 	private Dictionary<int, BaseUnit> units = new Dictionary<int, BaseUnit>();
 	
-	private int collidersSign = 1;
 	private float progress;
 	private Transform[] colliderTransforms;
 	private Quaternion[] baseColliderRotations;
@@ -68,10 +67,6 @@ public class FlameGun : Gun
 			Quaternion rotation = colliderTransforms[k].localRotation;
 			baseColliderRotations[k].Set(rotation.x, rotation.y, rotation.z, rotation.w);
 			k++;
-		}
-		
-		if (transform.position.x > 0) {
-			collidersSign = -1;
 		}
 		
 		SetDefaultTarget();

@@ -16,7 +16,6 @@ public class FlameGunOld : Gun
 	Vector3 tgt = new Vector3();
 
 	Dictionary<BaseUnit, float> burningUnits = new Dictionary<BaseUnit, float>();
-	int collidersSign = 1;
 
 	float sum = 0f;
 	float disableCollidersTime = 0f;
@@ -56,11 +55,6 @@ public class FlameGunOld : Gun
 			Quaternion q = colliderTransforms[j].localRotation;
 			baseColliderRotations[j].Set(q.x, q.y, q.z, q.w);
 			j++;
-		}
-
-		if (transform.position.x > 0)
-		{
-			collidersSign = -1;
 		}
 
 		SetDefaultTarget();
